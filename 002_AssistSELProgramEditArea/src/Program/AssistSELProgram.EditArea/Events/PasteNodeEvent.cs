@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace EditArea.Events
+{
+    /// <summary>
+    /// User defined item Paste Event
+    /// </summary>
+    public class PasteNodeEvent : PubSubEvent<object>
+    {
+    }
+}

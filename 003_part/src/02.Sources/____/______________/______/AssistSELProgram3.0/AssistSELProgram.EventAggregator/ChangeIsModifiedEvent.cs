@@ -1,0 +1,11 @@
+using Prism.Events;
+
+namespace EventAggregator
+{
+    public enum Mode
+    {
+        EditMode,
+        RunMode,
+    }
+    public class ChangeIsModifiedEvent : PubSubEvent<bool> { }
+}

@@ -1,0 +1,6 @@
+using Prism.Events;
+
+namespace EventAggregator
+{
+    public class ChangeOpenedProjectEvent : PubSubEvent<string> { }
+}

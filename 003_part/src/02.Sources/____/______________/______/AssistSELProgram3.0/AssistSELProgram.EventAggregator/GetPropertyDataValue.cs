@@ -1,0 +1,6 @@
+namespace EventAggregator
+{
+    public class GetPropertyDataValue
+    {
+    }
+}

@@ -1,0 +1,34 @@
+namespace EventAggregator
+{
+    public enum MonitorKind
+    {
+        InputPortMonitor,
+        OutputPortMonitor,
+        VirtualInputOutputPortMonitor,
+        FlagMonitor,
+        IntegerVariableMonitor,
+        RealNumberVariableMonitor
+    }
+
+    public class MonitorVisibilityChangeValue
+    {
+        /// <summary>
+        /// 表示が変わるモニタの種類
+        /// </summary>
+        public MonitorKind MonitorKind { get; private set; }
+
+        /// <summary>
+        /// モニタの表示フラグ
+        /// </summary>
+        public bool IsVisible { get; private set; }
+
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        public MonitorVisibilityChangeValue(MonitorKind monitorKind, bool isVisible)
+        {
+            this.MonitorKind = monitorKind;
+            this.IsVisible = isVisible;
+        }
+    }
+}

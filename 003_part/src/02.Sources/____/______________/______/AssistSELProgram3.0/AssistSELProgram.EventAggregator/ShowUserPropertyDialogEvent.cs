@@ -1,0 +1,6 @@
+using Prism.Events;
+
+namespace EventAggregator
+{
+    public class ShowUserPropertyDialogEvent : PubSubEvent<ShowPropertyDialogValue> { }
+}

@@ -1,0 +1,51 @@
+using Common.Globalization;
+using Microsoft.Practices.Unity;
+using Monitor.Models.IntegerVariableMonitor;
+using Monitor.ViewModels.Base;
+using Monitor.ViewModels.BaseVariable;
+using System.Linq;
+using System.Windows;
+
+namespace Monitor.ViewModels.IntegerVariableMonitor
+{
+    /// <summary>
+    /// 整数変数モニタービューモデル
+    /// </summary>
+    public class IntegerVariableMonitorViewModel : BaseVariableMonitorViewModel
+    {
+        #region Properties
+        /// <summary>
+        /// モニター状態把握用
+        /// </summary>
+        public override Visibility Visibility
+        {
+            get { return this.visibility; }
+
+            set
+            {
+                if (this.SetProperty(ref this.visibility, value))
+                {
+                    // モニター状態把握用に発行
+                    this.eventAggregator.GetEvent<EventAggregator.MonitorVisibilityChangeEvent>().Publish(
+                    new EventAggregator.MonitorVisibilityChangeValue(EventAggregator.MonitorKind.IntegerVariableMonitor,
+                            (this.Visibility == Visibility.Visible)));
+                }
+            }
+        }
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="container">カンテイナー</param>
+        public IntegerVariableMonitorViewModel(IUnityContainer container)
+            : base(container, typeof(IntegerVariableMonitorModel), typeof(IntegerVariableGroupViewModel))
+        {
+            var globalGroupViewModel = (IntegerVariableGroupViewModel)this.GroupViewModels.First(groupViewMode => groupViewMode.ProgramNo != 0 || groupViewMode.ProgramNo == null);
+
+            container.RegisterInstance(globalGroupViewModel);
+        }
+        #endregion
+    }
+}

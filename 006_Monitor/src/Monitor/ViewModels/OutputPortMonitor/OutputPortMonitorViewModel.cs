@@ -1,0 +1,48 @@
+using Common.Globalization;
+using Microsoft.Practices.Unity;
+using Monitor.Models.OutputPortMonitor;
+using Monitor.ViewModels.Base;
+using Monitor.ViewModels.BasePortFlag;
+using System.Windows;
+
+namespace Monitor.ViewModels.OutputPortMonitor
+{
+    /// <summary>
+    /// 出力ポートモニタービューモデル
+    /// </summary>
+	public class OutputPortMonitorViewModel : BasePortFlagMonitorViewModel
+	{
+        #region Properties
+        /// <summary>
+        /// モニター状態把握用
+        /// </summary>
+        public override Visibility Visibility
+        {
+            get { return this.visibility; }
+
+            set
+            {
+                if (this.SetProperty(ref this.visibility, value))
+                {
+                    // モニター状態把握用に発行(構造色々あるが、これが基底側)
+                    this.eventAggregator.GetEvent<EventAggregator.MonitorVisibilityChangeEvent>().Publish(
+                    new EventAggregator.MonitorVisibilityChangeValue(EventAggregator.MonitorKind.OutputPortMonitor,
+                            (Visibility == Visibility.Visible)));
+                }
+            }
+        }
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="container">カンテイナー</param>
+        public OutputPortMonitorViewModel(IUnityContainer container)
+            : base(container, typeof(OutputPortMonitorModel), typeof(OutputPortGroupViewModel))
+        {
+            this.Explanation = ResourceService.GetString("OutputPortMonitorExplanation");
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,8 @@
+using Prism.Mvvm;
+
+namespace ProgramArea.Models
+{
+    public class SelectDestinationItem : BindableBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Ribbon.Models
+{
+    class RibbonItem
+    {
+    }
+}

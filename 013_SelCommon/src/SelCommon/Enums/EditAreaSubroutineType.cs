@@ -1,0 +1,28 @@
+using System.ComponentModel;
+
+namespace SelCommon.Enums
+{
+    /// <summary>
+    /// Edit area type.
+    /// </summary>
+    public enum EditAreaSubroutine
+    {
+        /// <summary>
+        /// Program edit area.
+        /// </summary>
+        [Description("Edit Area")]
+        EditArea = 0,
+
+        /// <summary>
+        /// Subroutine edit area.
+        /// </summary>
+        [Description("Subroutine")]
+        Subroutine,
+
+        /// <summary>
+        /// User defined edit area.
+        /// </summary>
+        [Description("UserDef")]
+        UserDef
+    }
+}

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+
+namespace SelCommon.Enums
+{
+    /// <summary>
+    /// User edit mode.
+    /// </summary>
+    public enum UserDefineEditMode
+    {
+        /// <summary>
+        /// Create new.
+        /// </summary>
+        [Description("Create, Edit untitled SEL program")]
+        Create = 0,
+
+        /// <summary>
+        /// From selecting existing user defined.
+        /// </summary>
+        [Description("Edit, Edit selected user define")]
+        Edit,
+
+        /// <summary>
+        /// From property dialog, open user define edit page.
+        /// </summary>
+        [Description("PropertyEdit, Edit user define from property editor.")]
+        PropertyEdit
+    }
+}

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+
+namespace SelCommon.Enums
+{
+    /// <summary>
+    /// User define edit page closed result.
+    /// </summary>
+    public enum ReturnUserDefDelete
+    {
+        /// <summary>
+        /// Nothing.
+        /// </summary>
+        [Description("Nothing.")]
+        None = 0,
+
+        /// <summary>
+        /// Delete.
+        /// </summary>
+        [Description("Delete.")]
+        Delete,
+
+        /// <summary>
+        /// Expand and delete.
+        /// </summary>
+        [Description("Expand and Delete.")]
+        ExpandAndDelete,
+    }
+}

@@ -1,0 +1,14 @@
+namespace IoOutputSetting.Models
+{
+    /// <summary>
+    /// Function Input Setting data
+    /// </summary>
+    public struct InputFunctionSetting
+    {
+        public int PortNumber;                                              // 입력 포트넘버
+        public int FunctionNumber;                                          // 입력 기능 선택 넘버
+        public int FunctionSelect;                                          // 선택한 기능 값 넘버
+        public bool Pack;                                                   // Pack On Off
+        public int ListId;                                                  // 리스트 선택 고유값
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fenrorex.Common.WizPara.Communication
+{
+    public delegate int CallBackRecieveMessage( string recieveMessage);
+}

@@ -1,0 +1,4 @@
+namespace Fenrorex.Common.WizPara.Data
+{
+    public delegate void FuncCallBackCompleteCommand();
+}

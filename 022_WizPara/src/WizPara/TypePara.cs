@@ -1,0 +1,17 @@
+namespace Fenrorex.Common.WizPara
+{
+	public enum TypePara
+	{
+		Undef,
+		IO,
+		Common,
+		Axis,
+		Driver,
+		Encoder,
+		IOCard,
+		Power,
+		Other,
+		Design,
+		System,
+	}
+}

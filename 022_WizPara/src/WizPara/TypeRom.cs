@@ -1,0 +1,9 @@
+namespace Fenrorex.Common.WizPara
+{
+	public enum TypeRom
+	{
+		MainAppl = 0,
+		MainCore,
+		Driver
+	}
+}

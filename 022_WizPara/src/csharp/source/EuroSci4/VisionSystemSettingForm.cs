@@ -1,0 +1,26 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Xml.XPath;
+using Fenrorex.CustomControl.NumericTextBox;
+using EuroSci;
+using Fenrorex.Common.WizPara;
+
+namespace WizPara
+{
+  public partial class VisionSystemSettingForm : Form
+  {
+#region struct IndexParameter
+
+    private partial struct IndexParameter
+    {
+        public IndexParameter( TypePara ctgry, ushort noPara )
+        {
+            Category = ctgry;
+            NoParameter = noPara;
+        }
+    }
+
+    #endregion
+
+}
+}
