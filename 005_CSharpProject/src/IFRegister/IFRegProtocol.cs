@@ -1,6 +1,3 @@
-using AssistSELProgram.Commands;
-using AssistSELProgram.SelCommon;
-
 namespace IFRegProtocol
 {
 	/// <summary>
@@ -195,7 +192,12 @@ namespace IFRegProtocol
 		/// <summary>
 		/// 1028 プログラムエラー情報問い合わせ
 		/// </summary>
-		InqInfoErrPrg = 1028
+		InqInfoErrPrg = 1028,
+
+		/// <summary>
+		/// ExecStepPrg の呼び名 (008)
+		/// </summary>
+		StepRun = ExecStepPrg
 	}
 
 	/// <summary>
@@ -226,6 +228,14 @@ namespace IFRegProtocol
 		/// <summary>
 		///プロトコル上のエラーを示す
 		/// </summary>
-		FatalError = 3
+		FatalError = 3,
+
+		// 呼び出し側 (006/008) の呼び名
+		NML = Success,
+		ErrRsp = ErrorResponse1,
+		Warning = ErrorResponse2,
+		Communication = Failure,
+		Offline = Failure,
+		Unknown = Failure
 	}
 }

@@ -3,6 +3,7 @@ using IoOutputSetting.Common.Enum;
 using IoOutputSetting.Models;
 using NamedPipeClient;
 using IFRegProtocol;
+using ErrorData = NamedPipeClient.ErrorData;
 
 namespace IoOutputSetting.Communication
 {
@@ -160,6 +161,8 @@ namespace IoOutputSetting.Communication
         {
             PipeClientCommandInstance.PipeName        = name;
             PipeClientCommandInstance.FatalErrTimeout = time;
+            IaiprotocolInstance.PipeName              = name;
+            IaiprotocolInstance.FatalErrTimeout       = time;
         }
 
         public bool Initialize()
@@ -178,8 +181,8 @@ namespace IoOutputSetting.Communication
                 return false;
             }
 
-            IaiprotocolInstance.SendableByteSize = sendableByteSize;
-            IaiprotocolInstance.ReceivableByteSize = receivableByteSize;
+            FENROREXProtocol.SendableByteSize = sendableByteSize;
+            FENROREXProtocol.ReceivableByteSize = receivableByteSize;
 
             return true;
         }
@@ -1083,9 +1086,9 @@ namespace IoOutputSetting.Communication
                 return false;
             }
 
-            int inputFunctionPortParameter = 0;
+            int inputFunctionPortParameter = -1;
             
-            if (setting.PortNumber > 0)
+            if (setting.PortNumber >= 0)
             {
                 inputFunctionPortParameter = setting.PortNumber;        
             }

@@ -46,7 +46,7 @@ namespace IXASimulator
                                                                     out createdNew,
                                                                     mutexSec);
             // シミュレータの多重起動をチェック
-            if (!createdNew)
+            if (!createdNew || !InstanceLock.Take(mtxName))
             {
                 // シミュレータ起動済み
 				MessageBox.Show(Resources.String13, Resources.String5, MessageBoxButtons.OK, MessageBoxIcon.Error);

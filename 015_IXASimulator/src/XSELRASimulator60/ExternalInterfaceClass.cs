@@ -120,7 +120,7 @@ namespace IXASimulator
         {
             int result;
 
-            result = m_virfitInteface.SetToolOffset(robotId, offsetX, offsetY, offsetZ, offsetRotZ, 0, 0);
+            result = m_virfitInteface.SetToolOffset(robotId, offsetX, offsetY, offsetZ, 0, 0, offsetRotZ);
 
             return result;
         }

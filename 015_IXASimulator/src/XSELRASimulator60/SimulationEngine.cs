@@ -189,7 +189,7 @@ namespace IXASimulator
         private void UpdateCycleTime()
         {
             this.m_CurrentTickCount = Environment.TickCount & Int32.MaxValue;
-            this.m_CycleTime = this.m_CurrentTickCount - this.m_StartTickCount;
+            this.m_CycleTime = (this.m_CurrentTickCount - this.m_StartTickCount) & Int32.MaxValue;
         }
 
     }

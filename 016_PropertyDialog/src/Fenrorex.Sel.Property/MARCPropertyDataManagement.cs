@@ -233,7 +233,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ\r\nProperty data</param>
         /// <returns>エラーメッセージ\r\nError message</returns>
-        internal string CheckNo1stPosition(Collection<PropertyData> propertyData)
+        internal string CheckNo1stPosition(Collection<PropertyData> propertyData = null)
         {
             //プロパティデータをエラーチェックが行い易い同じ配列に並び替える
             //Sort the property data into the same array that is easy to perform error check
@@ -269,7 +269,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ\r\nProperty data</param>
         /// <returns>エラーメッセージ\r\nError message</returns>
-        internal string CheckNo2ndPosition(Collection<PropertyData> propertyData)
+        internal string CheckNo2ndPosition(Collection<PropertyData> propertyData = null)
         {
             //プロパティデータをエラーチェックが行い易い同じ配列に並び替える
             //Sort the property data into the same array that is easy to perform error check
@@ -305,7 +305,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ\r\nProperty data</param>
         /// <returns>エラーメッセージ\r\nError message</returns>
-        internal string CheckNoCenterPosition(Collection<PropertyData> propertyData)
+        internal string CheckNoCenterPosition(Collection<PropertyData> propertyData = null)
         {
             //プロパティデータをエラーチェックが行い易い同じ配列に並び替える
             //Sort the property data into the same array that is easy to perform error check
@@ -341,7 +341,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ\r\nProperty data</param>
         /// <returns>エラーメッセージ\r\nError message</returns>
-        internal string CheckMoveAngle(Collection<PropertyData> propertyData)
+        internal string CheckMoveAngle(Collection<PropertyData> propertyData = null)
         {
             //プロパティデータをエラーチェックが行い易い同じ配列に並び替える
             //Sort the property data into the same array that is easy to perform error check

@@ -139,7 +139,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ</param>
         /// <returns>エラーメッセージ</returns>
-        internal string CheckNoPosition(Collection<PropertyData> propertyData)
+        internal string CheckNoPosition(Collection<PropertyData> propertyData = null)
         {
             //プロパティデータをエラーチェックが行い易い同じ配列に並び替える
             int foundIndex;

@@ -15,7 +15,7 @@ namespace Fenrorex.Sel.Property
         /// <param name="dataManagement">SELファンクションブロック管理情報</param>
         /// <param name="propertyDataManagement">IFXX制御装置用プロパティデータ管理情報</param>
         /// <param name="itemName">アイテム名</param>
-        public IFXXItem(Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
+        public IFXXItem(Fenrorex.Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
         {
         }
 

@@ -11,7 +11,7 @@ namespace Fenrorex.Sel.Property
         /// <param name="dataManagement">SELファンクションブロック管理情報</param>
         /// <param name="propertyDataManagement">ITER制御装置用プロパティデータ管理情報</param>
         /// <param name="itemName">アイテム名</param>
-        public ITERItem(Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
+        public ITERItem(Fenrorex.Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
         {
         }
 

@@ -17,7 +17,7 @@ namespace Fenrorex.Sel.Property
         /// <param name="dataManagement">SELファンクションブロック管理情報</param>
         /// <param name="propertyDataManagement">SLCT処理装置用プロパティデータ管理情報</param>
         /// <param name="itemName">アイテム名</param>
-        public SLCTItem(Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
+        public SLCTItem(Fenrorex.Common.SelFunctionBlock.DataManagement dataManagement, BasePropertyDataManagement propertyDataManagement, string itemName) : base(dataManagement, propertyDataManagement, itemName)
         {
         }
 

@@ -178,7 +178,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ</param>
         /// <returns>エラーメッセージ</returns>
-        internal string CheckNoInOutPortFlag(Collection<PropertyData> propertyData)
+        internal string CheckNoInOutPortFlag(Collection<PropertyData> propertyData = null)
         {
             string errorMessage = string.Empty;
             Collection<PropertyData> data = GetValidationData(propertyData);
@@ -215,7 +215,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータ</param>
         /// <returns>エラーメッセージ</returns>
-        internal string CheckWaitTime(Collection<PropertyData> propertyData)
+        internal string CheckWaitTime(Collection<PropertyData> propertyData = null)
         {
             string errorMessage = string.Empty;
             Collection<PropertyData> data = GetValidationData(propertyData);

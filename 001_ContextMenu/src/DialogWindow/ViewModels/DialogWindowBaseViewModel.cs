@@ -62,6 +62,12 @@ namespace Common.DialogWindow.ViewModels
             SetContent(type, focus, title, message, okYes, no, cancel, param);
         }
 
+        public DialogWindowViewModel(MessageType type, DefaultFocus focus, string title, string message, string okYes)
+            : this(type, focus, title, message, okYes, null, null, null) { }
+
+        public DialogWindowViewModel(MessageType type, DefaultFocus focus, string title, string message, string okYes, string no, string cancel)
+            : this(type, focus, title, message, okYes, no, cancel, null) { }
+
         public MessageType Type { get; set; }
         public bool OkButtonFocus { get; set; }
         public bool NoButtonFocus { get; set; }

@@ -984,7 +984,12 @@ namespace IFRegProtocol
         {
             Stop,//誤動作・未確認
             Run,//非停止
-            Pause//一時停止
+            Pause,//一時停止
+
+            // 呼び出し側 (002/006/008/009) の呼び名
+            STOP = Stop, END = Stop, NONE = Stop, READY = Stop, Ready = Stop, TaskStatusStopping = Stop, ContinuousCyclineStop = Stop,
+            RUNNING = Run, Running = Run, Start = Run,
+            PAUSE = Pause, PAUSED = Pause, WaitingDebugOperation = Pause
         }
 
         public enum SystemErrType
@@ -1183,6 +1188,20 @@ namespace IFRegProtocol
                 }
             }
             return retVal;
+        }
+
+        /// <summary>
+        /// read the data of dataSize (16 or 32) ports from portNumber (014 IoOutputSetting monitor)
+        /// </summary>
+        /// <returns> NORMAL=0, ERROR=RET_NG </returns>
+        public int GetMonitorData(int portNumber, int dataSize, ref uint monitorData)
+        {
+            if (!GetPortData((Int16)portNumber, (Int16)dataSize, out int rcvPort, out int rcvQnt, out UInt16[] rcvData, out ErrorData errData))
+            {
+                return RET_NG;
+            }
+            monitorData = (dataSize > 16) ? (uint)(rcvData[0] | (rcvData[1] << 16)) : rcvData[0];
+            return RET_OK;
         }
 
         public bool SetPortChangeConditiion(Int16 reqPort, Int16 reqQnt, UInt32 ptn, out ErrorData errData)

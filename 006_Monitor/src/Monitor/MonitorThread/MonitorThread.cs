@@ -123,7 +123,8 @@ namespace Monitor.MonitorThread
             }
             if (CancelCompleteSignal != null)
             {
-                CancelCompleteSignal.Wait();
+                // ループが例外で終わった場合や二度目の呼び出しでも待ち続けないよう、タスクの終了を待つ
+                MonitorTask.ContinueWith(task => { }).Wait();
             }
         }
 

@@ -333,7 +333,9 @@ namespace NamedPipeClient
                 this._log.Debug(string.Format("Send data={0}", arg.sendData.Replace("\r\n", string.Empty)));
                 if (writeTask.Wait(arg.timeout, ct))
                 {
-                    pipeClient.WaitForPipeDrain();
+                    // WaitForPipeDrain is supported on Windows only
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        pipeClient.WaitForPipeDrain();
                 }
                 else
                 {
@@ -759,6 +761,12 @@ namespace NamedPipeClient
 
         /// <summary>低優先度</summary>
         Low,
+
+        /// <summary>中優先度 (IFRegProtocol の呼び名)</summary>
+        Normal = Middle,
+
+        /// <summary>中優先度 (SelCommand の呼び名)</summary>
+        CommandLevelMid = Middle,
     };
 
     /// <summary>

@@ -32,7 +32,7 @@ namespace ProgramArea.ViewModels
 
     using Help.ViewModels;
     using IFRegProtocol.Command.Program;
-    using IFRegProtocol.FENROREXProtocol;
+    using static IFRegProtocol.FENROREXProtocol;
 
     using Infragistics.Undo;
 

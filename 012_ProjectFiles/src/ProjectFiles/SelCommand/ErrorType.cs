@@ -32,6 +32,16 @@ namespace SelCommand
         /// <summary>
         /// ファイルがない
         /// </summary>
-        FileNotFound
+        FileNotFound,
+
+        /// <summary>
+        /// 呼び出し側の別名 (正常 / エラー応答 / 通信エラー / 重故障: タイムアウト後は通信不可 = オフライン)
+        /// </summary>
+        NML = Success,
+        Normal = Success,
+        ErrRsp = ErrorResponse,
+        Communication = CommunicationError,
+        TimeoutError = FatalError,
+        Offline = FatalError
     }
 }

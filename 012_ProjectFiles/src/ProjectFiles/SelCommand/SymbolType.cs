@@ -68,6 +68,11 @@ namespace SelCommand
         /// <summary>
         /// 軸グループ-パターン
         /// </summary>
-        SymbolTypeAxisGroupPattern = 15
+        SymbolTypeAxisGroupPattern = 15,
+        /// <summary>
+        /// 呼び出し側の別名 (整数変数 / 実数変数)
+        /// </summary>
+        IntegerVariable = SymbolTypeIntegerVariable,
+        RealVariable = SymbolTypeRealVariable
     }
 }

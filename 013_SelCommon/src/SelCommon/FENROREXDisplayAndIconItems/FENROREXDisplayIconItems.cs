@@ -267,13 +267,13 @@ namespace SelCommon.FENROREXDisplayAndIconItems
                 }
 
                 string itemBrief = string.Empty;
-                if (HelpBriefsResource.Contains("Brief" + dataKey))
+                if ((HelpBriefsResource != null) && HelpBriefsResource.Contains("Brief" + dataKey))
                 {
                     itemBrief = HelpBriefsResource["Brief" + dataKey].ToString();
                 }
 
                 string xpsPath = string.Empty;
-                if (HelpFileNameResource.Contains("HelpFile" + dataKey))
+                if ((HelpFileNameResource != null) && HelpFileNameResource.Contains("HelpFile" + dataKey))
                 {
                     xpsPath = helpXpsPath[CultureInfo.CurrentCulture.TwoLetterISOLanguageName] + HelpFileNameResource["HelpFile" + dataKey].ToString();
                 }

@@ -81,6 +81,7 @@ namespace SelCommon.Models
                 if (_masterControllerNum != value)
                 {
                     _masterControllerNum = value;
+                    _masterControllerNumInByte = null;
                     RaisePropertyChanged("MasterControllerNumInByte");
                 }
             }

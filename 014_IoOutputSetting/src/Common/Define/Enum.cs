@@ -150,6 +150,35 @@ namespace IoOutputSetting.Common.Enum
         /// 監視データ総数
         /// </summary>
         Total,
+
+        // 同じ番号の別版の名前(モニタ子画面 SubWindowListClass が使う)
+        FeedbackPosition = CurrentPosition_1mm2w,
+        CommandPosition,
+        PositionError,
+        PositonDifference,
+        MachinePosition,
+        PositionErrorAmplitude,
+        FeedbackPosition2,
+        FollowUpLatentError,
+        ExternalFeedbackPositionerror,
+        ForwardForce,
+        FrictionTorque,
+        MotorSpeed,
+        FeedbackSpeed,
+        SpeedCommand,
+        WideTrackingContorlSpeed,
+        SpeedError,
+        SpeedErrorAmplitude,
+        FilterForwardForceCommand,
+        ReverseforceCommand,
+        CurrentCommand,
+        PowerSupplyUnitAll,
+        PowerSupplyUnit1,
+        PowerSupplyUnit2,
+        PowerSupplyUnit3,
+        PowerSupplyUnit4,
+        PowerSupplyUnit5,
+        PowerSupplyUnit6,
     }
 
     /// <summary>

@@ -161,7 +161,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">全プロパティ</param>
         /// <returns>エラー文章</returns>
-        internal string CheckSCurveValue(Collection<PropertyData> propertyData)
+        internal string CheckSCurveValue(Collection<PropertyData> propertyData = null)
         {
             int locateIndex;
             //リストから対象プロパティを抽出

@@ -418,7 +418,7 @@ namespace Fenrorex.Sel.Property.ViewModel
 			var tempAccelerationDataMax = m_propertyDataManagement.GetPropertyDataList().Where(x => x.PropertyIdentifier.ToString().Equals(Resources.AccelerationDataIdentifier)).First().PropertyMaxValue;
 
 			// コントローラータイプで処理を切り替え
-			switch (m_propertyDataManagement.TypeController)
+			switch ((int)m_propertyDataManagement.TypeController)
 			{
 				// SAVD, ERCX-GD, ERCX-GDA
 				case (int)CommonDefine.TypeController.SAVD:

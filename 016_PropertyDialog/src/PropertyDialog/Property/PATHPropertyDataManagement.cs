@@ -144,7 +144,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータリスト</param>
         /// <returns>エラーチェック結果</returns>
-        internal string CheckNoStartPosition(Collection<PropertyData> propertyData)
+        internal string CheckNoStartPosition(Collection<PropertyData> propertyData = null)
         {
             // 開始位置を取得
             int noFormatIndex;
@@ -174,7 +174,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">プロパティデータリスト</param>
         /// <returns>エラーチェック結果</returns>
-        internal string CheckNoEndPosition(Collection<PropertyData> propertyData)
+        internal string CheckNoEndPosition(Collection<PropertyData> propertyData = null)
         {
             // 終了位置を取得
             int noFormatIndex;

@@ -23,7 +23,7 @@ namespace Fenrorex.Sel.Property.SubDialog
         /// <summary>プロパティのデータ管理サービス</summary>
         private CALCPropertyDataManagement m_propertyDataManagement;
         /// <summary>管理対象全体の要素からなるクラス</summary>
-        private Common.SelFunctionBlock.DataManagement m_dataManagement;
+        private Fenrorex.Common.SelFunctionBlock.DataManagement m_dataManagement;
         /// <summary>平方根を変更中かを示す値</summary>
         private Collection<bool> m_isEditSquareRoot;
 
@@ -32,7 +32,7 @@ namespace Fenrorex.Sel.Property.SubDialog
         /// </summary>
         /// <param name="calcPropertyDataManagement">プロパティのデータ管理サービス</param>
         /// <param name="dataManagemnt">管理対象全体の要素からなるクラス</param>
-        public CALCService(CALCPropertyDataManagement calcPropertyDataManagement, Common.SelFunctionBlock.DataManagement dataManagemnt)
+        public CALCService(CALCPropertyDataManagement calcPropertyDataManagement, Fenrorex.Common.SelFunctionBlock.DataManagement dataManagemnt)
         {
             m_propertyDataManagement = calcPropertyDataManagement;
             m_dataManagement = dataManagemnt;

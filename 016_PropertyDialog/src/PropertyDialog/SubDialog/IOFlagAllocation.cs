@@ -335,7 +335,7 @@ namespace Fenrorex.Sel.Property.SubDialog
             int startNoPort = 0;
 
             int CountIOSelectedFUnction = m_dataManagement.CountIoSelectedFunctionData();
-            Collection<int> noInPortList = new Collection<int>();
+            System.Collections.Generic.List<int> noInPortList = new System.Collections.Generic.List<int>();
             for (int indexIO = 0; indexIO < CountIOSelectedFUnction; indexIO++)
             {
                 if (m_dataManagement.GetIoSelectedFunctionData(indexIO + 1).TypeIo ==
@@ -420,7 +420,7 @@ namespace Fenrorex.Sel.Property.SubDialog
             int startNoPort = 300;
 
             int countIOSelectedFunction = m_dataManagement.CountIoSelectedFunctionData();
-            Collection<int> noOutPortList = new Collection<int>();
+            System.Collections.Generic.List<int> noOutPortList = new System.Collections.Generic.List<int>();
             Collection<ushort> outPortStateFlag =
                 m_dataManagement.GetStateUseOutPortList(CommonDefine.TypeOutPortFlag.TypeOutPort, 0);
             for (int indexIo = 0; indexIo < countIOSelectedFunction; indexIo++)

@@ -71,7 +71,7 @@ namespace Fenrorex.Sel.Property
         {
             try
             {
-                if (!Enum.IsDefined(typeof(Common.SelFunctionBlock.Management.CommonDefine.TypeController), (int)typeController))
+                if (!Enum.IsDefined(typeof(Fenrorex.Common.SelFunctionBlock.Management.CommonDefine.TypeController), (int)typeController))
                 {
                     throw new ArgumentOutOfRangeException();
                 }

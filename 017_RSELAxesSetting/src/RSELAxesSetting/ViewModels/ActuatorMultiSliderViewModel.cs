@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using INFRAG = Infragistics.Windows.DragDrop;
-using INFRAP = Infragistics.Windows.Primitives;
+// using INFRAG = Infragistics.Windows.DragDrop;   (未使用: Infragistics の代替に無い名前空間)
+// using INFRAP = Infragistics.Windows.Primitives;  (未使用)
 using Prism.Interactivity.InteractionRequest;
 using RselAxesSetting.Communication;
 using RselAxesSetting.Definition;

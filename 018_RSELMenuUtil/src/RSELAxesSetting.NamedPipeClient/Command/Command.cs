@@ -11,7 +11,7 @@ namespace NamedPipeClient
     /// システムで利用するコマンドの定義を行います。
     /// </summary>
     /// <subclass>Command</subclass>
-    public class Command : MessageBase
+    public partial class Command : MessageBase
     {
         /// <summary>PSEL/SSELの１コマンドの最大文字数</summary>
         public const int MaxCommandLength = 1024;
@@ -1438,7 +1438,7 @@ namespace NamedPipeClient
                             // スレーブに接続したアクチュエータを格納する
                             for (int i = 0; i < 8; i++)
                             {
-                                if (((sensorData >> i) & 0x01) == 0x01 && receiveData.Length > (index + 5))
+                                if (((sensorData >> i) & 0x01) == 0x01 && receiveStrings.Length >= (index + 5))
                                 {
                                     ActuatorData actData = new ActuatorData(slaveNo);
                                     actData.SlaveAxisNo = i; // スレーブ内の軸No 保持しているデータがスレーブ側の軸なので詰めて格納されている
@@ -1565,7 +1565,7 @@ namespace NamedPipeClient
                             // スレーブに接続したアクチュエータを格納する
                             for (int i = 0; i < 8; i++)
                             {
-                                if (((sensorData >> i) & 0x01) == 0x01 && receiveData.Length > (index + 15))
+                                if (((sensorData >> i) & 0x01) == 0x01 && receiveStrings.Length >= (index + 15))
                                 {
                                     ActuatorData2 actData = new ActuatorData2(slaveNo);
                                     actData.SlaveAxisNo = i; // スレーブ内の軸No 保持しているデータがスレーブ側の軸なので詰めて格納されている

@@ -65,7 +65,13 @@ namespace NamedPipeClient
         ParaDspAxisCommand              = 108,
         ParaDspActuator                 = 109,
         ProgramCompare                  = 110,
-        SymbolDspVariableCommand        = 111
+        SymbolDspVariableCommand        = 111,
+        // IoOutputSetting (014)
+        ParaChgIoCommand                = 112,
+        ParaWrtCommand                  = 113,
+        SystemIpsuCommand               = 114,
+        SystemIrsvCommand               = 115,
+        SymbolDspIoPortCommand          = 116
     };
     public enum ErrorType
     {

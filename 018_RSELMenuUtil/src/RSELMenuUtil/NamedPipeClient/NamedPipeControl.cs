@@ -106,6 +106,7 @@ namespace NamedPipeClient
             if (pipeMutex != null)
             {
                 pipeMutex.Dispose();
+                pipeMutex = null;
             }
         }
 
@@ -157,7 +158,7 @@ namespace NamedPipeClient
 
 				if (pipeClient.WriteAsync(sendStrBytes, 0, sendStrBytes.Length).Wait(timeout))
 				{
-						pipeClient.WaitForPipeDrain();
+						if (Environment.OSVersion.Platform == PlatformID.Win32NT) pipeClient.WaitForPipeDrain();   // Windows のみ(他では未対応)
 				}
 				else
 				{

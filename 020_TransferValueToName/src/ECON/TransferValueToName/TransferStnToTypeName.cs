@@ -96,7 +96,7 @@ namespace FENROREX.TransferValueToName
 		/// <param name="budo">BU動作</param>
 		/// <param name="typeofDriver">ドライバ種別</param>
 		/// <returns>型式名。取得できない場合は空文字列</returns>
-		public static unsafe string GetActuatorTypeName(UInt32 stn1, UInt16 controllerType, UInt32 buen, UInt32 budo, out TypeOfDriver typeofDriver)
+		public static unsafe string GetActuatorTypeName(UInt32 stn1, UInt16 controllerType, UInt32 buen, UInt32 budo, ref TypeOfDriver typeofDriver)
 		{
 			string FilePath = string.Empty;
 

@@ -6,7 +6,7 @@ using BriGiDLib;
 
 namespace VirfitInterfaceLibrary
 {
-     public class VirfitInterfaceManager
+     public partial class VirfitInterfaceManager
     {
         public delegate void ShutDownEventHandler();
         public static VirfitInterfaceManager Instance = null;
@@ -317,7 +317,7 @@ namespace VirfitInterfaceLibrary
             Thread.Sleep(500);
             if (VirfitInterface != null)
             {
-                Marshal.ReleaseComObject(VirfitInterface);
+                if (Marshal.IsComObject(VirfitInterface)) Marshal.ReleaseComObject(VirfitInterface); // the stand-in in stubs/ is no COM object
                 VirfitInterface = null;
                 Handle = new IntPtr(-1);
                 bConnect = false;

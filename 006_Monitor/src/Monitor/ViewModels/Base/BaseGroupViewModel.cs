@@ -7,7 +7,7 @@ namespace Monitor.ViewModels.Base
     using Common.DialogWindow.ViewModels;
     using Common.Globalization;
     using Common.Tasks;
-    using IFRegProtocol.FENROREXProtocol;
+    using static IFRegProtocol.FENROREXProtocol;
     using Microsoft.Practices.Unity;
     using Monitor.Models.Base;
     using Monitor.ViewModels.BasePortFlag;
@@ -198,7 +198,7 @@ namespace Monitor.ViewModels.Base
                     "InputErrorTitle",
                     "InputDisplayNumberErrorMessage",
                     "OkButton",
-                    (this.ProgramNo == 0) ? this.monitorModel.GlobalRangeString : this.monitorModel.LocalRangeString);
+                    new[] { (this.ProgramNo == 0) ? this.monitorModel.GlobalRangeString : this.monitorModel.LocalRangeString });
             }
         }
 

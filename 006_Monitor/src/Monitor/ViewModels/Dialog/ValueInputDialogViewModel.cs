@@ -17,6 +17,12 @@ namespace Monitor.ViewModels.Dialog
             Hex,
             Integer,
             RealNumber,
+
+            // 呼び出し側の呼び名
+            Signed16 = Dec,
+            Unsigned16 = Hex,
+            IntegerValue = Integer,
+            RealValue = RealNumber,
         }
 
         private string inputValue;

@@ -9,7 +9,7 @@ namespace Monitor.ViewModels.Dialog
     using Common;
     using Common.BaseModel;
     using Common.DialogWindow.ViewModels;
-    using IFRegProtocol.FENROREXProtocol;
+    using static IFRegProtocol.FENROREXProtocol;
     using SelCommon;
     using SelCommon.BitAccessor;
     using SelCommon.Define;

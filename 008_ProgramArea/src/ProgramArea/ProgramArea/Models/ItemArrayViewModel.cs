@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using Common;
 using EditArea.Models;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using log4net;
 using Prism.Events;
 using SelCommon.Constants;

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using ProgramArea.Interfaces;
 using ProgramList.Interface;
 

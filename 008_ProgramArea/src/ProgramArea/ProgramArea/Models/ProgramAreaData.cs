@@ -11,7 +11,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using SelCommon.Constants;
 using AIProtocol = IFRegProtocol.FENROREXProtocol;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using SelCommon.Models;
 
 namespace ProgramArea.Models

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using EditArea.Models;
 using EventAggregator;
 using IFRegProtocol;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using Microsoft.Practices.Unity;
 using Prism.Interactivity.InteractionRequest;
 using ProgramArea.Models;

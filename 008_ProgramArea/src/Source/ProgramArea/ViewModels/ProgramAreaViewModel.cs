@@ -2,7 +2,7 @@ using Common.DialogWindow.ViewModels;
 using EditArea.Models;
 using EventAggregator;
 using Fenrorex.Sel.SelFunctionBlock;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using log4net;
 using Microsoft.Practices.Unity;
 using Prism.Events;

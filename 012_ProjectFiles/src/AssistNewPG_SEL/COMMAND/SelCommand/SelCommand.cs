@@ -1186,7 +1186,7 @@ namespace SelCommand
                             uint axisConnect = uint.Parse(receiveStrings[index++], System.Globalization.NumberStyles.AllowHexSpecifier);
                             for (int axisNo = 0; axisNo < 8; axisNo++)
                             {
-                                if ((((axisConnect >> axisNo) & 0x01) == 0x01) && (receiveString.Length > (index + 5)))
+                                if ((((axisConnect >> axisNo) & 0x01) == 0x01) && (receiveStrings.Length >= (index + 5)))
                                 {
                                     ActuatorData actuatorData = new ActuatorData(slaveNo);
                                     {
@@ -1201,12 +1201,12 @@ namespace SelCommand
                                             actuatorData.ActuatorTypeName = actCode;
                                             actuatorData.std1 = std1;
                                             actuatorData.DriverType = driverType;
-                                            actuatorList.Add(actuatorData);
                                         }
                                         else
                                         {
                                             actuatorData.ActuatorTypeName = string.Empty;
                                         }
+                                        actuatorList.Add(actuatorData);
                                     }
                                 }
                                 else
@@ -1315,7 +1315,7 @@ namespace SelCommand
                             uint axisConnect = uint.Parse(receiveStrings[index++], System.Globalization.NumberStyles.AllowHexSpecifier);
                             for (int axisNo = 0; axisNo < 8; axisNo++)
                             {
-                                if ((((axisConnect >> axisNo) & 0x01) == 0x01) && (receiveString.Length > (index + 15)))
+                                if ((((axisConnect >> axisNo) & 0x01) == 0x01) && (receiveStrings.Length >= (index + 15)))
                                 {
                                     ActuatorData2 actuatorData = new ActuatorData2(slaveNo);
                                     {
@@ -2867,7 +2867,7 @@ namespace SelCommand
             CommandType commandType = CommandType.SymbolDspVariableCommand;
 
             // RangeCheck
-            if ((type != SymbolType.SymbolTypeInteger && type != SymbolType.SymbolTypeRealVariable)
+            if ((type != SymbolType.SymbolTypeIntegerVariable && type != SymbolType.SymbolTypeRealVariable)
                 || (startNo < 0) || (num < 1) || (prgNo < 0) || (prgNo > StaticConstants.ProgramCount))
             {
                 errData = new ErrorData(commandType, ErrorType.ParameterError);
@@ -2913,7 +2913,7 @@ namespace SelCommand
                             // Numbers to be read 
                             if (startNo <= no && no <= endNo)
                             {
-                                int pos = no - nowNo; //array position
+                                int pos = no - startNo; //array position
                                 variableSymbols[pos] = receiveStrings[idx];
                             }
                         }

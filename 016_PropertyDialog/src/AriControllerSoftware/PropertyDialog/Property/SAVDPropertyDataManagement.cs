@@ -95,7 +95,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Velocity Proportion setting value.If it has no problem, return string.Empty.</returns>
-        internal string CheckProportionVels(Collection<PropertyData> propertyData)
+        internal string CheckProportionVels(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.ProportionVelsIdentifier);
@@ -138,7 +138,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Acceleration Proportion setting value.If it has no problem, return string.Empty.</returns>
-        internal string CheckProportionAccs(Collection<PropertyData> propertyData)
+        internal string CheckProportionAccs(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.ProportionAccsIdentifier);
@@ -180,7 +180,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Deceleration Proportion setting value.If it has no problem, return string.Empty.</returns>
-        internal string CheckProportionDcls(Collection<PropertyData> propertyData)
+        internal string CheckProportionDcls(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.ProportionDclsIdentifier);
@@ -221,7 +221,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Velocity Data value.If it has no problem, return string.Empty.</returns>
-        internal string CheckVelocityData(Collection<PropertyData> propertyData)
+        internal string CheckVelocityData(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.VelocityDataIdentifier);
@@ -263,7 +263,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Acceleration Data value.If it has no problem, return string.Empty.</returns>
-        internal string CheckAccelerationData(Collection<PropertyData> propertyData)
+        internal string CheckAccelerationData(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.AccelerationDataIdentifier);
@@ -305,7 +305,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Deceleration Data value.If it has no problem, return string.Empty.</returns>
-        internal string CheckDecelerationData(Collection<PropertyData> propertyData)
+        internal string CheckDecelerationData(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.DecelerationDataIdentifier);
@@ -347,7 +347,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">Input property data.</param>
         /// <returns>Check result for Proportion VLMX setting value.If it has no problem, return string.Empty.</returns>
-        internal string CheckProportionVlmx(Collection<PropertyData> propertyData)
+        internal string CheckProportionVlmx(Collection<PropertyData> propertyData = null)
         {
             //Identifier check.
             int index = m_identifierIndexer.IndexOf(Resources.ProportionVlmxIdentifier);

@@ -250,7 +250,7 @@ namespace Fenrorex.Sel.Property.ViewModel
             set
             {
                 m_propertyDataManagement.SelectCndOnOff = value;
-                RaisePropertyChanged("SelectCndOnOffValue");
+                RaisePropertyChanged("SelectCondOnOffValue");
                 return;
             }
         }

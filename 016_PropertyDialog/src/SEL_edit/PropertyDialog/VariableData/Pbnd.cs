@@ -129,7 +129,7 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         /// <param name="propertyData">入力データ</param>
         /// <returns>文字列</returns>
-        internal string CheckPEndBand(Collection<PropertyData> propertyData)
+        internal string CheckPEndBand(Collection<PropertyData> propertyData = null)
         {
             int iPropertyIndex = 0;
 

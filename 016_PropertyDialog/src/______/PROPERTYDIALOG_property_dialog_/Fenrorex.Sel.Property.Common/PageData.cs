@@ -33,7 +33,7 @@ namespace Fenrorex.Sel.Property.Common
         /// <param name="max">画面上の入力最大</param>
         public PageData(System.Uri pageUri,
                 string explanation, string btNextCaption,
-                double min, double max)
+                double min = 0, double max = 0)
         {
             m_pageUri = pageUri;
             m_explanation = explanation;

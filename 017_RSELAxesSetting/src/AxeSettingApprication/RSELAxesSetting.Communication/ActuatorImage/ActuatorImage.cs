@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using log4net;
 using RselAxesSetting.Common;
-using RselAxesSetting.NamedPipeClient;
+using NamedPipeClient;
 
 namespace RselAxesSetting.Communication.ActuatorImage
 {

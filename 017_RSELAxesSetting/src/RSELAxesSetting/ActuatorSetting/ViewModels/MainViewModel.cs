@@ -296,7 +296,7 @@ namespace RselAxesSetting.ViewModels
                                                      .ToArray();
                 for (int i = 0; i < driverUnits.Count(); i++)
                 {
-                    DriverUnitsSource[i] = new DriverUnitViewModel(driverUnits[i].DriverUnitNo, driverUnits[i].ControllerType);
+                    DriverUnitsSource[driverUnits[i].DriverUnitNo] = new DriverUnitViewModel(driverUnits[i].DriverUnitNo, driverUnits[i].ControllerType);
                 }
 
                 Actuator[] actuators = driverUnits

@@ -20,6 +20,20 @@ namespace Fenrorex.Common.SelFunctionBlock.Management.CommonDefine
         IaMortion,
 
         Rsel,
+
+        // Names part 016 gives these controllers (aliases of the same values). GenerateItemData: the five XSEL-list names.
+        XSELP = MselPCXPGX, XSELE = MselPCPG, XSELRA = XselRASA, XSELS = XselRAXSAX, XSELD = XselRAXDSAXD, IAM = IaMortion, RSEL = Rsel,
+        // SAVD-family view models: first group (8 pages, speed/acc ratios: 17, 20, 21 as SAVDPropertyDataManagement), second group (5 pages)
+        SAVD_C0 = MselPCXPGX, SAVD_C2 = XselRAXSAX, SAVD_C3 = XselRAXDSAXD, SAVD_C4 = MselPCPG, SAVD_C5 = XselRASA, SAVD_C6 = IaMortion, SAVD_C7 = Rsel,
+        IX_2030C = MselPCXPGX, IX_P030C = XselRAXSAX, IX_P070C = XselRAXDSAXD, SS7A = MselPCPG, ID_B = XselRASA, IX_2036B = IaMortion, IX_P036B = Rsel,
+        AMP_FOLCLOSE = MselPCXPGX, SEL_RCX340 = XselRAXSAX, SEL_RXP = XselRAXDSAXD, AMP_SEMICLOSE = MselPCPG, AMP_SEMICLOSE_M = XselRASA, SEL_XSEL_P = IaMortion, SEL_XSEL_PX = Rsel,
+        TYPE_PCON_CB = MselPCXPGX, TYPE_PCON_CY = XselRAXSAX, TYPE_PCON_CFB = XselRAXDSAXD, TYPE_ACON_CB = MselPCPG, TYPE_ACON_CY = XselRASA, TYPE_PCON_CFBE = IaMortion, TYPE_ACON_CFB = Rsel,
+        SCON_CB_CFA = MselPCXPGX, SCON_CB_CTA = XselRAXSAX, SCON_CB_DVCF = XselRAXDSAXD, SCON_O_CFA = MselPCPG, SCON_O_CTA = XselRASA, SCON_CbOn_CFA = IaMortion, SCON_CbOn_CTA = Rsel,
+        ASEQ_NP = MselPCXPGX, ASEQ_PNP = XselRAXSAX, ASEQ_EC = XselRAXDSAXD, SAW_NP = MselPCPG, SAW_PNP = XselRASA, SAV_NP = IaMortion, SAV_PNP = Rsel,
+        SAVD = MselPCXPGX, ERCX_GD = XselRAXSAX, ERCX_GDA = XselRAXDSAXD, ERCX_PA = MselPCPG, ERCX_PPA = XselRASA, PCON_GD = IaMortion, PCON_GDA = Rsel,
+        // Special cases of 016 with no controller of this version (never equal to a controller byte)
+        PCON_PA = -1, PCON_PPA = -2, SSC = -3, SAC = -4, SCN = -5, PCAPGM = -6, PCAPJG = -7,
+        SELDriver_6ANxCx = -8, SELDriver_8ANxCx = -9, IA_101_X_MWAQ = -10, IA_101_X_MWAP = -11,
     }
 
     /// <summary>
@@ -46,6 +60,9 @@ namespace Fenrorex.Common.SelFunctionBlock.Management.CommonDefine
         /// ローカルフラグ
         /// </summary>
         LocalFlag,
+
+        // names part 016 uses
+        TypeOutPort = Outport, Ri = ExtendedOutport,
     }
     
     /// <summary>
@@ -62,6 +79,9 @@ namespace Fenrorex.Common.SelFunctionBlock.Management.CommonDefine
         /// 1 : 出力ﾎﾟｰﾄ用
         /// </summary>
         Out,
+
+        // names part 016 uses
+        TypeIn = In, TypeOut = Out,
     }
 
     /// <summary>
@@ -161,6 +181,12 @@ namespace Fenrorex.Common.SelFunctionBlock.Management.CommonDefine
         /// 13 : CCーLinkIE
         /// </summary>
         CcLinkIe,
+
+        // names part 016 uses
+        eTypeNetworkIfUnDefine = UnDefine, eTypeNetworkIfCcLink = CcLink, eTypeNetworkIfDeviceNet = DeviceNet, eTypeNetworkIfProfibus = Profibus,
+        eTypeNetworkIfIaNet = IaNet, eTypeNetworkIfReserved1 = Reserved1, eTypeNetworkIfEtherCat = EtherCat, eTypeNetworkIfEtherNetIp = EtherNetIp,
+        eTypeNetworkIfReserved2 = Reserved2, eTypeNetworkIfPio = Pio, eTypeNetworkIfProfinetIo = ProfinetIo, eTypeNetworkIfReserved3 = Reserved3,
+        eTypeNetworkIfExtendedSio = ExtendedSio,
     }
 
     /// <summary>

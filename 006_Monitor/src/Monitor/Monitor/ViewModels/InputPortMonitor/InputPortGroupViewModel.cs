@@ -93,7 +93,7 @@ namespace Monitor.ViewModels.InputPortMonitor
 
                 if (result)
                 {
-                    this.RowViewModels.SelectMany(row => row.Bit).ToList().ForEach(bit => bit?.ClearValue());
+                    this.RowViewModels.SelectMany(row => row.Bit).ToList().ForEach(bit => bit?.ClearValue(this.IsProgramRunning));
                 }
             }
         }

@@ -609,7 +609,7 @@ namespace IoOutputSetting.ViewModels
             }
 
             // Make error information (program setting)
-            if(MainModel.CheckInputFunctionProgramStartSignalSetting() != ErrorStatus.OK)
+            if(MainModel.CheckInputFunctionProgramStartSignalSetting() != SettingErrorStatus.NoError)
             {
                 for(int i = 7; i < 15; i++)
                 {

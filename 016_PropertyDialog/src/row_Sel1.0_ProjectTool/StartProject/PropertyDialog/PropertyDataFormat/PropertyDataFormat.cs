@@ -46,8 +46,8 @@ namespace Fenrorex.Sel.Property
         /// <param name="explanation">説明文</param>
         public PropertyDataFormat(string identifier, object value, 
                                     string name, double maxValue, double minValue, int quantityDeciamlDigit, List<string> candidate, 
-                                    EditType editType, bool required, string linkIdentifier, LinkOpeType linkOpeType, object linkValue, 
-                                    bool isEnabled, string explanation)
+                                    EditType editType, bool required, string linkIdentifier = null, LinkOpeType linkOpeType = LinkOpeType.Equal, object linkValue = null, 
+                                    bool isEnabled = true, string explanation = "")
         {
             this.m_propertyIdentifier = identifier;
             this.m_propertyValue = value;

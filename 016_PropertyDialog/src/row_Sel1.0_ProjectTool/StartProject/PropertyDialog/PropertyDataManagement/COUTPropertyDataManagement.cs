@@ -167,7 +167,7 @@ namespace Fenrorex.Sel.Property
         /// <returns>
         /// 結果です。
         /// </returns>
-        internal string CheckStartOutPort(Collection<PropertyData> propertyData)
+        internal string CheckStartOutPort(Collection<PropertyData> propertyData = null)
         {
             int currentItemIndex;
             var tmpPropertyData = PreparateValidationData(propertyData, Properties.Resources.StartNoOutPortIdentifier, out currentItemIndex);
@@ -190,7 +190,7 @@ namespace Fenrorex.Sel.Property
         /// <returns>
         /// 結果です。
         /// </returns>
-        internal string CheckUseSignal(Collection<PropertyData> propertyData)
+        internal string CheckUseSignal(Collection<PropertyData> propertyData = null)
         {
             int currentItemIndex;
             var tmpPropertyData = PreparateValidationData(propertyData, Properties.Resources.UseSignalIdentifier, out currentItemIndex);

@@ -45,6 +45,24 @@ namespace Monitor.Models.Base
         /// </summary>
         protected BaseModel()
         {
+            if (!noWpf)
+            {
+                try { AttachMainWindow(); }
+                catch (System.IO.FileNotFoundException) { noWpf = true; } // WPF の無い環境 (テスト): ダイアログなし
+            }
+        }
+
+        /// <summary>
+        /// WPF が無い環境 (テスト) の場合は true
+        /// </summary>
+        static private bool noWpf;
+
+        /// <summary>
+        /// メインウィンドウのダイアログ要求とDispatcherを取得する
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void AttachMainWindow()
+        {
             var window = Application.Current.MainWindow;
             if(Interlocked.CompareExchange(ref dispatcher, window.Dispatcher, null) == null)
             { 

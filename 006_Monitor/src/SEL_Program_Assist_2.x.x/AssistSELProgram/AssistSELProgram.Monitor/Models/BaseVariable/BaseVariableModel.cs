@@ -77,7 +77,7 @@ namespace Monitor.Models.BaseVariable
             string[] symbol;
             ErrorData errorData;
 
-            new SelCommand.SelCommand().GetVariableSymbol(symbolType, startNo, getCount, ProgramNo, out symbol, out errorData);
+            new SelCommand.SelCommand().GetVariableSymbol(symbolType, startNo, getCount, programNo, out symbol, out errorData);
 
             return symbol;
         }

@@ -24,7 +24,7 @@ using ErrorCheck.Model;
 using EventAggregator;
 using Help.Views;
 using IFRegProtocol;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using Microsoft.Practices.ObjectBuilder2;
 using Monitor.Usecases.ChangeModeToRun;
 using Monitor.Usecases.CheckTask;

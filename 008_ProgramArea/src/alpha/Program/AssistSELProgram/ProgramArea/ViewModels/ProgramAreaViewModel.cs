@@ -3,7 +3,7 @@ using Common.Helper;
 using EditArea.Models;
 using EditArea.ViewModels;
 using EventAggregator;
-using IFRegProtocol.FENROREXProtocol;
+using static IFRegProtocol.FENROREXProtocol;
 using Fenrorex.Sel.SelFunctionBlock;
 using Microsoft.Practices.Unity;
 using Monitor.ViewModels.FlagMonitor;

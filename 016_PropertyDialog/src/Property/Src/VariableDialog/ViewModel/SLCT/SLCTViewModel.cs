@@ -276,7 +276,7 @@ namespace Fenrorex.Sel.Property.ViewModel
             set
             {
                 m_propertyDataManagement.SetPropertyDialogData(Resources.SelectCndOnOffIdentifier + m_noSelect, value);
-                RaisePropertyChanged("SelectCndOnOffValue");
+                RaisePropertyChanged("SelectCondOnOffValue");
             }
         }
 

@@ -6,6 +6,7 @@ using RselAxesSetting.Common;
 using RselAxesSetting.Communication.ActuatorImage;
 using RselAxesSetting.Definition;
 using NamedPipeClient;
+using Logger = RselAxesSetting.Common.Logger;
 
 namespace RselAxesSetting.Communication
 {
@@ -249,16 +250,16 @@ namespace RselAxesSetting.Communication
                 if(actuator != null)
                 {
 
-                    if (actuator.RobotType != CombiRobotType.COMBI_TYPE_NS)
+                    if (actuator.RobotType != CombiRobotType.None)
                     {
                         if (actuator.ActuatorKindType == ActuatorKind.Robot)
                         {
                             actuator.ActuatorImageFilePath = ActuatorImage.ImageData.GetSpecialImageFilePath(actuator.RobotType);
                         }
                     }
-                    else if (actuator.UnitType == UnitPairType.UNITPAIR_TYPE_WU)
+                    else if (actuator.UnitType == UnitPairType.WristUnit)
                     {
-                        actuator.ActuatorImageFilePath = ActuatorImage.ImageData.GetSpecialImageFilePath(UnitPairType.UNITPAIR_TYPE_WU);
+                        actuator.ActuatorImageFilePath = ActuatorImage.ImageData.GetSpecialImageFilePath(UnitPairType.WristUnit);
                     }
                     else if (actuator.MultiSliderTotal < 2)
                     {
@@ -286,18 +287,18 @@ namespace RselAxesSetting.Communication
                             actuator.ActuatorTypeName = UnknownName;
                         }
 
-                        if(actuator.RobotType != CombiRobotType.COMBI_TYPE_NS
+                        if(actuator.RobotType != CombiRobotType.None
                             && actuator.RobotAxisNo > 0)
                         {
                             actuator.ActuatorTypeName = RobotAxisName[actuator.RobotAxisNo - 1];
                         }
-                        else if(actuator.UnitType == UnitPairType.UNITPAIR_TYPE_WU 
+                        else if(actuator.UnitType == UnitPairType.WristUnit 
                             && actuator.UnitAxisNo > 0 
                             && actuator.UnitAxisNo < 3)
                         {
                             actuator.ActuatorTypeName = WristUnitAxisName[actuator.UnitAxisNo];
                         }
-                        else if(actuator.SynchroAxisType != SynchroAxisType.NONE)
+                        else if(actuator.SynchroAxisType != SynchroAxisType.None)
                         {
                             actuator.ActuatorTypeName = string.Format("{0}{1}", actuator.ActuatorTypeName, SynchroAxisName[(int)actuator.SynchroAxisType - 1]);
                         }
@@ -343,7 +344,7 @@ namespace RselAxesSetting.Communication
         /// <param name="actuatorList">アクチュエータリスト</param>
         private void SetActuatorKindRobot(ref List<Actuator> actuatorList)
         {
-            var robotActuators = actuatorList.Where(actuator => actuator.RobotType != CombiRobotType.COMBI_TYPE_NS).ToList();
+            var robotActuators = actuatorList.Where(actuator => actuator.RobotType != CombiRobotType.None).ToList();
             if (robotActuators.Count == 6
                 || robotActuators.Count == 7)
             {
@@ -492,8 +493,8 @@ namespace RselAxesSetting.Communication
             var combination = 1;
             //組み合わせ探し(単体のユニットのみ対象)
             //マスター、スレーブ軸単体ユニットの組み合わせを見つける
-            var synchroMasters = singleActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.MASTER);
-            var synchroSlaves = singleActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.SLAVE);
+            var synchroMasters = singleActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.Master);
+            var synchroSlaves = singleActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.Slave);
             if (synchroMasters.Count() == 0
                 || synchroSlaves.Count() == 0)
             {
@@ -1062,7 +1063,7 @@ namespace RselAxesSetting.Communication
             else
             {
                 var releaseList = new List<Actuator>();
-                var masters = logicalSynchroActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.MASTER).ToArray();
+                var masters = logicalSynchroActuators.Where(actuator => actuator.SynchroAxisType == SynchroAxisType.Master).ToArray();
                 if(masters.Length == 0)
                 {
                     ReleaseLogicalAxis(ref logicalSynchroActuators, ref groupList);
@@ -1158,7 +1159,7 @@ namespace RselAxesSetting.Communication
             }
             if (releaseList.Count > 0)
             {
-                ReleaseLogicalAxis(ref logicalMultisliderActuators, ref groupList);
+                ReleaseLogicalAxis(ref releaseList, ref groupList);
             }
         }
 

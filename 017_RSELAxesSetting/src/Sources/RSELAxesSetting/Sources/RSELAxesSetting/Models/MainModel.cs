@@ -102,11 +102,11 @@ namespace RselAxesSetting.Models
             string errorStr = string.Empty;
             if (errorData == null) return errorStr;
             
-            if (errorData.errType == ErrorType.APP_ERROR)
+            if (errorData.errType == ErrorType.ErrorResponse)
             {
                 errorStr = string.Format("ERROR-{0} {1}", errorData.errorNo, errorData.errorName);
             }
-            else if (errorData.errType != ErrorType.NON)
+            else if (errorData.errType != ErrorType.Success)
             {
                 errorStr = ErrorCode.APP_COM_ERROR.ToString();
             }
@@ -345,8 +345,8 @@ namespace RselAxesSetting.Models
             logicalActuator0.std1 = 2;
             logicalActuator0.ActuatorSerial = "A50347932       ";
 
-            logicalActuator5.GroupNo = 1;
-            logicalActuator5.GroupAxisNo = 1;
+            logicalActuator0.GroupNo = 1;
+            logicalActuator0.GroupAxisNo = 1;
 
             logicalActuator1.DriverUnitAxisNo = 1;
             logicalActuator1.ActuatorImageFilePath = ap + @"img\Actuator\ACSERVO_24V\RCA-SA5D.jpg";
@@ -362,8 +362,8 @@ namespace RselAxesSetting.Models
             logicalActuator2.DriverType = "PULSE_BU";
             logicalActuator2.std1 = 60;
 
-            logicalActuator1.GroupNo = 1;
-            logicalActuator1.GroupAxisNo = 3;
+            logicalActuator2.GroupNo = 1;
+            logicalActuator2.GroupAxisNo = 3;
 
 
             logicalActuator3.DriverUnitAxisNo = 0;
@@ -374,7 +374,7 @@ namespace RselAxesSetting.Models
             logicalActuator3.std1 = 65535;
             logicalActuator3.GroupNo = 1;
             logicalActuator3.GroupAxisNo = 4;
-            logicalActuator3.UnitType = UnitPairType.BASE_UNIT;
+            logicalActuator3.UnitType = UnitPairType.WristUnit;
             logicalActuator3.UnitAxisNo = 1;
             logicalActuator3.UnitPairNo = 1;
 
@@ -387,7 +387,7 @@ namespace RselAxesSetting.Models
             logicalActuator4.std1 = 65535;
             logicalActuator4.GroupNo = 1;
             logicalActuator4.GroupAxisNo = 5;
-            logicalActuator4.UnitType = UnitPairType.BASE_UNIT;
+            logicalActuator4.UnitType = UnitPairType.WristUnit;
             logicalActuator4.UnitAxisNo = 2;
             logicalActuator4.UnitPairNo = 1;
 
@@ -410,8 +410,8 @@ namespace RselAxesSetting.Models
             logicalActuator7.ActuatorTypeName = "UNKNOWN";
             logicalActuator7.DriverType = "ACSERVO_200V";
             logicalActuator7.std1 = 65535;
-            logicalActuator6.GroupNo = 1;
-            logicalActuator6.GroupAxisNo = 8;
+            logicalActuator7.GroupNo = 1;
+            logicalActuator7.GroupAxisNo = 8;
 
             ActuatorList = new List<Actuator>();
             ActuatorList.Add(logicalActuator0);

@@ -7,7 +7,22 @@ namespace EventAggregator
         VirtualInputOutputPortMonitor,
         FlagMonitor,
         IntegerVariableMonitor,
-        RealNumberVariableMonitor
+        RealNumberVariableMonitor,
+
+        // モニタ書込エラーの種類 (006)
+        Register,
+        Variable,
+        Robot,
+
+        // 呼び出し側 (006) の呼び名
+        InputPort = InputPortMonitor,
+        OutputPort = OutputPortMonitor,
+        VirtualInputOutputPort = VirtualInputOutputPortMonitor,
+        Flag = FlagMonitor,
+        IntegerVariable = IntegerVariableMonitor,
+        IntegerListValue = IntegerVariableMonitor,
+        RealNumberVariable = RealNumberVariableMonitor,
+        RealNumListValue = RealNumberVariableMonitor
     }
 
     public class MonitorVisibilityChangeValue

@@ -21,5 +21,7 @@ namespace EventAggregator
             this.ProgramNo = progNo;
             this.SelectItemIDIndex = itemID;
         }
+
+        public SelectItemIndexValue(int progNo) : this(progNo, null) { }
     }
 }

@@ -17,7 +17,7 @@ namespace EventAggregator
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        public ShowPropertyWindowValue(List<object> items, UndoManager undoManager)
+        public ShowPropertyWindowValue(List<object> items, UndoManager undoManager = null)
         {
             Items = items;
             UndoManager = undoManager;

@@ -360,6 +360,11 @@ namespace Fenrorex.Common.SelFunctionBlock.Data
             get { return this.m_maxNoProgram; }
             set { this.m_maxNoProgram = value; }
         }
+
+        /// <summary>
+        /// Property of number of break point per program (StaticConstants.MaxBreakPointsPerProgram, FENROREXProtocol.SetBreakPoint: 10).
+        /// </summary>
+        public int BreakPointNum { get; set; } = 10;
         
         #endregion Class Property
 

@@ -1,0 +1,65 @@
+using System.Windows;
+using AssistSELProgram.Views;
+using Common;
+using DataManager;
+using Fenrorex.Common.SelFunctionBlock.Management.CommonDefine;
+using Microsoft.Practices.Unity;
+using Prism.Events;
+using Prism.Modularity;
+using Prism.Unity;
+using SelCommon.Models;
+
+namespace AssistSELProgram
+{
+    /// <summary>
+    /// Builds the container, the shell and the module catalog of the parts.
+    /// </summary>
+    internal class Bootstrapper : UnityBootstrapper
+    {
+        protected override void ConfigureModuleCatalog()
+        {
+            var catalog = (ModuleCatalog)ModuleCatalog;
+            catalog.AddModule(typeof(Help.Modules.HelpModule));
+            catalog.AddModule(typeof(Monitor.Modules.InputPortMonitorModule));
+            catalog.AddModule(typeof(Monitor.Modules.OutputPortMonitorModule));
+            catalog.AddModule(typeof(Monitor.Modules.VirtualInputOutputPortMonitorModule));
+            catalog.AddModule(typeof(Monitor.Modules.FlagMonitorModule));
+            catalog.AddModule(typeof(Monitor.Modules.IntegerVariableMonitorModule));
+            catalog.AddModule(typeof(Monitor.Modules.RealNumberVariableMonitorModule));
+        }
+
+        protected override void ConfigureContainer()
+        {
+            base.ConfigureContainer();
+
+            // controller data of the master controller given at start
+            ParameterData.DataManagementInstance.InitializeMagangementData((TypeController)StartupData.MasterControllerNumInByte);
+
+            // the pipe to the communication process; the other SelCommand/FENROREXProtocol objects share its stream
+            var selCommand = new SelCommand.SelCommand(StartupData.PipeName, StartupData.FatalTimeOut);
+            if (!selCommand.Initialize())
+            {
+                Logger.GetLogger().Error("Pipe connection failed: " + StartupData.PipeName);
+            }
+            Container.RegisterInstance(selCommand);
+
+            Container.RegisterInstance(new ExecuteProgramInfo(Container.Resolve<IEventAggregator>()));
+            Container.RegisterInstance(new BusyIndicatorManager());
+        }
+
+        protected override DependencyObject CreateShell()
+        {
+            return Container.Resolve<Shell>();
+        }
+
+        protected override void InitializeShell()
+        {
+            // the monitors' write-error summary (part 006) is raised through the main window's view model
+            var shellViewModel = new ViewModels.ShellViewModel();
+            shellViewModel.ShowValueUpadateErrorDialogRequest.Raised += (s, e) => Monitor.Views.Dialog.ValueUpdateErrorDialog.Show(e);
+            ((Window)Shell).DataContext = shellViewModel;
+            Application.Current.MainWindow = (Window)Shell;
+            Application.Current.MainWindow.Show();
+        }
+    }
+}

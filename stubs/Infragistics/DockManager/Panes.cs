@@ -1,0 +1,116 @@
+// Stand-in for Infragistics WPF XamDockManager: ContentPane, TabGroupPane, SplitPane, DocumentContentHost and
+// ContentPanePlaceholder as plain WPF controls (a pane shows its header and content; split panes stack their panes;
+// a tab group shows one tab per pane). Only the members the project calls.
+using System;
+using System.Collections.Specialized;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using Infragistics.Windows.DockManager.Events;
+
+namespace Infragistics.Windows.DockManager
+{
+    /// <summary>A dockable pane with a header.</summary>
+    public class ContentPane : HeaderedContentControl
+    {
+        static long activationCounter;
+
+        internal long ActivationStamp { get; private set; }
+
+        public bool SaveInLayout { get; set; } = true;
+
+        public bool AllowInDocumentHost { get; set; } = true;
+
+        public PaneCloseAction CloseAction { get; set; } = PaneCloseAction.HidePane;
+
+        public event EventHandler<PaneClosedEventArgs> Closed;
+
+        /// <summary>Shows the pane, selects its tab and gives it the focus.</summary>
+        public bool Activate()
+        {
+            Visibility = Visibility.Visible;
+            if (Parent is TabGroupPane tabGroup)
+            {
+                tabGroup.SelectedItem = this;
+            }
+            ActivationStamp = ++activationCounter;
+            return Focus();
+        }
+
+        /// <summary>Closes the pane as CloseAction says and raises Closed.</summary>
+        internal void Close()
+        {
+            if (CloseAction == PaneCloseAction.RemovePane && Parent is ItemsControl owner)
+            {
+                owner.Items.Remove(this);
+            }
+            else
+            {
+                Visibility = Visibility.Collapsed;
+            }
+            Closed?.Invoke(this, new PaneClosedEventArgs());
+        }
+    }
+
+    /// <summary>Panes laid out one below the other.</summary>
+    public class SplitPane : ItemsControl
+    {
+        static SplitPane()
+        {
+            var panel = new FrameworkElementFactory(typeof(UniformGrid));
+            panel.SetValue(UniformGrid.ColumnsProperty, 1);
+            ItemsPanelProperty.OverrideMetadata(typeof(SplitPane), new FrameworkPropertyMetadata(new ItemsPanelTemplate(panel)));
+        }
+
+        public ItemCollection Panes => Items;
+    }
+
+    /// <summary>The document area in the middle of a XamDockManager.</summary>
+    public class DocumentContentHost : SplitPane
+    {
+    }
+
+    /// <summary>Panes shown as tabs.</summary>
+    public class TabGroupPane : TabControl
+    {
+        public TabGroupPane()
+        {
+            ContextMenu = new ContextMenu();
+        }
+
+        /// <summary>Whether the tab strip shows the panes.</summary>
+        public bool IsTabItemAreaVisible => HasItems;
+
+        /// <summary>Raised when the files menu (the tab group's context menu) opens; the handlers' items are shown.</summary>
+        public event EventHandler<FilesMenuOpeningEventArgs> FilesMenuOpening;
+
+        protected override void OnContextMenuOpening(ContextMenuEventArgs e)
+        {
+            var args = new FilesMenuOpeningEventArgs();
+            FilesMenuOpening?.Invoke(this, args);
+            ContextMenu.Items.Clear();
+            foreach (var item in args.Items)
+            {
+                ContextMenu.Items.Add(item);
+            }
+            e.Handled = ContextMenu.Items.Count == 0;
+            base.OnContextMenuOpening(e);
+        }
+
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            if (item is ContentPane pane && element is TabItem tab)
+            {
+                tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding("Header") { Source = pane });
+            }
+        }
+    }
+
+    /// <summary>Marks the place a pane had before it moved elsewhere.</summary>
+    public class ContentPanePlaceholder : FrameworkElement
+    {
+        public ContentPane Pane { get; internal set; }
+    }
+}
