@@ -26,6 +26,8 @@ namespace AssistSELProgram
             catalog.AddModule(typeof(Monitor.Modules.FlagMonitorModule));
             catalog.AddModule(typeof(Monitor.Modules.IntegerVariableMonitorModule));
             catalog.AddModule(typeof(Monitor.Modules.RealNumberVariableMonitorModule));
+            catalog.AddModule(typeof(Ribbon.RibbonModule));
+            catalog.AddModule(typeof(ProgramList.ProgramListModule));
         }
 
         protected override void ConfigureContainer()
@@ -45,6 +47,14 @@ namespace AssistSELProgram
 
             Container.RegisterInstance(new ExecuteProgramInfo(Container.Resolve<IEventAggregator>()));
             Container.RegisterInstance(new BusyIndicatorManager());
+        }
+
+        protected override void InitializeModules()
+        {
+            base.InitializeModules();
+
+            // the monitor panes' polling (part 006): it reads the ranges the panes show, while the controller is connected
+            new Monitor.MonitorThread.MonitorThread(Container).StartMonitor();
         }
 
         protected override DependencyObject CreateShell()

@@ -1,7 +1,8 @@
 // Stands in for System.Windows.Interactivity (Blend SDK): behaviours attached to elements through
 // Interaction.Behaviors (in XAML or code); adding one attaches it, removing it detaches it.
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Linq;
 using System.Collections.Specialized;
 using System.Windows.Media.Animation;
 
@@ -41,24 +42,23 @@ namespace System.Windows.Interactivity
         protected new T AssociatedObject => (T)base.AssociatedObject;
     }
 
-    public sealed class BehaviorCollection : ObservableCollection<Behavior>
+    // A FreezableCollection stored on the element, so that the behaviours' bindings find the element's DataContext.
+    public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
         private readonly DependencyObject _owner;
+        private readonly List<Behavior> _attached = new List<Behavior>();
 
-        internal BehaviorCollection(DependencyObject owner) { _owner = owner; }
-
-        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+        internal BehaviorCollection(DependencyObject owner)
         {
-            if (e.OldItems != null) foreach (Behavior b in e.OldItems) b.Detach();
-            if (e.NewItems != null) foreach (Behavior b in e.NewItems) b.Attach(_owner);
-            base.OnCollectionChanged(e);
+            _owner = owner;
+            ((INotifyCollectionChanged)this).CollectionChanged += (s, e) =>
+            {
+                foreach (var b in _attached.Except(this).ToList()) { b.Detach(); _attached.Remove(b); }
+                foreach (var b in this.Except(_attached).ToList()) { b.Attach(_owner); _attached.Add(b); }
+            };
         }
 
-        protected override void ClearItems()
-        {
-            foreach (var b in this) b.Detach();
-            base.ClearItems();
-        }
+        protected override Freezable CreateInstanceCore() => new BehaviorCollection(null);
     }
 
     public static class Interaction

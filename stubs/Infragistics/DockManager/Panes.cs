@@ -2,7 +2,6 @@
 // ContentPanePlaceholder as plain WPF controls (a pane shows its header and content; split panes stack their panes;
 // a tab group shows one tab per pane). Only the members the project calls.
 using System;
-using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;

@@ -3,7 +3,6 @@
 // FloatingSize; closing that window closes its panes. No dragging. Only the members the project calls.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

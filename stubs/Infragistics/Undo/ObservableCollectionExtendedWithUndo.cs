@@ -1,5 +1,6 @@
 // Stands in for Infragistics.Undo.ObservableCollectionExtendedWithUndo<T>: an observable collection whose
 // inserts, removals, replacements and moves are recorded in its UndoManager, plus the range methods callers use.
+// Changes are undone last-first, so each is undone at the position it was made (an item may stand twice meanwhile).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -48,14 +49,14 @@ namespace Infragistics.Undo
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
-            Record(() => { RemoveAt(IndexOf(item)); return true; }, () => { Insert(index, item); return true; });
+            Record(() => { RemoveAt(index); return true; }, () => { Insert(index, item); return true; });
         }
 
         protected override void RemoveItem(int index)
         {
             var item = this[index];
             base.RemoveItem(index);
-            Record(() => { Insert(index, item); return true; }, () => { RemoveAt(IndexOf(item)); return true; });
+            Record(() => { Insert(index, item); return true; }, () => { RemoveAt(index); return true; });
         }
 
         protected override void SetItem(int index, T item)

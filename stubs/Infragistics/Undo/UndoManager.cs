@@ -66,6 +66,8 @@ namespace Infragistics.Undo
 
         public bool IsOpen { get; internal set; } = true;
 
+        public bool IsClosed => !IsOpen;
+
         public void Commit() => _manager.CloseTransaction(this, true);
 
         public void Rollback() => _manager.CloseTransaction(this, false);

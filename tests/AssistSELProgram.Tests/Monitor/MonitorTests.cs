@@ -26,6 +26,7 @@ namespace AssistSELProgram.Tests.Monitor
         public readonly UnityContainer Container = new UnityContainer();
         public readonly string PipeName = "selmonitor" + Environment.ProcessId;
         private readonly PipeServer server;
+        private readonly (bool, int) startup = (StartupData.IsConnectController, StartupData.MonitorCycle);
 
         public MonitorStandIn()
         {
@@ -55,6 +56,7 @@ namespace AssistSELProgram.Tests.Monitor
         {
             server.Dispose();
             ResetPipeClient();
+            (StartupData.IsConnectController, StartupData.MonitorCycle) = startup;
         }
     }
 
@@ -194,9 +196,9 @@ namespace AssistSELProgram.Tests.Monitor
         {
             var outputs = c.Model<OutputPortMonitorModel>();
             outputs.VisibleNumberRanges = new() { new MonitorNumberRange(0, 300, 315) };
+            Poll(() => true);   // the buffer sizes are known
             var thread = new global::Monitor.MonitorThread.MonitorThread(c.Container);
-            MonitorStandIn.ResetPipeClient();
-            new NamedPipeControl { PipeName = c.PipeName + ".none" }.Connect();
+            MonitorStandIn.ResetPipeClient();   // the pipe is gone
             try
             {
                 Assert.True(thread.StartMonitor());

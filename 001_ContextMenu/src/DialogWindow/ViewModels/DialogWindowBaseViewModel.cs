@@ -38,7 +38,7 @@ namespace Common.DialogWindow.ViewModels
         {
             var returnRet = ReturnConfirmation.CANCEL;
 
-            if (Application.Current == null) return returnRet;
+            if (!HasApplication()) return returnRet;
 
             using (var dialogWindowVM = new DialogWindowViewModel(type, focus, title, message, okYes, no, cancel, param))
             {
@@ -47,6 +47,16 @@ namespace Common.DialogWindow.ViewModels
 
             return returnRet;
         }
+
+        // Application.Current in a method of its own: off Windows (tests) PresentationFramework cannot load, so no Application runs
+        private static bool HasApplication()
+        {
+            try { return IsApplicationRunning(); }
+            catch (System.IO.FileNotFoundException) { return false; }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static bool IsApplicationRunning() => Application.Current != null;
     }
 
     public class DialogWindowConfirmation : Confirmation

@@ -293,7 +293,7 @@ namespace EditArea.Models
                 if (connectorNodeTuple.Item1 < 0)// conditional Jump is at an end point
                 {
                     offset = fromItem.Width - 1;
-                    if ((fromItem as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpTypes.ItrJump)
+                    if ((fromItem as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                     {
                         branchNumber = 1;
                         conType = ConnectorModel.ConnectorTypes.IterJump;
@@ -420,7 +420,8 @@ namespace EditArea.Models
             if (Program._UndoManager == null || Program._UndoManager.IsSuspended) { return; }
             // Start a new  transaction and fire off an async task to commit it
             var trans = Program._UndoManager.StartTransaction(description, detailedDescription);
-            new System.Windows.Threading.DispatcherSynchronizationContext().Post(o =>
+            // UIスレッドのコンテキスト（WPFではDispatcherSynchronizationContext）に投げる。無ければ次のUndo/Redoで確定される
+            System.Threading.SynchronizationContext.Current?.Post(o =>
             {
                 if (!trans.IsClosed)
                 {
@@ -1306,7 +1307,7 @@ namespace EditArea.Models
                     ConnectorModel tmp = UpdateDroppedConnector(item, tmpTargetConnector);
                     if (item is ConditionalJumpItemModel)
                     {
-                        if ((item as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpTypes.ItrJump)
+                        if ((item as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                         {
                             ReconnectIterJump(item);
                         }
@@ -1357,7 +1358,7 @@ namespace EditArea.Models
                     ConnectorModel tmp = UpdateDroppedConnector(item, tmpTargetConnector);
                     if (item is ConditionalJumpItemModel)
                     {
-                        if ((item as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpTypes.ItrJump)
+                        if ((item as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                         {
                             ReconnectIterJump(item);
                         }
@@ -1495,7 +1496,7 @@ namespace EditArea.Models
 
             if (droppedItem is ConditionalJumpItemModel)
             {
-                if ((droppedItem as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpTypes.ItrJump)
+                if ((droppedItem as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                 {
                     ReconnectIterJump(droppedItem);
                 }

@@ -1,6 +1,6 @@
 using Common;
 using Common.FileIO;
-using DataManager.ParameterData;
+using static DataManager.ParameterData;
 using EditArea.Models;
 using IFRegProtocol;
 using log4net;

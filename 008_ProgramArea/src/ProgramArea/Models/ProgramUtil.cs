@@ -115,7 +115,7 @@ namespace ProgramArea.Models
             foreach (var item in InternalProgCollection)
             {
                 var taskStatus = item.ProgModel.TaskStatus;
-                if (taskStatus != default(IFRegProtocol.FENROREXProtocol.TaskStatusType))
+                if (taskStatus.HasValue && taskStatus != default(IFRegProtocol.FENROREXProtocol.TaskStatusType))
                     runningCollection.Add(item);
             }
         }
@@ -607,7 +607,7 @@ namespace ProgramArea.Models
         }
         private static XMLOperationResult WriteUserDefinedItems(string prjFolderPath, bool IsSaveAs)
         {
-            if (string.IsNullOrWhiteSpace(prjFolderPath) || PrjFilePath.Trim().Length == 0)
+            if (string.IsNullOrWhiteSpace(prjFolderPath) || prjFolderPath.Trim().Length == 0)
                 return XMLOperationResult.ArgumentNullError;
 
             string path = null;
@@ -620,7 +620,7 @@ namespace ProgramArea.Models
                     if (udefItem != null && udefItem.IsValidDefinition)
                     {
                         path =
-                            $"{prjFolderPath}\\{StaticConstants.UserDefinedItemFileNameFormat}{udefItem.ProgramId}.xml";
+                            $"{prjFolderPath}\\{SelCommon.Constants.StaticConstants.UserDefinedItemFileNameFormat}{udefItem.ProgramId}.xml";
 
                         using (var sw = new StreamWriter(path, false, new UTF8Encoding(false)))
                         {
@@ -632,7 +632,7 @@ namespace ProgramArea.Models
                     {
                         // Remove the old files if the definition became invalid.
                         path =
-                            $"{PrjFolderPath}\\{StaticConstants.UserDefinedItemFileNameFormat}{udefItem.ProgramId}.xml";
+                            $"{prjFolderPath}\\{SelCommon.Constants.StaticConstants.UserDefinedItemFileNameFormat}{udefItem.ProgramId}.xml";
                         if (udefItem.IsModified)
                         {
                             if (File.Exists(path))
@@ -689,7 +689,7 @@ namespace ProgramArea.Models
             }
             for (int i = 0; i < RuntimeConstants.GetInstance().UserDefinedItemNum; i++)
             {
-                var progFilePath = $"{prjFolderPath}\\{StaticConstants.UserDefinedItemFileNameFormat}{(i + 1)}.xml";
+                var progFilePath = $"{prjFolderPath}\\{SelCommon.Constants.StaticConstants.UserDefinedItemFileNameFormat}{(i + 1)}.xml";
                 if (File.Exists(progFilePath))
                 {
                     if (projData.IsDefinedUserDefinedItem[i] == false)
@@ -778,7 +778,7 @@ namespace ProgramArea.Models
                     !EditAreaModel.UserDefinedItemArray[defIndex].IsValidDefinition)
                 {
                     MissingFileInfo t = new MissingFileInfo();
-                    t.MissingFileName = $"{StaticConstants.UserDefinedItemFileNameFormat}{(defIndex + 1)}.xml";
+                    t.MissingFileName = $"{SelCommon.Constants.StaticConstants.UserDefinedItemFileNameFormat}{(defIndex + 1)}.xml";
                     missFileCollection.MissingFileCollection.Add(t);
                     return XMLOperationResult.ParseError;
                 }

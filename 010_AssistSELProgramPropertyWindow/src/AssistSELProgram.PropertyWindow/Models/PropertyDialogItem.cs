@@ -469,7 +469,7 @@ namespace PropertyWindow.Models
                         //サブルーチンの選択処理項目変更
                         Ea.GetEvent<SelectedSubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(progNo, id));
                     }
-                    else
+                    else if (editType == EditAreaSubroutine.UserDefine)
                     {
                         //ユーザ定義項目の選択処理項目変更
                         Ea.GetEvent<SelectedUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(progNo, id));
@@ -479,11 +479,11 @@ namespace PropertyWindow.Models
             //Undo時
                 () =>
                 {
-                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    BackgroundDispatcher.BeginInvoke(new Action(() =>
                     {
                         //使用状況情報更新
                         UpdateUsageInfo();
-                    }), DispatcherPriority.Background);
+                    }));
 
                     //アイテムの情報が完了か未完了かを更新
                     UpdateIsCompletedSetting();

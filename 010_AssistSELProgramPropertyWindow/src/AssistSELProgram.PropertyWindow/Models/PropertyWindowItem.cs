@@ -275,7 +275,7 @@ namespace PropertyWindow.Models
                 if (sFailReason == EditAreaSubroutine.Subroutine)
                 {
                     Ea.GetEvent<SelectedSubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
-                } else
+                } else if (sFailReason == EditAreaSubroutine.UsrDefinedItem)
                 {
                     // Control to make only the changed item the selected state.
                     Ea.GetEvent<SelectedUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
@@ -356,10 +356,10 @@ namespace PropertyWindow.Models
 
                 UpdatePropertyLinkage(new ExpansionPropertyDataFormat(redoProp));
 
-                Application.Current.Dispatcher.BeginInvoke(new Action(() => 
+                BackgroundDispatcher.BeginInvoke(new Action(() => 
                 {
                     UpdateUsageInfo();
-                }), DispatcherPriority.Background);
+                }));
 
                 UpdateIsCompletedSetting();
 
@@ -578,7 +578,7 @@ namespace PropertyWindow.Models
                 }
                 else
                 {
-                    helper.UpdateItemState(ItemModelBase, EditAreaModel);
+                    helper.UpdateItemState(ItemModelBase, EditAreaModel, null);
                 }
             }
             catch (Exception ex)

@@ -2,7 +2,6 @@ using Common;
 using Common.DialogWindow.ViewModels;
 using Common.Globalization;
 using DataManager;
-using DataManager.TableModel;
 using EventAggregator;
 using Microsoft.Practices.Unity;
 using Prism.Commands;

@@ -23,6 +23,12 @@ namespace SelCommon.Enums
         /// User defined edit area.
         /// </summary>
         [Description("UserDef")]
-        UserDef
+        UserDef,
+
+        // 別版の綴り（010 プロパティウィンドウ/ダイアログ）
+        None = EditArea,
+        Diagram = EditArea,
+        UsrDefinedItem = UserDef,
+        UserDefine = UserDef,
     }
 }

@@ -23,6 +23,18 @@ namespace SelCommon.Enums
         /// From property dialog, open user define edit page.
         /// </summary>
         [Description("PropertyEdit, Edit user define from property editor.")]
-        PropertyEdit
+        PropertyEdit,
+
+        /// <summary>
+        /// Not editing a user definition.
+        /// </summary>
+        [Description("None, not editing a user definition")]
+        None,
+
+        /// <summary>
+        /// Names used by the program area's user-definition screen (part 008).
+        /// </summary>
+        EditUserDefinition = Create,
+        UserDepend = Edit
     }
 }

@@ -273,6 +273,7 @@ namespace Fenrorex.Sel.Property
                     case BasePropertyItemManagement.PropertyValue.EditingContent.COMMAND_MPLT:
                     case BasePropertyItemManagement.PropertyValue.EditingContent.COMMAND_TLMT:
                     case BasePropertyItemManagement.PropertyValue.EditingContent.COMMAND_INCP:
+                    case BasePropertyItemManagement.PropertyValue.EditingContent.COMMAND_SAVD:
                         if (dialog == null)
                         {
                             return outPropertyData;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Fenrorex.Sel.Command;
 using Fenrorex.Sel.Common.Events;
-using Fenrorex.Sel.Common.Logger;
 using Fenrorex.Sel.Common.Manager;
 using Fenrorex.Sel.Common.Utility;
 using Fenrorex.Sel.Data.Information;

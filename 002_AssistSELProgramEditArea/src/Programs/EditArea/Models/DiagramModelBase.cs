@@ -666,7 +666,7 @@ namespace EditArea.Models
                     case ItemModelBase.ItemCategories.ConditionalJump:
                         if (seq[i] is ConditionalJumpItemModel)
                         {
-                            if ((seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Then)
+                            if ((seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                                 hasThenRoute = true;
                             else
                                 hasLeaveRoute = true;
@@ -686,7 +686,7 @@ namespace EditArea.Models
                 var max = 1;
                 for (var i = 1; i < seq.Count - 1; i++)
                 {
-                    if (seq[i] is ConditionalJumpItemModel && ((seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Then))
+                    if (seq[i] is ConditionalJumpItemModel && ((seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate))
                     {
                         seq[i].Width = max = hasThen + 1;
                         continue;
@@ -712,7 +712,7 @@ namespace EditArea.Models
                         seq[i].Width = max = hasLeave + 1;
                         continue;
                     }
-                    if (seq[i] is ConditionalJumpItemModel && (seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Then)
+                    if (seq[i] is ConditionalJumpItemModel && (seq[i] as ConditionalJumpItemModel).JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                         continue;
 
                     if (hasLeave < seq[i].Width) hasLeave = seq[i].Width;

@@ -38,7 +38,7 @@ namespace EditArea.Models
                         ConditionalJumpItemModel dd = seq[i] as ConditionalJumpItemModel;
 
                         // if ($Cond1) IsEnd() else EndProg();の表現
-                        if (dd.JumpType == ConditionalJumpItemModel.ConditionalJumpParams.BreakFrm)
+                        if (dd.JumpType == ConditionalJumpItemModel.JumpItemTypes.Iterate)
                         {
                             // ループアイテムからMlineBreakピンは開始図形aかeに出ている。ので、aかeからBマイナスの情報分出しておく必要がある。
                             if ((seq[0] is ItemSequenceEdgeItemModel) && ((seq[0] as ItemSequenceEdgeItemModel).BlockEdgeItem is BlockStartModel))

@@ -678,7 +678,7 @@ namespace EditArea.Models
             bool wellDividedIntoGroups = true;
             foreach (var item in blockizedItemsIfSelected)
             {
-                if (item is BlockItemModel && (item as BlockItemModel).BlockType == BlockItemModel.ItemSequenceType.Normal)
+                if (item is BlockItemModel && (item as BlockItemModel).BlockType == BlockItemModel.BlockTypes.ProgramBlock)
                 {
                     return true;
                 }

@@ -67,7 +67,7 @@ namespace ProgramArea.OptionDialog.ViewModels
                 RaisePropertyChanged("DialogTestRunTabOption");
             }
         }
-        private OptionModel.RunStateOptionStatus _testRunTabOption = OptionModel.RunStateOptionStatus.DONT_SHOW;
+        private OptionModel.RunStateOptionStatus _testRunTabOption = OptionModel.RunStateOptionStatus.Undefined;
 
         /// <summary>
         /// OKボタンが押されたかどうかを取得します。

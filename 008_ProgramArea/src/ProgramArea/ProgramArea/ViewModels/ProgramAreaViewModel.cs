@@ -1,7 +1,7 @@
 using Common.DialogWindow.ViewModels;
 using Common.Globalization;
 using Common.Properties;
-using DataManager.ParameterData;
+using static DataManager.ParameterData;
 using EditArea.Attributes;
 using EditArea.Commands.FluentCommands.BaseClass;
 using EditArea.Constants;

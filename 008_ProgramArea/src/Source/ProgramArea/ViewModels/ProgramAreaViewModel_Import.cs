@@ -171,7 +171,7 @@ namespace ProgramArea.ViewModels
         {
             string selectedString = null;
             if(!choosers.ReadFileChooseLogic(ref selectedString, choosers.ShowZipFileReadChooser,
-                translatingMessageKey: "TitleProgramDataImport", extension: SelCommon.Constants.StaticConstants.ProgramExportFileExtention))
+                windowTitle: "TitleProgramDataImport", defaultExtention: SelCommon.Constants.StaticConstants.ProgramExportFileExtention))
             {
                 return;
             }

@@ -194,10 +194,9 @@ namespace ProgramList.Models
 			if (StartupData.CurrentSymbolRest <= 0 && string.IsNullOrEmpty(vm.Symbol))
 			{
 				_log.Debug(string.Format("CurrentSymbolRest: {0}", SelCommon.Models.StartupData.CurrentSymbolRest));
-				if (ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "ErrSymbolRest", "OkButton") == ReturnConfirmation.Ok)
-				{
-					return false;
-				}
+				// 一つボタンの警告: どの応答でも記号は受け付けない
+				ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "ErrSymbolRest", "OkButton");
+				return false;
 			}
 
 			// 記号が空のときに、空の記号を登録する
@@ -205,7 +204,7 @@ namespace ProgramList.Models
 				modifiedSymbol == string.Empty ||
 				modifiedSymbol.Length == 0)
 			{
-				var target = ProgramDataList.First(datum => datum.PrgNo == vm.ProgNo);
+				var target = ProgramDataList.FirstOrDefault(datum => datum.PrgNo == vm.ProgNo);
 
 				if (target == null)
 				{
@@ -220,10 +219,9 @@ namespace ProgramList.Models
 			string errorSymbol = CheckErrorSymbol(modifiedSymbol);
 			if (errorSymbol != null && errorSymbol.Length > 0)
 			{
-				if (ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "Message99", "OkButton", new[] { errorSymbol }) == ReturnConfirmation.Ok)
-				{
-					return false;
-				}
+				// 一つボタンの警告: どの応答でも記号は受け付けない
+				ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "Message99", "OkButton", new[] { errorSymbol });
+				return false;
 			}
 
 			// 記号の重複を確認
@@ -236,10 +234,9 @@ namespace ProgramList.Models
 				if (!string.IsNullOrWhiteSpace(itemData.Symbol) &&
 					itemData.Symbol.Equals(modifiedSymbol))
 				{
-					if (ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "Message11", "OkButton") == ReturnConfirmation.Ok)
-					{
-						return false;
-					}
+					// 一つボタンの警告: どの応答でも記号は受け付けない
+					ShowDialogWindow(MessageType.Warning, DefaultFocus.Ok, "ProgramListErrorTitle", "Message11", "OkButton");
+					return false;
 				}
 			}
 

@@ -208,7 +208,7 @@ namespace ProgramList.Views
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ValueEditor_EditModeEnded(object sender, EditModeEndedEventArgs e)
+        private void ValueEditor_EditModeEnded(object sender, Infragistics.Windows.Editors.Events.EditModeEndedEventArgs e)
         {
             // 編集イベント抑止
             ((ValueEditor)sender).EditModeEnded -= ValueEditor_EditModeEnded;

@@ -401,7 +401,16 @@ namespace Fenrorex.Sel.Property
             Text = 0,
             Num,
             Combo,
-            Check
+            Check,
+
+            // 別版の綴り（010 プロパティウィンドウ/ダイアログ）
+            FreeInput = Text,
+            TextBox = Text,
+            Numeric = Num,
+            ET_NUMBER = Num,
+            Enum = Combo,
+            WordWrapCombo = Combo,
+            Boolean = Check,
         }
 
         /// <summary>
@@ -413,6 +422,14 @@ namespace Fenrorex.Sel.Property
             NotEqual,
             GreaterThan,
             LessThan,
+
+            // 別版の綴り（010 プロパティウィンドウ/ダイアログ）
+            EQUAL = Equal,
+            NOT_EQUAL = NotEqual,
+            Greater = GreaterThan,
+            GREATER = GreaterThan,
+            Less = LessThan,
+            LESS = LessThan,
         }
         #endregion
     }

@@ -1,0 +1,196 @@
+// Stand-in for the Infragistics WPF DataPresenter members the program list (009) and the property window (010) use:
+// edit mode of a cell through its CellValuePresenter and a XamTextEditor (EditModeStarting may cancel; an accepted
+// edit writes the text into the data item and raises DataValueChanged), the active record, the records, the default
+// field layout, field auto-size (extent in characters), StartEditMode as a command, and FilterCell.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Input;
+using Infragistics.Windows.DataPresenter.Events;
+using Infragistics.Windows.Editors;
+
+namespace Infragistics.Windows.DataPresenter
+{
+    public partial class XamDataGrid
+    {
+        private readonly Dictionary<Cell, CellValuePresenter> presenters = new Dictionary<Cell, CellValuePresenter>();
+
+        public event EventHandler<EditModeStartingEventArgs> EditModeStarting;
+        public event EventHandler<EditModeStartedEventArgs> EditModeStarted;
+        public event EventHandler<EditModeEndedEventArgs> EditModeEnded;
+        public event EventHandler<DataValueChangedEventArgs> DataValueChanged;
+
+        /// <summary>The record of the active cell, else the record marked active.</summary>
+        public Record ActiveRecord => ActiveCell?.Record ?? records.FirstOrDefault(r => r.IsActive);
+
+        public IList<Record> Records => records.ToList<Record>();
+
+        public FieldLayout DefaultFieldLayout => new FieldLayout(records.FirstOrDefault()?.Cells.Select(c => c.Field));
+
+        internal IEnumerable<DataRecord> DataRecords => records;
+
+        public bool ExecuteCommand(RoutedCommand command)
+        {
+            if (command != DataPresenterCommands.StartEditMode || ActiveCell == null) return false;
+            return CellValuePresenter.FromCell(ActiveCell).Editor.StartEditMode();
+        }
+
+        internal CellValuePresenter GetPresenter(Cell cell)
+        {
+            if (!presenters.TryGetValue(cell, out var presenter)) presenters[cell] = presenter = new CellValuePresenter(this, cell);
+            return presenter;
+        }
+
+        internal bool OnEditModeStarting(Cell cell)
+        {
+            var args = new EditModeStartingEventArgs(cell);
+            EditModeStarting?.Invoke(this, args);
+            return !args.Cancel;
+        }
+
+        internal void OnEditModeStarted(Cell cell, ValueEditor editor) => EditModeStarted?.Invoke(this, new EditModeStartedEventArgs(cell, editor));
+
+        internal void OnEditModeEnded(Cell cell, ValueEditor editor, bool accepted)
+        {
+            if (accepted && cell.Field.SetValue(cell.Record.DataItem, editor.Text))
+                DataValueChanged?.Invoke(this, new DataValueChangedEventArgs(cell));
+            EditModeEnded?.Invoke(this, new EditModeEndedEventArgs(cell, editor, accepted));
+        }
+    }
+
+    public static class DataPresenterCommands
+    {
+        public static readonly RoutedCommand StartEditMode = new RoutedCommand("StartEditMode", typeof(DataPresenterCommands));
+    }
+
+    public partial class CellValuePresenter
+    {
+        private readonly Cell cell;
+
+        public CellValuePresenter() { }
+
+        internal CellValuePresenter(XamDataGrid grid, Cell cell)
+        {
+            this.cell = cell;
+            var editor = new XamTextEditor { Text = Convert.ToString(cell.Value) };
+            editor.CanStartEditMode = e => grid.OnEditModeStarting(cell);
+            editor.EditModeStarted += (s, e) => grid.OnEditModeStarted(cell, editor);
+            editor.EditModeEnded += (s, e) => grid.OnEditModeEnded(cell, editor, e.ChangesAccepted);
+            Editor = editor;
+            DataContext = cell.Record;
+        }
+
+        public static CellValuePresenter FromCell(Cell cell) => cell == null ? null : cell.Grid.GetPresenter(cell);
+
+        public ValueEditor Editor { get; }
+
+        public DataRecord Record => cell?.Record;
+
+        public Field Field => cell?.Field;
+
+        public bool IsActive => cell != null && cell.IsActive;
+
+        public bool IsSelected { get => cell != null && cell.IsSelected; set { if (cell != null) cell.IsSelected = value; } }
+
+        public bool IsInEditMode => Editor != null && Editor.IsInEditMode;
+    }
+
+    public partial class Cell
+    {
+        internal XamDataGrid Grid => grid;
+    }
+
+    public class FilterCell : Cell
+    {
+        internal FilterCell(XamDataGrid grid, DataRecord record, Field field) : base(grid, record, field) { }
+    }
+
+    public class FieldLayout
+    {
+        internal FieldLayout(IEnumerable<Field> fields) { Fields = (fields ?? Enumerable.Empty<Field>()).ToList(); }
+
+        public IList<Field> Fields { get; }
+    }
+
+    public class FieldSettings
+    {
+        public bool? DataValueChangedNotificationsActive { get; set; }
+    }
+
+    [Flags]
+    public enum FieldAutoSizeOptions { None = 0, Label = 1, DataCells = 2, All = Label | DataCells }
+
+    public enum FieldAutoSizeScope { Default, ViewableRecords, RecordsInView, AllRecords }
+
+    public partial class Field
+    {
+        public FieldSettings Settings { get; } = new FieldSettings();
+
+        /// <summary>The width (in characters) set by PerformAutoSize.</summary>
+        public double? Width { get; private set; }
+
+        /// <summary>The widest label or cell text of the field, in characters (every record counts as in view).</summary>
+        public double CalculateAutoSizeExtent(FieldAutoSizeOptions options, FieldAutoSizeScope scope)
+        {
+            var extent = options.HasFlag(FieldAutoSizeOptions.Label) ? Name.Length : 0;
+            if (options.HasFlag(FieldAutoSizeOptions.DataCells))
+                extent = grid.DataRecords.Select(r => Convert.ToString(GetValue(r.DataItem)).Length).Concat(new[] { extent }).Max();
+            return extent;
+        }
+
+        public void PerformAutoSize(FieldAutoSizeOptions options, FieldAutoSizeScope scope) => Width = CalculateAutoSizeExtent(options, scope);
+
+        /// <summary>Writes an edited text into the data item (converted to the property type); false if read-only.</summary>
+        internal bool SetValue(object dataItem, string text)
+        {
+            if (!property.CanWrite) return false;
+            var converter = TypeDescriptor.GetConverter(property.PropertyType);
+            property.SetValue(dataItem, property.PropertyType == typeof(object) ? text : converter.ConvertFromString(text));
+            return true;
+        }
+    }
+}
+
+namespace Infragistics.Windows.DataPresenter.Events
+{
+    public partial class EditModeStartingEventArgs : EventArgs
+    {
+        public EditModeStartingEventArgs(Cell cell) { Cell = cell; }
+
+        public Cell Cell { get; }
+
+        public bool Cancel { get; set; }
+    }
+
+    public partial class EditModeStartedEventArgs : EventArgs
+    {
+        public EditModeStartedEventArgs(Cell cell, Editors.ValueEditor editor) { Cell = cell; Editor = editor; }
+
+        public Cell Cell { get; }
+
+        public Editors.ValueEditor Editor { get; }
+    }
+
+    public partial class EditModeEndedEventArgs : EventArgs
+    {
+        public EditModeEndedEventArgs(Cell cell, Editors.ValueEditor editor, bool changesAccepted) { Cell = cell; Editor = editor; ChangesAccepted = changesAccepted; }
+
+        public Cell Cell { get; }
+
+        public Editors.ValueEditor Editor { get; }
+
+        public bool ChangesAccepted { get; }
+    }
+
+    public partial class DataValueChangedEventArgs : EventArgs
+    {
+        public DataValueChangedEventArgs(Cell cell) { Cell = cell; }
+
+        public Cell Cell { get; }
+
+        public Field Field => Cell.Field;
+
+        public object Value => Cell.Value;
+    }
+}
