@@ -1,7 +1,8 @@
 // Stand-in for the Infragistics WPF DataPresenter members the program list (009) and the property window (010) use:
-// edit mode of a cell through its CellValuePresenter and a XamTextEditor (EditModeStarting may cancel; an accepted
-// edit writes the text into the data item and raises DataValueChanged), the active record, the records, the default
-// field layout, field auto-size (extent in characters), StartEditMode as a command, and FilterCell.
+// edit mode of a cell through its CellValuePresenter and a XamTextEditor (EditModeStarting may cancel, EditModeEnding
+// may refuse the changes; an accepted edit writes the text into the data item and raises DataValueChanged), the
+// active record, the records, the default field layout, field auto-size (extent in characters), StartEditMode as a
+// command, and FilterCell.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,6 +19,7 @@ namespace Infragistics.Windows.DataPresenter
 
         public event EventHandler<EditModeStartingEventArgs> EditModeStarting;
         public event EventHandler<EditModeStartedEventArgs> EditModeStarted;
+        public event EventHandler<EditModeEndingEventArgs> EditModeEnding;
         public event EventHandler<EditModeEndedEventArgs> EditModeEnded;
         public event EventHandler<DataValueChangedEventArgs> DataValueChanged;
 
@@ -51,6 +53,13 @@ namespace Infragistics.Windows.DataPresenter
 
         internal void OnEditModeStarted(Cell cell, ValueEditor editor) => EditModeStarted?.Invoke(this, new EditModeStartedEventArgs(cell, editor));
 
+        internal bool OnEditModeEnding(Cell cell, ValueEditor editor, bool accept)
+        {
+            var args = new EditModeEndingEventArgs(cell, editor, accept);
+            EditModeEnding?.Invoke(this, args);
+            return args.AcceptChanges;
+        }
+
         internal void OnEditModeEnded(Cell cell, ValueEditor editor, bool accepted)
         {
             if (accepted && cell.Field.SetValue(cell.Record.DataItem, editor.Text))
@@ -76,6 +85,7 @@ namespace Infragistics.Windows.DataPresenter
             var editor = new XamTextEditor { Text = Convert.ToString(cell.Value) };
             editor.CanStartEditMode = e => grid.OnEditModeStarting(cell);
             editor.EditModeStarted += (s, e) => grid.OnEditModeStarted(cell, editor);
+            editor.EndingEditMode = accept => grid.OnEditModeEnding(cell, editor, accept);
             editor.EditModeEnded += (s, e) => grid.OnEditModeEnded(cell, editor, e.ChangesAccepted);
             Editor = editor;
             DataContext = cell.Record;
@@ -170,6 +180,18 @@ namespace Infragistics.Windows.DataPresenter.Events
         public Cell Cell { get; }
 
         public Editors.ValueEditor Editor { get; }
+    }
+
+    public partial class EditModeEndingEventArgs : EventArgs
+    {
+        public EditModeEndingEventArgs(Cell cell, Editors.ValueEditor editor, bool acceptChanges) { Cell = cell; Editor = editor; AcceptChanges = acceptChanges; }
+
+        public Cell Cell { get; }
+
+        public Editors.ValueEditor Editor { get; }
+
+        /// <summary>Whether the edited value is written into the data item.</summary>
+        public bool AcceptChanges { get; set; }
     }
 
     public partial class EditModeEndedEventArgs : EventArgs

@@ -1,5 +1,6 @@
 // Stand-in for Infragistics WPF XamTextEditor and the edit-mode members of ValueEditor (Infragistics.Windows.Editors):
-// StartEditMode keeps the text, EndEditMode(accept, force) keeps or restores it and raises EditModeEnded.
+// StartEditMode keeps the text, EndEditMode(accept, force) keeps or restores it (as the owner decides) and raises
+// EditModeEnded.
 using System;
 
 namespace Infragistics.Windows.Editors
@@ -16,6 +17,10 @@ namespace Infragistics.Windows.Editors
 
         /// <summary>Asked before edit mode starts; returning false cancels it (the grid's EditModeStarting).</summary>
         internal Func<ValueEditor, bool> CanStartEditMode;
+
+        /// <summary>Asked before edit mode ends, with whether the changes are accepted; answers whether they are kept
+        /// (the grid's EditModeEnding).</summary>
+        internal Func<bool, bool> EndingEditMode;
 
         public event EventHandler<Events.EditModeStartedEventArgs> EditModeStarted;
 
@@ -36,6 +41,7 @@ namespace Infragistics.Windows.Editors
         {
             if (!IsInEditMode) return;
             IsInEditMode = false;
+            if (EndingEditMode != null) acceptChanges = EndingEditMode(acceptChanges);
             if (!acceptChanges) Text = textBeforeEdit;
             EditModeEnded?.Invoke(this, new Events.EditModeEndedEventArgs(acceptChanges));
         }

@@ -1,20 +1,15 @@
 using System;
 using System.Reflection;
 using ControllerStandIn;
-using Microsoft.Practices.Unity;
 using NamedPipeClient;
-using Prism.Events;
-using Prism.Regions;
 using SelCommon.Models;
 
 namespace AssistSELProgram.Tests.ProgramArea
 {
-    /// <summary>The controller stand-in on a pipe of the test's own name, and a container as the start fills it.</summary>
+    /// <summary>The controller stand-in on a pipe of the test's own name, connected as the start connects its SelCommand.</summary>
     internal sealed class PaStandIn : IDisposable
     {
         public readonly ControllerState State = new ControllerState();
-        public readonly UnityContainer Container = new UnityContainer();
-        public readonly Prism.Events.EventAggregator Ea = new Prism.Events.EventAggregator();
         private readonly PipeServer server;
 
         public PaStandIn(string name)
@@ -23,11 +18,8 @@ namespace AssistSELProgram.Tests.ProgramArea
             var pipe = "selpa" + Environment.ProcessId + name;
             server = new PipeServer(pipe, State);
             ResetPipeClient();
-            Container.RegisterInstance(new SelCommand.SelCommand(pipe, 10));
-            Container.RegisterInstance<IEventAggregator>(Ea);
-            Container.RegisterInstance<IRegionManager>(null);   // the regions are WPF; the ribbon finds no program area
-            Container.RegisterInstance(new ExecuteProgramInfo(Ea));
-            Container.RegisterInstance<BusyIndicatorManager>(null);   // WPF; callers use it as bim?.Start()
+            if (!new SelCommand.SelCommand(pipe, 10).Initialize()) throw new InvalidOperationException("pipe");
+            StartupData.IsConnectController = true;
         }
 
         /// <summary>007 keeps one static pipe client: another test's connection (or a latched fatal error) must not carry over.</summary>

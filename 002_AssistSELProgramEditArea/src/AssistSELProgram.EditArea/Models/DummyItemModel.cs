@@ -59,6 +59,7 @@ namespace EditArea.Models
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
+            info.AddValue("IsLeavConnectorDummy", IsLeavConnectorDummy);
         }
 
         /// <summary>
@@ -69,7 +70,7 @@ namespace EditArea.Models
         public DummyItemModel(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            this.IsLeavConnectorDummy = IsLeavConnectorDummy;
+            this.IsLeavConnectorDummy = info.GetBoolean("IsLeavConnectorDummy");
             this.ItemCategory = ItemCategories.DummyItem;
             this.Width = 1;
             this.Height = 1;

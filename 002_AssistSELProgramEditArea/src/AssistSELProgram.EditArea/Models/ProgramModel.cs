@@ -96,10 +96,11 @@ namespace EditArea.Models
             {
                 loaded = (BreakPointModel)new XmlSerializer(typeof(BreakPointModel)).Deserialize(stream);
             }
+            // IDは読み込み時に振り直されるので、GUIDでアイテムを探す
             foreach (var bp in loaded.BP)
             {
                 var item = FindItem(bp);
-                if (item != null && (bp.ItemGuid == Guid.Empty || bp.ItemGuid == item.ItemGUID) && BreakPoints.Add(bp))
+                if (item != null && BreakPoints.Add(new RoutineAndItem(bp.Routine, item.Id, item.ItemGUID)))
                 {
                     item.IsBreakPointSet = true;
                 }
@@ -115,7 +116,9 @@ namespace EditArea.Models
         private ItemModelBase FindItem(RoutineAndItem ri)
         {
             ItemModelBase item = null;
-            Routine(ri.Routine)?.IdDictionary.TryGetValue(ri.ItemId, out item);
+            var routine = Routine(ri.Routine);
+            if (routine != null && ri.ItemGuid != Guid.Empty) return routine.IdDictionary.Values.FirstOrDefault(i => i.ItemGUID == ri.ItemGuid);
+            routine?.IdDictionary.TryGetValue(ri.ItemId, out item);
             return item;
         }
         #endregion
@@ -174,11 +177,9 @@ namespace EditArea.Models
 
         private static RoutineAndItem GetRoutineAndItem(StepDataGenerator gen, int stepNumber)
         {
-            var first = gen.FirstStepNumToItemIdDictionary.Keys.Where(k => k <= stepNumber).DefaultIfEmpty(-1).Max();
-            if (first < 0) return null;
-            var ri = gen.FirstStepNumToItemIdDictionary[first];
-            int last;
-            return gen.ItemIdToLastStepNumDictionary.TryGetValue(ri, out last) && last >= stepNumber ? ri : null;
+            // 各アイテムの行は連続し、その最後の行で引ける（IF/ELSE/SLCTの分岐行は1行ずつ）
+            var last = gen.StepNumToItemIdDictionary.Keys.Where(k => k >= stepNumber).DefaultIfEmpty(-1).Min();
+            return stepNumber > 0 && last > 0 ? gen.StepNumToItemIdDictionary[last] : null;
         }
 
         public int? GetFirstStepOfItem(RoutineAndItem routineAndItem)
@@ -214,7 +215,7 @@ namespace EditArea.Models
             retNextOfExSR = new short[0];
             var ri = GetRoutineAndItem(gen, currentStepNo);
             if (ri == null) return null;
-            if (currentStepNo < gen.ItemIdToLastStepNumDictionary[ri]) return new[] { Translate(gen, currentStepNo + 1) };
+            if (!gen.StepNumToItemIdDictionary.ContainsKey(currentStepNo)) return new[] { Translate(gen, currentStepNo + 1) };
 
             var diagram = Routine(ri.Routine);
             var item = diagram.IdDictionary[ri.ItemId];
@@ -223,7 +224,11 @@ namespace EditArea.Models
                 && (item as BlockStartModel).ParentNode.BlockType != BlockItemModel.BlockTypes.SubroutineBlock)
             {
                 var block = (item as BlockStartModel).ParentNode;
-                foreach (var seq in block.branch) nextItems.Add(seq.Count > 2 ? seq[1] : block.blockEndItem);
+                var ownLines = gen.StepNumToItemIdDictionary.Where(kv => kv.Value.Routine == ri.Routine && kv.Value.ItemId == ri.ItemId).Select(kv => kv.Key);
+                if (block.BlockType == BlockItemModel.BlockTypes.IfBlock && currentStepNo == ownLines.Max())
+                    nextItems.Add(block.blockEndItem);   // ELSE: THEN分岐の終わりからEDIFへ
+                else
+                    foreach (var seq in block.branch) nextItems.Add(seq.Count > 2 ? seq[1] : block.blockEndItem);
                 if (block.BlockType == BlockItemModel.BlockTypes.LoopBlock) nextItems.Add(Following(diagram, block));
             }
             else if (item is BlockEndModel)

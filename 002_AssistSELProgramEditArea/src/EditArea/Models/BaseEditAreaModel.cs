@@ -2497,6 +2497,7 @@ namespace EditArea.Models
                 {
                     string message = String.Format("1st property of EXSR is NOT a subroutine number; value was \"{0}\"", pdList[0].PropertyValue.ToString());
                     LOG.Debug(message);
+                    return;
                 }
                 ifLoopLevel = (Program as ProgramModel).Subroutines[subNum].IfAndLoopNestDepth;
                 selectLevel = (Program as ProgramModel).Subroutines[subNum].SelectNestDepth;

@@ -55,6 +55,8 @@ namespace EditArea.Models
                 throw new Exception(msg);
             }
 
+            // 指定が無ければプログラムの該当サブルーチンを使う（スロットをnullで上書きしない）
+            Subr = Subr ?? (editArea.Program as ProgramModel)?.Subroutines[SubroutineIdNum];
             SubroutineEditAreaModel new_model = new SubroutineEditAreaModel(Subr, SubroutineIdNum, IsDeserializedModel);
 
             // set program's attribute

@@ -100,7 +100,7 @@ namespace EditArea.Models
             {
                 foreach (ItemModelBase removed in e.OldItems)
                 {
-                    if (removed.ItemInstance != null)
+                    if (removed.ItemInstance != null && !Program._UndoManager.IsPerformingUndo && !Program._UndoManager.IsPerformingRedo) // Undo/Redoでは登録したデリゲートが更新する
                     {
                         helper.DeleteUsageInfo(removed, this.ThisSubroutine.parent.ProgramId);
                     }
@@ -115,7 +115,7 @@ namespace EditArea.Models
             {
                 foreach (ItemModelBase added in e.NewItems)
                 {
-                    if (added.ItemInstance != null)
+                    if (added.ItemInstance != null && !Program._UndoManager.IsPerformingUndo && !Program._UndoManager.IsPerformingRedo)
                     {
                         helper.AddUsageInfo(added, this.ThisSubroutine.parent.ProgramId);
                     }
@@ -267,7 +267,7 @@ namespace EditArea.Models
                 // add usage
                 if (item.ItemInstance != null)
                 {
-                    helper.AddUsageInfo(item, Program.ProgramId);
+                    helper.AddUsageInfo(item, ThisSubroutine.parent.ProgramId);
                 }
                 // add sequence dictionary
                 if (seqModel != null && !Program.SequenceDictionary.ContainsKey(item.Id))
@@ -303,7 +303,7 @@ namespace EditArea.Models
                  // delete from usage information
                  if(item.ItemInstance != null)
                  {
-                     helper.DeleteUsageInfo(item, Program.ProgramId);
+                     helper.DeleteUsageInfo(item, ThisSubroutine.parent.ProgramId);
                  }
                  // delete from sequence dictionary
                  Program.SequenceDictionary.Remove(item.Id);

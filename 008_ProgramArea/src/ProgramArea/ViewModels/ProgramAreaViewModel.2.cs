@@ -163,7 +163,7 @@ namespace ProgramArea.ViewModels
 
             if (outDeleteDefined == ReturnUserDefDelete.Delete)
             {
-                this.DeleteUserDefined(string.Format("{0}{1}", "UDEF", editedModel.ProgramId), editedModel.UserItemName, false);
+                this.DeleteUserDefined(string.Format("{0}{1}", "UDEF", editedModel.ProgramId - 1), editedModel.UserItemName, false);
             }
         }
 

@@ -773,7 +773,7 @@ namespace ProgramArea.ViewModels
         /// <param name="value">Information of the program model</param>
         private void ReceiveShowDetailHelpRequest(EventAggregator.ShowDetailHelpValue value)
         {
-            if (value.EditType == EditType.TOUCH.ToString())
+            if (value.EditType == EditType.Program.ToString())
             {
                 Prism.Interactivity.InteractionRequest.Confirmation confirmationMessage = new Prism.Interactivity.InteractionRequest.Confirmation
                 {

@@ -88,7 +88,7 @@ namespace EditArea.Models
             {
                 foreach (ItemModelBase item in e.OldItems)
                 {
-                    if (item.ItemInstance != null || item is UserDefinedItemInstanceModel)
+                    if ((item.ItemInstance != null || item is UserDefinedItemInstanceModel) && !Program._UndoManager.IsPerformingUndo && !Program._UndoManager.IsPerformingRedo) // Undo/Redoでは登録したデリゲートが更新する
                     {
                         helper.DeleteUsageInfo(item, Program.ProgramId);
                     }
@@ -103,7 +103,7 @@ namespace EditArea.Models
             {
                 foreach (ItemModelBase item in e.NewItems)
                 {
-                    if (item.ItemInstance != null || item is UserDefinedItemInstanceModel)
+                    if ((item.ItemInstance != null || item is UserDefinedItemInstanceModel) && !Program._UndoManager.IsPerformingUndo && !Program._UndoManager.IsPerformingRedo) // Undo/Redoでは登録したデリゲートが更新する
                     {
                         helper.AddUsageInfo(item, Program.ProgramId);
                     }

@@ -91,7 +91,7 @@ namespace ProgramArea.ViewModels
                 _model.PropertyChanged -= MergeModel_PropertyChanged;
             }
 
-            if (this.SymbolList == null && this.SymbolList.Count == 0)
+            if (this.SymbolList == null || this.SymbolList.Count == 0)
             {
                 return;
             }

@@ -175,7 +175,7 @@ namespace ProgramArea.ViewModels
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="NotifyCollectionChangedEventArgs" /> instance containing the event data.</param>
-        private void Items_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        private void CollectionChanged_ProgramList(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
              IsOpenProject = ProgramListVM?.Items?.Any() == true;
         }

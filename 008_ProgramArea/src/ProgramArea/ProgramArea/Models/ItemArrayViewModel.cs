@@ -102,6 +102,29 @@ namespace ProgramArea.Models
             }
         }
 
+        /// <summary>
+        /// コントローラ上の実行状態
+        /// </summary>
+        public enum ActualExecuteMode { Stop, Run, Pause }
+
+        /// <summary>
+        /// タスク状態から見た実行状態
+        /// </summary>
+        public ActualExecuteMode ExecuteMode =>
+            ProgModel?.TaskStatus == TaskStatusType.Run ? ActualExecuteMode.Run
+            : ProgModel?.TaskStatus == TaskStatusType.Pause ? ActualExecuteMode.Pause : ActualExecuteMode.Stop;
+
+        /// <summary>
+        /// タブの付加情報（TabTag）
+        /// </summary>
+        public object Tag { get; set; } = new TabTag();
+
+        /// <summary>
+        /// プログラム名・タブ名（プログラム番号）
+        /// </summary>
+        public string ProgramName => ProgNo;
+        public string TabName => ProgNo;
+
         #endregion publicプロパティ
 
         #region コンストラクタ

@@ -16,7 +16,7 @@ namespace ProgramArea.ViewModels
 {
     public partial class ProgramAreaViewModel : Common.DialogWindow.ViewModels.DialogWindowBaseViewModel
     {
-        private async void SwitchMode(int[] excludeProgramNo)
+        private async void SwitchToRunMode(params int[] excludeProgramNo)
         {
             if (!this.switchToEditModeCompleted.IsSet)
             {
@@ -159,7 +159,7 @@ namespace ProgramArea.ViewModels
             return result.Result;
         }
 
-        private async Task<TaskStatus> GetTaskStatus(ProgramModel programModel, List<TaskStatus> taskStatusList = null)
+        private async Task<TaskStatus> GetProgramTaskStatus(ProgramModel programModel, List<TaskStatus> taskStatusList = null)
         {
             if (taskStatusList == null)
             {

@@ -912,7 +912,7 @@ namespace ProgramArea.ViewModels
         /// </summary>
         private async void ExecuteTransferAllProgramCommand()
         {
-            await this.TransferAll();
+            await this.AllProgramTransferOtherOwner();
         }
 
         /// <summary>

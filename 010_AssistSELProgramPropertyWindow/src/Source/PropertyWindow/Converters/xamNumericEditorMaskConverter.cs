@@ -90,7 +90,7 @@ namespace PropertyWindow.Converters
             int cInt = (int)Math.Truncate(cNum);
 
             //整数桁数の取得
-            int cIntLength = cInt.ToString().Length;
+            int cIntLength = Math.Abs(cInt).ToString().Length;
 
             return cIntLength;
         }

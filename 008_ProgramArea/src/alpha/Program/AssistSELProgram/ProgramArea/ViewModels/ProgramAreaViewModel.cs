@@ -168,13 +168,13 @@ namespace ProgramArea.ViewModels
             ProgramListVM = new ProgramListViewModel(_ea, _progAreaData.ProgramListData);
 
             // Set ItemToolBoxViewModel
-            ToolBoxViewModel = new ItemToolBoxViewModel(EditType.PROGRAM, container, ea, null, DeleteUserDefined, EditUserDefined, ExpandUserDefined);
+            ToolBoxViewModel = new ItemToolBoxViewModel(EditType.Program, container, ea, null, DeleteUserDefined, EditUserDefined, ExpandUserDefined);
 
             // Set PropertyWindowViewModel
-            PropertyWindowViewModel = new PropertyWindowViewModel(EditType.PROGRAM, new PropertyWindowItem(), ea);
+            PropertyWindowViewModel = new PropertyWindowViewModel(EditType.Program, new PropertyWindowItem(), ea);
 
             // Set HelpViewModel
-            HelpViewModel = container.Resolve<HelpViewModel>(new ParameterOverride("editType", EditType.PROGRAM));
+            HelpViewModel = container.Resolve<HelpViewModel>(new ParameterOverride("editType", EditType.Program));
             #endregion
 
             // Initialize DelegateCommand used in ribbonArea

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using EditArea.Constants;
+using EditArea.Models;
+using Fenrorex.Sel.Property;
+using Fenrorex.Common.SelFunctionBlock.Management.CommonDefine;
+using ProgramArea.Models;
+using SelCommon.Models;
+
+namespace AssistSELProgram.Tests.ProgramArea
+{
+    // What the start and the program area's view model set up before the project files are used.
+    internal static class Pa
+    {
+        static Pa()
+        {
+            StartupData.MasterControllerNum = "17";   // RSEL
+            DataManager.ParameterData.DataManagementInstance.InitializeMagangementData(TypeController.RSEL);
+            RuntimeConstants.SetInstance(2, 1, 20, 25);
+        }
+
+        /// <summary>The program area's data joined to FileIO and the program list (ProgramAreaViewModel's constructor), a fresh project folder.</summary>
+        internal static ProgramAreaData Area(out string projectFile)
+        {
+            var area = new ProgramAreaData();
+            var ea = new Prism.Events.EventAggregator();
+            new FileIO(ea, area);
+            new ProgramList.ViewModels.ProgramListViewModel(ea, area.ProgramListData);
+            var dir = Path.Combine(Path.GetTempPath(), "pa" + Guid.NewGuid().ToString("N"), "Project1");
+            Directory.CreateDirectory(dir);
+            projectFile = Path.Combine(dir, FileIO.ProjectFileName);
+            return area;
+        }
+
+        /// <summary>New project as ProgramAreaViewModel.NewCreate does it, with program 1 open in a tab.</summary>
+        internal static ItemArrayInfo NewProject(ProgramAreaData area, string projectFile)
+        {
+            FileIO.SetPrjFilePath(projectFile);
+            if (FileIO.CreatePrj() != null) throw new InvalidOperationException("CreatePrj");
+            var item = area.OpenEditArea("Prg1");
+            FileIO.InternalProgCollection.Add(item);
+            area.ProgramListData.ChangeIsRead("Prg1", true);
+            return item;
+        }
+
+        /// <summary>Program 1 with one complete TIMW, as the edit area holds it; returns the TIMW.</summary>
+        internal static ItemModelBase Program(out ProgramModel program, string seconds = "2")
+        {
+            var ea = new EditAreaModel(null, 1, false);
+            ea.Program.UpdateNestLevelInfo(ea.Program.ProgramBlock.branch[0], 0, 0);
+            ea.Program.UpdateGridCoordinate();
+            ea.BuildNodeCollectionFromModel();
+            ea.BuildConnectorCollectionFromModel();
+            var timw = ea.Program.IdDictionary[ea.ExecuteDropFromToolbox("TIMW", ea.ConnectorCollection.First(k => k.toItem.ItemType == "EDPD"))];
+            timw.ItemInstance.SetPropertyData(new Collection<PropertyData> { new PropertyData("TypeInputData", "0"), new PropertyData("DirectValue", seconds) });
+            timw.IsItemPropertyCompleted = true;
+            program = (ProgramModel)ea.Program;
+            return timw;
+        }
+
+        internal static bool Open(string projectFile, out MissingFileDialogItem missing)
+        {
+            string unknown = null, illegal = null;
+            return FileIO.ReadPrj(projectFile, out missing, ref unknown, ref illegal, out _, out _, out _);
+        }
+    }
+}
