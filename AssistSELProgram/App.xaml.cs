@@ -32,6 +32,8 @@ namespace AssistSELProgram
             Thread.CurrentThread.CurrentUICulture = culture;
 
             RunTimeConstants.SetInstance();
+            // the edit area's variable limits (nest of IF/loop, nest of SELECT, subroutines, user-defined items)
+            EditArea.Constants.RuntimeConstants.SetInstance(15, 8, 20, 25);
             OptionModel.loadXMLfile();
 
             new Bootstrapper().Run();

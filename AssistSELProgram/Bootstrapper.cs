@@ -27,7 +27,13 @@ namespace AssistSELProgram
             catalog.AddModule(typeof(Monitor.Modules.IntegerVariableMonitorModule));
             catalog.AddModule(typeof(Monitor.Modules.RealNumberVariableMonitorModule));
             catalog.AddModule(typeof(Ribbon.RibbonModule));
+            // the program area (part 008): ProgramAreaView into ProgramAreaRegion, holding the other parts' regions
+            catalog.AddModule(typeof(ProgramArea.ProgramAreaModule));
+            catalog.AddModule(typeof(ProgramArea.UserDefinition.UserProgramAreaModule));
             catalog.AddModule(typeof(ProgramList.ProgramListModule));
+            // the edit areas (part 002): views into EditAreaRegion / SubroutineRegion of the program area's view
+            catalog.AddModule(typeof(EditArea.Modules.EditAreaModule));
+            catalog.AddModule(typeof(EditArea.Modules.SubroutineModule));
         }
 
         protected override void ConfigureContainer()
@@ -68,6 +74,8 @@ namespace AssistSELProgram
             var shellViewModel = new ViewModels.ShellViewModel();
             shellViewModel.ShowValueUpadateErrorDialogRequest.Raised += (s, e) => Monitor.Views.Dialog.ValueUpdateErrorDialog.Show(e);
             ((Window)Shell).DataContext = shellViewModel;
+            // the message dialogs of the view models (Common's DialogWindowBaseViewModel.ShowDialogWindow)
+            Common.DialogWindow.ViewModels.DialogWindowBaseViewModel.ShowSelectDialogWindowRequest.Raised += (s, e) => Common.DialogWindow.Views.DialogWindowView.Show(e);
             Application.Current.MainWindow = (Window)Shell;
             Application.Current.MainWindow.Show();
         }

@@ -1,2 +1,38 @@
-// Namespaces the files of part 008 import (using) whose types they do not use; none of them exists elsewhere.
+// Namespaces the files of part 008 import (using) without using a type of them; none of them is in the first commit
+// (the EditArea.* ones may come with part 002's views). Each holds a marker so that the imports compile.
+namespace DataManager.Models { internal static class NamespaceMarker { } }
+namespace DataManager.Usecases { internal static class NamespaceMarker { } }
+namespace DataManager.ViewModels { internal static class NamespaceMarker { } }
+namespace EditArea.Attributes { internal static class NamespaceMarker { } }
+namespace EditArea.Commands.FluentCommands.BaseClass { internal static class NamespaceMarker { } }
+namespace EditArea.Controls { internal static class NamespaceMarker { } }
+namespace EditArea.Controls.Interfaces { internal static class NamespaceMarker { } }
 namespace EditArea.Define { internal static class NamespaceMarker { } }
+namespace EditArea.Dialog.Popup.ViewModels { internal static class NamespaceMarker { } }
+namespace EditArea.Enums { internal static class NamespaceMarker { } }
+namespace EditArea.Exceptions { internal static class NamespaceMarker { } }
+namespace EditArea.Extensions { internal static class NamespaceMarker { } }
+namespace EditArea.ItemIcon.ViewModels { internal static class NamespaceMarker { } }
+namespace EditArea.LadderGraph.Exceptions { internal static class NamespaceMarker { } }
+namespace EditArea.Models.Tools { internal static class NamespaceMarker { } }
+namespace EditArea.Resources { internal static class NamespaceMarker { } }
+namespace EditArea.Services { internal static class NamespaceMarker { } }
+namespace EditArea.Startup { internal static class NamespaceMarker { } }
+namespace EditArea.Undo { internal static class NamespaceMarker { } }
+namespace EditArea.Undo.OperationUnit { internal static class NamespaceMarker { } }
+namespace EditArea.ViewModels.Extensions { internal static class NamespaceMarker { } }
+namespace ErrorCheck.Model { internal static class NamespaceMarker { } }
+namespace IFRegProtocol.Command.Program { internal static class NamespaceMarker { } }
+namespace ProgramArea.AssistProgramCommand { internal static class NamespaceMarker { } }
+namespace ProgramArea.Selecting { internal static class NamespaceMarker { } }
+namespace ProgramArea.Service { internal static class ProgramService { } }
+namespace ProgramArea.UseControl { internal static class NamespaceMarker { } }
+namespace ProgramArea.Usecases.CloseProject { internal static class NamespaceMarker { } }
+namespace ProgramArea.Usecases.CreateUserDefItem { internal static class NamespaceMarker { } }
+namespace ProgramArea.Usecases.EditUserDefInstance { internal static class NamespaceMarker { } }
+namespace ProgramArea.Utility { internal static class NamespaceMarker { } }
+namespace ProgramList.ProgramTreeArea.Models { internal static class NamespaceMarker { } }
+namespace SelCommand.Constants { internal static class NamespaceMarker { } }
+namespace SelCommand.ViewModels { internal static class NamespaceMarker { } }
+namespace SelFunctionBlock.ViewModels.InstanceEditor { internal static class NamespaceMarker { } }
+namespace ToolBox.ViewModelsConnectingData { internal static class NamespaceMarker { } }

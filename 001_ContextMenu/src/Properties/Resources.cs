@@ -42,6 +42,8 @@ namespace Common.Properties
         public static string OpenProjectDialogTitle => ResourceManager.GetString("OpenProjectDialogTitle", Culture);
         public static string MessageUserDefinedImportResultExpand => ResourceManager.GetString("MessageUserDefinedImportResultExpand", Culture);
         public static string MessageUserDefinedImportResultRename => ResourceManager.GetString("MessageUserDefinedImportResultRename", Culture);
+        public static string MessageUserDefinedImportResultSuccess => ResourceManager.GetString("MessageUserDefinedImportResultSuccess", Culture);
+        public static string UserDefImportNone => ResourceManager.GetString("UserDefImportNone", Culture);
         public static string EditModeRibbon => ResourceManager.GetString("EditModeRibbon", Culture);
         public static string RunModeRibbon => ResourceManager.GetString("RunModeRibbon", Culture);
         public static string SwitchTraceModeOffRibbon => ResourceManager.GetString("SwitchTraceModeOffRibbon", Culture);

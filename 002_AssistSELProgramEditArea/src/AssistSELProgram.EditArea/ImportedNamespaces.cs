@@ -10,17 +10,3 @@ namespace Fenrorex.Sel.Data { internal static class NamespaceMarker { } }
 namespace Fenrorex.Sel.Data.Information { internal static class NamespaceMarker { } }
 namespace Fenrorex.Sel.DataMgmt { internal static class NamespaceMarker { } }
 namespace Infragistics.Collections { internal static class NamespaceMarker { } }
-
-namespace Fenrorex.Sel.Common
-{
-    /// <summary>
-    /// StepDataGenerator が使うロガー（Common.Logger と同じもの）
-    /// </summary>
-    public static class Logger
-    {
-        public static log4net.ILog GetLogger()
-        {
-            return global::Common.Logger.GetLogger();
-        }
-    }
-}

@@ -85,7 +85,7 @@ namespace ProgramArea.ViewModels
                 //エラーの場合はダイアログを表示。
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    ShowDialogWindow(MessageType.Error, DefaultFocus.OK, "ProgramErrTitle", "ProgramErrMessage", "OkButton", model.ProgramId.ToString(), errstr);
+                    ShowDialogWindow(MessageType.Error, DefaultFocus.OK, "ProgramErrTitle", "ProgramErrMessage", "OkButton", new[] { model.ProgramId.ToString(), errstr });
                     if (itemModel is not null)
                     {
                         //アイテム上のエラーアイコンを消す
@@ -184,7 +184,7 @@ namespace ProgramArea.ViewModels
             //次ステップで停止したか
             if (!await programModel.WaitStepRun(currentStepNo))
             {
-                DisplayCommandError(new ErrorData(CommandType.PrepareForContinuousExecution));
+                DisplayCommandError(new IFRegProtocol.ErrorData(IFRegProtocol.CommandType.StepRun, IFRegProtocol.ErrorType.Unknown));
                 return false;
             }
 
@@ -213,7 +213,7 @@ namespace ProgramArea.ViewModels
                 //次ステップで停止したか
                 if (!await programModel.WaitStepRun(currentStepNo))
                 {
-                    DisplayCommandError(new ErrorData(CommandType.PrepareForContinuousExecution));
+                    DisplayCommandError(new IFRegProtocol.ErrorData(IFRegProtocol.CommandType.StepRun, IFRegProtocol.ErrorType.Unknown));
                     return false;
                 }
             }
@@ -242,7 +242,7 @@ namespace ProgramArea.ViewModels
             //次ステップで停止したか
             if (!await programModel.WaitStepRun(currentStepNo))
             {
-                DisplayCommandError(new ErrorData(CommandType.PrepareForContinuousExecution));
+                DisplayCommandError(new IFRegProtocol.ErrorData(IFRegProtocol.CommandType.StepRun, IFRegProtocol.ErrorType.Unknown));
                 return false;
             }
 
@@ -266,7 +266,7 @@ namespace ProgramArea.ViewModels
             //停止したか
             if (!await programModel.WaitStop())
             {
-                DisplayCommandError(new ErrorData(CommandType.PrepareForContinuousExecution));
+                DisplayCommandError(new IFRegProtocol.ErrorData(IFRegProtocol.CommandType.StopPrg, IFRegProtocol.ErrorType.Unknown));
                 return false;
             }
 

@@ -25,6 +25,27 @@ namespace Infragistics.Windows.DockManager
 
         public event EventHandler<PaneClosedEventArgs> Closed;
 
+        /// <summary>Where the pane is: the InitialLocation of the split pane holding it, Document inside the document host.</summary>
+        public PaneLocation PaneLocation
+        {
+            get
+            {
+                for (var d = Parent; d != null; d = LogicalTreeHelper.GetParent(d))
+                {
+                    if (d is DocumentContentHost) return PaneLocation.Document;
+                    if (d is SplitPane && d.ReadLocalValue(XamDockManager.InitialLocationProperty) != DependencyProperty.UnsetValue)
+                    {
+                        var location = XamDockManager.GetInitialLocation(d);
+                        return location == InitialPaneLocation.DockedLeft ? PaneLocation.DockedLeft
+                            : location == InitialPaneLocation.DockedTop ? PaneLocation.DockedTop
+                            : location == InitialPaneLocation.DockedRight ? PaneLocation.DockedRight
+                            : location == InitialPaneLocation.DockedBottom ? PaneLocation.DockedBottom : PaneLocation.Floating;
+                    }
+                }
+                return PaneLocation.Unknown;
+            }
+        }
+
         /// <summary>Shows the pane, selects its tab and gives it the focus.</summary>
         public bool Activate()
         {

@@ -11,7 +11,7 @@ namespace AssistSELProgram.Tests.EditAreaModels
         public void Drop_command_blocks_and_jumps_onto_connectors()
         {
             var ea = Ed.Program();
-            int movp = Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("MOVP", Ed.Into(ea, "EDPD")));
+            Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("MOVP", Ed.Into(ea, "EDPD")));
             Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("DWXX", Ed.Into(ea, "EDPD")));
             Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("SLCT", Ed.Into(ea, "EDPD")));
             var inLoop = Ed.Into(ea, "EDDO");
@@ -37,19 +37,28 @@ namespace AssistSELProgram.Tests.EditAreaModels
         [Fact]
         public void Nest_limits_refuse_a_drop_too_deep()
         {
-            // the view model's CanDropFuncChanged: connector level + 1 within RuntimeConstants (IF/LOOP 2, SELECT 1 here)
+            // the view model's CanDropFuncChanged / IsNestLevelAcceptableCommon: connector level + dropped depth within RuntimeConstants
             var ea = Ed.Program();
-            Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("DWXX", Ed.Into(ea, "EDPD")));
-            Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("IFXX", Ed.Into(ea, "EDDO")));
-            Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("SLCT", Ed.Into(ea, "EDPD")));
-            var inIf = Ed.Into(ea, "EDIF");
-            var inSelect = Ed.Into(ea, "EDSL");
+            int limit = RuntimeConstants.GetInstance().IfAndLoopNest;
+            var inner = Ed.Into(ea, "EDPD");
+            for (int i = 0; i < limit; i++)
+            {
+                var start = Ed.Item(ea, Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("DWXX", inner)));
+                inner = ea.ConnectorCollection.First(c => c.fromItem == start);
+            }
+            Assert.Equal(limit, ea.IfAndLoopNestLevel(inner));
+            Assert.False(ea.IfAndLoopNestLevel(inner) + 1 <= limit);
+            Assert.True(ea.IsConnectorAtLoopTopLevel(inner.fromItem.Id, inner.toItem.Id));
             var main = Ed.Into(ea, "EDPD");
-            Assert.Equal(2, ea.IfAndLoopNestLevel(inIf));
-            Assert.False(ea.IfAndLoopNestLevel(inIf) + 1 <= RuntimeConstants.GetInstance().IfAndLoopNest);
-            Assert.False(ea.SelectNestLevel(inSelect) + 1 <= RuntimeConstants.GetInstance().SelectiveNest);
-            Assert.True(ea.SelectNestLevel(main) + 1 <= RuntimeConstants.GetInstance().SelectiveNest);
             Assert.False(ea.IsConnectorAtLoopTopLevel(main.fromItem.Id, main.toItem.Id));   // LEAV/ITER only inside a loop
+
+            // moving or pasting a selection (BlockStatus): its own depth is added to the connector's
+            var ifStart = Ed.Item(ea, Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("IFXX", main)));
+            main = Ed.Into(ea, "EDPD");
+            ea.CalculateNestLevel(((BlockStartModel)ifStart).ParentNode.ContainingItems, BaseEditAreaModel.DropCheckTypes.BlockStatus, out int select, out int ifLoop, out bool leavIter);
+            Assert.Equal((0, 1, false), (select, ifLoop, leavIter));
+            Assert.False(ea.IfAndLoopNestLevel(inner) + ifLoop <= limit);
+            Assert.True(ea.IfAndLoopNestLevel(main) + ifLoop <= limit);
         }
     }
 }

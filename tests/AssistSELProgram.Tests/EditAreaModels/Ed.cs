@@ -13,7 +13,7 @@ namespace AssistSELProgram.Tests.EditAreaModels
         {
             StartupData.MasterControllerNum = "17";   // RSEL
             DataManager.ParameterData.DataManagementInstance.InitializeMagangementData(TypeController.RSEL);
-            RuntimeConstants.SetInstance(2, 1, 20, 25);
+            RuntimeConstants.SetInstance(2, 1, 20, 25);   // shallow limits, as the ProgramArea and PropertyWindow tests set them
         }
 
         internal static EditAreaModel Program(int id = 1)

@@ -40,24 +40,43 @@ namespace AssistSELProgram.Tests.ProgramArea
             FileIO.SetPrjFilePath(projectFile);
             if (FileIO.CreatePrj() != null) throw new InvalidOperationException("CreatePrj");
             var item = area.OpenEditArea("Prg1");
+            new EditAreaModel(item.ProgModel, 1);   // the tab's edit area (it also fills the user function slots)
             FileIO.InternalProgCollection.Add(item);
             area.ProgramListData.ChangeIsRead("Prg1", true);
             return item;
         }
 
         /// <summary>Program 1 with one complete TIMW, as the edit area holds it; returns the TIMW.</summary>
-        internal static ItemModelBase Program(out ProgramModel program, string seconds = "2")
+        internal static ItemModelBase Program(out ProgramModel program) => Program(out program, out _);
+
+        internal static ItemModelBase Program(out ProgramModel program, out EditAreaModel ea)
         {
-            var ea = new EditAreaModel(null, 1, false);
+            ea = new EditAreaModel(null, 1, false);
             ea.Program.UpdateNestLevelInfo(ea.Program.ProgramBlock.branch[0], 0, 0);
             ea.Program.UpdateGridCoordinate();
             ea.BuildNodeCollectionFromModel();
             ea.BuildConnectorCollectionFromModel();
             var timw = ea.Program.IdDictionary[ea.ExecuteDropFromToolbox("TIMW", ea.ConnectorCollection.First(k => k.toItem.ItemType == "EDPD"))];
-            timw.ItemInstance.SetPropertyData(new Collection<PropertyData> { new PropertyData("TypeInputData", "0"), new PropertyData("DirectValue", seconds) });
+            timw.ItemInstance.SetPropertyData(new Collection<PropertyData> { new PropertyData("TypeInputData", "0"), new PropertyData("DirectValue", "2") });
             timw.IsItemPropertyCompleted = true;
             program = (ProgramModel)ea.Program;
             return timw;
+        }
+
+        /// <summary>User function 1 holding one TIMW, as the user-definition screen leaves it in EditAreaModel.UserDefinedItemArray.</summary>
+        internal static UserDefinedItemModel UserItem(string name)
+        {
+            var item = EditAreaModel.UserDefinedItemArray[0];
+            var ud = new UserDefinedItemEditAreaModel(item, 1);
+            ud.Program.UpdateNestLevelInfo(ud.Program.ProgramBlock.branch[0], 0, 0);
+            ud.Program.UpdateGridCoordinate();
+            ud.BuildNodeCollectionFromModel();
+            ud.BuildConnectorCollectionFromModel();
+            ud.ExecuteDropFromToolbox("TIMW", ud.ConnectorCollection.Last());
+            item.UserItemName = name;
+            item.RenewGuid();
+            item.IsModified = true;
+            return item;
         }
 
         internal static bool Open(string projectFile, out MissingFileDialogItem missing)

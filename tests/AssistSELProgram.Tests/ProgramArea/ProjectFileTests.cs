@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AssistSELProgram.Tests.ProgramArea
 {
-    // The project files (Project.xml, Prg<n>.xml, breakpoints) through FileIO as the program area's commands use it.
+    // The project files (Project.xml, Prg<n>.xml, breakpoints, user functions) through FileIO as the program area's commands use it.
     [Collection("NamedPipeClient")]   // FileIO keeps the open project in statics, as RunMonitorTests use it
     public class ProjectFileTests
     {
@@ -17,6 +17,7 @@ namespace AssistSELProgram.Tests.ProgramArea
             var prog = Pa.NewProject(area, projectFile).ProgModel;
             prog.IsModified = true;
             prog.BreakPoints.BP.Add(new RoutineAndItem(0, 1));
+            var userItem = Pa.UserItem("Wait2");   // user function 1
 
             Assert.True(FileIO.SavePrj(out _));
             var dir = Path.GetDirectoryName(projectFile);
@@ -29,6 +30,7 @@ namespace AssistSELProgram.Tests.ProgramArea
             var opened = FileIO.InternalProgCollection.Single();
             Assert.Equal(("Prg1", 1), (opened.ProgNo, opened.ProgModel.ProgramId));
             Assert.Single(opened.ProgModel.BreakPoints.BP);
+            Assert.Equal(("Wait2", userItem.DefinitionID), (EditAreaModel.UserDefinedItemArray[0].UserItemName, EditAreaModel.UserDefinedItemArray[0].DefinitionID));
 
             // save as: the former folder's unchanged program is copied into the new one
             FileIO.IsNameSave = true;

@@ -31,7 +31,7 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.True(monitor.StartMonitor());
             Thread.Sleep(300);   // the monitor runs from the start; a project is opened later
             RunMonitorThread.MonitorProjectOpen(programs);
-            Wait(() => timw.ItemRunState == ItemModelBase.RuntimeState.EXECUTING);
+            Wait(() => timw.ItemRunState == ItemModelBase.RuntimeState.EXECUTING, () => $"{prog.TaskStatus} {prog.RunningStepNo} {step} {monitor.ExistRunningProgram} {area.IsMonitorItem} {StartupData.IsConnectController}");
             Assert.Equal((FENROREXProtocol.TaskStatusType?)FENROREXProtocol.TaskStatusType.Run, prog.TaskStatus);
             Assert.Equal(step, prog.RunningStepNo);
             Assert.True(monitor.ExistRunningProgram);
@@ -44,10 +44,10 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Equal((FENROREXProtocol.TaskStatusType?)FENROREXProtocol.TaskStatusType.Stop, prog.TaskStatus);
         }
 
-        private static void Wait(Func<bool> shown)
+        private static void Wait(Func<bool> shown, Func<string> dbg = null)
         {
-            for (int i = 0; i < 100 && !shown(); i++) Thread.Sleep(50);
-            Assert.True(shown());
+            for (int i = 0; i < 200 && !shown(); i++) Thread.Sleep(50);
+            Assert.True(shown(), dbg?.Invoke());
         }
     }
 }

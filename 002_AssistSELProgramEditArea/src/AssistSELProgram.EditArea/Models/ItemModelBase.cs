@@ -165,6 +165,9 @@ namespace EditArea.Models
         [XmlIgnore]
         public RuntimeState ItemRunState { get { return _itemRunState; } set { SetProperty(ref _itemRunState, value); } }
 
+        /// <summary>実行モードで開き直したタブに実行状態を表示し直す（ItemRunState の変更を通知する）</summary>
+        public void InitializeItemRunState() { RaisePropertyChanged(nameof(ItemRunState)); }
+
         [XmlIgnore]
         public bool IsProgramError { get { return _isProgramError; } set { SetProperty(ref _isProgramError, value); } }
         #endregion

@@ -46,6 +46,13 @@ namespace EditArea.Models
         [XmlIgnore]
         public bool IsRecentProgram { get; set; }
 
+        [NonSerialized]
+        private bool _isBreakPointChanged;
+
+        /// <summary>ブレークポイントの設定が変わったことの通知（値が変わるたびにリボンが再評価する）</summary>
+        [XmlIgnore]
+        public bool IsBreakPointChanged { get { return _isBreakPointChanged; } set { SetProperty(ref _isBreakPointChanged, value); } }
+
         /// <summary>コントローラへのコマンド実行中か</summary>
         [XmlIgnore]
         public bool IsExecutingCommand { get { return _isExecutingCommand; } set { SetProperty(ref _isExecutingCommand, value); } }
@@ -227,6 +234,50 @@ namespace EditArea.Models
         public bool IsSubroutinesComplete()
         {
             return Subroutines == null || Subroutines.Where(s => s != null).All(s => s.IsAllItemPropertyCompleted != false);
+        }
+
+        /// <summary>空いている（開始・終了だけの）サブルーチンの番号（1から）</summary>
+        public bool IsSubroutineSpaceAvailable(out int subroutineNo)
+        {
+            var subs = Subroutines ?? new SubroutineModel[0];
+            subroutineNo = Array.FindIndex(subs, s => s != null && s.IdDictionary.Count <= 5) + 1;
+            return subroutineNo > 0;
+        }
+
+        /// <summary>プロパティ未入力のアイテムがあるルーチン：メイン 0、サブルーチンはその番号（最大のもの）、なければ -1</summary>
+        public int GetInCompleteMainOrSub()
+        {
+            if (IsAllItemPropertyCompleted == false) return 0;
+            var subs = Subroutines ?? new SubroutineModel[0];
+            return Array.FindLastIndex(subs, s => s != null && s.IsAllItemPropertyCompleted == false) is int i && i >= 0 ? i + 1 : -1;
+        }
+
+        /// <summary>
+        /// ユーザ定義アイテムのインスタンスを定義の中身に置き換える（RunAsDeleteMode ならインスタンスを削除するだけ）。
+        /// エディットエリアを開いていないプログラム用：EditAreaViewModel.ReplaceUserItemWithDefinition と同じ手順をモデルで行う
+        /// </summary>
+        public void ReplaceUserItemWithDefinition(IEnumerable<UserDefinedItemInstanceModel> udefItems, bool RunAsDeleteMode)
+        {
+            var area = new EditAreaModel(this, ProgramId);
+            UpdateNestLevelInfo(ProgramBlock.branch[0], 0, 0);
+            UpdateGridCoordinate();
+            area.BuildNodeCollectionFromModel();
+            area.BuildConnectorCollectionFromModel();
+            foreach (var udefItem in udefItems.ToList())
+            {
+                if (!RunAsDeleteMode)
+                {
+                    var connector = area.ConnectorCollection.FirstOrDefault(con => con.toItem.Id == udefItem.Id);
+                    if (connector == null)
+                    {
+                        LOG.Fatal($"Connector to supposedly existing UserDefinedItem Instance is not found Program {ProgramId}, item ID = {udefItem.Id}");
+                        return;
+                    }
+                    var definitionItems = Common.Helper.CopyObject.DeepCopy(udefItem.Definition.ProgramBlock.branch[0]).Where(item => !(item is ItemSequenceEdgeItemModel));
+                    area.ExecuteDropFromBuffer(area.BlockItemizeSelection(definitionItems.ToList(), false), connector, false);
+                }
+                area.ExecuteDelete(area.BlockItemizeSelection(new List<ItemModelBase> { udefItem }));
+            }
         }
 
         /// <summary>プロジェクトファイル Prg&lt;n&gt;.xml の XmlSerializer</summary>

@@ -26,6 +26,9 @@ namespace EditArea.Models
         {
             NestLevel = 1,
             LeavAndIter = 2,
+            BlockStatus = NestLevel | LeavAndIter,
+            MultiItemMove = BlockStatus,
+            All = BlockStatus,
         }
 
         abstract internal int IfAndLoopNestLevel(ConnectorModel cm);

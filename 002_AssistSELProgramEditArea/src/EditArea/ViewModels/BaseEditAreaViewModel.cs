@@ -587,7 +587,7 @@ namespace EditArea.ViewModels
             }
 
 
-            if (diagram.DiagramType != DiagramItemType.UserDefinedItem)
+            if (diagram.DiagramType != DiagramItemType.UserDef)
             {
                 CollapsedDiagramItemMenu(diagram, Resources.UserDefEditContextMenu);
 
@@ -625,7 +625,7 @@ namespace EditArea.ViewModels
 
             if (blockItemized != null && blockItemized.Count() > 1)
             {
-                if (diagram.DiagramType == DiagramItemType.UserDefinedItem)
+                if (diagram.DiagramType == DiagramItemType.UserDef)
                     DisableUserDefEdit(diagram);
                 else
                     DisableContextPropEdit(diagram);
@@ -634,9 +634,9 @@ namespace EditArea.ViewModels
                 DisableContextBreakpointEdit(diagram);
             }
             else if (Model.Program.IdDictionary[diagram.Id] is OrdinaryItemModel &&
-                     StaticConstants.DialogNoShowItem.Contains(diagram.ItemType))
+                     SelCommon.Constants.StaticConstants.DialogNoShowItem.Contains(diagram.ItemType))
             {
-                if (diagram.DiagramType == DiagramItemType.UserDefinedItem)
+                if (diagram.DiagramType == DiagramItemType.UserDef)
                     DisableUserDefEdit(diagram);
                 else
                     DisableContextPropEdit(diagram);
@@ -648,7 +648,7 @@ namespace EditArea.ViewModels
             }
 
 
-            if (diagram.DiagramType == DiagramItemType.UserDefinedItem)
+            if (diagram.DiagramType == DiagramItemType.UserDef)
             {
                 DisableContextCommentEdit(diagram);
             }
@@ -675,7 +675,7 @@ namespace EditArea.ViewModels
                     return;
                 }
 
-                if (diagram.DiagramType == DiagramItemType.UserDefinedItem)
+                if (diagram.DiagramType == DiagramItemType.UserDef)
                 {
                     DisableUserDefEdit(diagram);
                 }
@@ -1050,7 +1050,7 @@ namespace EditArea.ViewModels
             items.Add(Model.Program.IdDictionary[nodeId]);
             items.Add(Model);
 
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 Ea.GetEvent<UpdateCompleteUserPropertiesEvent>().Publish(new ShowPropertyWindowValue(items));
             }
@@ -1565,7 +1565,7 @@ namespace EditArea.ViewModels
             }
             if (this.GetType() == typeof(UserDefinedItemEditAreaViewModel))
             {
-                editType = EditType.UserDef;
+                editType = EditType.UserDefinition;
             }
             return editType;
         }
@@ -1578,7 +1578,7 @@ namespace EditArea.ViewModels
             {
                 Ea.GetEvent<ShowPropertyWindowEvent>().Publish(new ShowPropertyWindowValue(GetSelectPropertyItems(), Model.Program._UndoManager));
             }
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 Ea.GetEvent<ShowUserPropertyWindowEvent>().Publish(new ShowPropertyWindowValue(GetSelectPropertyItems(), Model.Program._UndoManager));
             }
@@ -1607,7 +1607,7 @@ namespace EditArea.ViewModels
                 }
             }
 
-            if (StaticConstants.ToolBoxNoShowItems.Contains(itemType))
+            if (SelCommon.Constants.StaticConstants.ToolBoxNoShowItems.Contains(itemType))
             {
                 return;
             }
@@ -1624,7 +1624,7 @@ namespace EditArea.ViewModels
             {
                 Ea.GetEvent<ShowPropertyWindowEvent>().Publish(new ShowPropertyWindowValue(null));
             }
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 Ea.GetEvent<ShowUserPropertyWindowEvent>().Publish(new ShowPropertyWindowValue(null));
             }
@@ -1698,7 +1698,7 @@ namespace EditArea.ViewModels
                 return;
             }
 
-            if (diagram.DiagramType == DiagramItemType.UserDefinedItem)
+            if (diagram.DiagramType == DiagramItemType.UserDef)
             {
                 Ea.GetEvent<EditUserDefEvent>().Publish();
                 return;
@@ -1717,7 +1717,7 @@ namespace EditArea.ViewModels
             {
                 Ea.GetEvent<ShowPropertyDialogEvent>().Publish(new ShowPropertyDialogValue(GetSelectPropertyItems(), Model.Program._UndoManager));
             }
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 Ea.GetEvent<ShowUserPropertyDialogEvent>().Publish(new ShowPropertyDialogValue(GetSelectPropertyItems(), Model.Program._UndoManager));
             }
@@ -1733,7 +1733,7 @@ namespace EditArea.ViewModels
             {
                 this.Ea.GetEvent<SaveBitmapEvent>().Publish();
             }
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 this.Ea.GetEvent<SaveUserDefBitmapEvent>().Publish();
             }
@@ -1757,7 +1757,7 @@ namespace EditArea.ViewModels
 
         internal bool CanCreateSubroutine()
         {
-            if (GetEditType() == EditType.UserDef)
+            if (GetEditType() == EditType.UserDefinition)
             {
                 return false;
             }

@@ -1,4 +1,5 @@
 using Infragistics.Controls.Charts;
+using SelCommon.Views;
 using System.Windows;
 
 namespace EditArea.Views

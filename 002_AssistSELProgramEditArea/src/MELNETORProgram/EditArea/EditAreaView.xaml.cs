@@ -37,6 +37,13 @@ namespace EditArea.Views
             _eventAggregator = eventAggregator;
             _eventAggregator?.GetEvent<ProgramListSymbolEditEvent>()
                              .Subscribe(ReceiveProgramListSymbolEditing);
+            // ViewModel との結び付け（図の表示と操作、項目メニューのコメント入力ダイアログ）
+            DataContextChanged += (s, e) =>
+            {
+                if (e.OldValue is ViewModels.BaseEditAreaViewModel oldVm) oldVm.ShowCommentDialogRequest.Raised -= CommentView.Show;
+                if (e.NewValue is ViewModels.BaseEditAreaViewModel newVm) newVm.ShowCommentDialogRequest.Raised += CommentView.Show;
+                BindViewModel(e.NewValue as ViewModels.BaseEditAreaViewModel);
+            };
         }
 
         /// <summary>

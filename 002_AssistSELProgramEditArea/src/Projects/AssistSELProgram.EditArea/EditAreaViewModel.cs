@@ -369,7 +369,7 @@ namespace EditArea.ViewModels
             if (SelectedItems == null || SelectedItems.Count() == 0) {
                 return false;
             }
-            var blockList = BlockItemizeSelection(SelectedItems.Where((o) => (o is DiagramItemViewModel)).Select((o) => (DiagramItemViewModel)o), task: true);
+            var blockList = BlockItemizeSelection(SelectedItems.Where((o) => (o is DiagramItemViewModel)).Select((o) => (DiagramItemViewModel)o), UseIdDictionary: true);
 
             return Model.IsLevelAfterCutAcceptable(blockList);
         }
@@ -690,7 +690,7 @@ namespace EditArea.ViewModels
                     blockList.AddRange(itemlist);
                 }
             }
-            var restructedBlockList = Model.BlockItemizeSelection(blockList, task: true);
+            var restructedBlockList = Model.BlockItemizeSelection(blockList, UseIdDictionary: true);
             var firstNode = restructedBlockList.First();
             if (firstNode is BlockItemModel) {
                 firstNode = (firstNode as BlockItemModel).blockStartItem;
@@ -733,7 +733,7 @@ namespace EditArea.ViewModels
                     blockList.AddRange(itemlist);
                 }
             }
-            var restructedBlockList = new ObservableCollection<ItemModelBase>(Model.BlockItemizeSelection(blockList, task: true));
+            var restructedBlockList = new ObservableCollection<ItemModelBase>(Model.BlockItemizeSelection(blockList, UseIdDictionary: true));
             ObservableCollection<ItemModelBase> templCol = CopyObject.DeepCopy(restructedBlockList);
             var firstNode = restructedBlockList.First();
             if (firstNode is BlockItemModel) {

@@ -413,12 +413,12 @@ namespace ProgramArea.ViewModels
                 return;
             }
 
-            FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.ClearUserDefinedItem();
+            SelCommon.FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.ClearUserDefinedItem();
             for (int i = 0; i < udefItemModelArray.Count(); i++)
             {
                 if (udefItemModelArray[i] != null && !String.IsNullOrWhiteSpace(udefItemModelArray[i].UserItemName))
                 {
-                    FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.AddUserDefineItem(i, udefItemModelArray[i].UserItemName, udefItemModelArray[i].Explanation);
+                    SelCommon.FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.AddUserDefineItem(i, udefItemModelArray[i].UserItemName, udefItemModelArray[i].Explanation);
                 }
             }
 
@@ -451,7 +451,7 @@ namespace ProgramArea.ViewModels
                         continue;
                     }
 
-                    var updatedItemData = FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.GetItemInfo(instance.ItemInfo.ItemTitle);
+                    var updatedItemData = SelCommon.FENROREXDisplayAndIconItems.FENROREXDisplayIconItems.GetItemInfo(instance.ItemInfo.ItemTitle);
                     instance.ItemInfo.ItemTitleDisplay = updatedItemData.ItemTitleDisplay;
                     instance.RaisePropertiesCompleted();
                 }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Common.DialogWindow.ViewModels;
 using EditArea.Models;
 using EventAggregator;
 using Fenrorex.Sel.SelFunctionBlock;
@@ -18,6 +19,24 @@ namespace ProgramArea.ViewModels
     /// </summary>
     public partial class ProgramAreaViewModel
     {
+        /// <summary>
+        /// ShowDialogWindow as PPA calls it (buttonName0..2, message0Params): three buttons are OK/Yes, No, Cancel;
+        /// two buttons are OK/Yes and Cancel, as 001's (okYes, cancel) form.
+        /// </summary>
+        private new ReturnConfirmation ShowDialogWindow(MessageType type, DefaultFocus focus, string title, string message,
+            string buttonName0, string buttonName1 = null, string buttonName2 = null, string[] message0Params = null)
+        {
+            return buttonName2 == null
+                ? base.ShowDialogWindow(type, focus, title, message, buttonName0, null, buttonName1, message0Params)
+                : base.ShowDialogWindow(type, focus, title, message, buttonName0, buttonName1, buttonName2, message0Params);
+        }
+
+        private new ReturnConfirmation ShowDialogWindow(MessageType type, DefaultFocus focus, string title, string message,
+            string buttonName0, string[] message0Params)
+        {
+            return base.ShowDialogWindow(type, focus, title, message, buttonName0, message0Params);
+        }
+
         /// <summary>選択中のプログラムを一時停止します。</summary>
         public async Task PauseProgram()
         {

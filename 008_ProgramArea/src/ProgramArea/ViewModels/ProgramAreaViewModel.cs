@@ -27,6 +27,8 @@ using ProgramArea.Models;
 
 namespace ProgramArea.ViewModels
 {
+    using StaticConstants = SelCommon.Constants.StaticConstants;
+
     public partial class ProgramAreaViewModel : DialogWindowBaseViewModel
     {
         /// <summary>

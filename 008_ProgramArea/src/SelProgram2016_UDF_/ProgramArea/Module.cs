@@ -4,7 +4,6 @@ using Prism.Modularity;
 using Prism.Mvvm;
 using Prism.Regions;
 using ProgramArea.Models;
-using ProgramArea.Resources;
 using ProgramArea.ViewModels;
 using ProgramArea.Views;
 using SelCommon;

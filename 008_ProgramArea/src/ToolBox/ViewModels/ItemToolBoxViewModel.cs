@@ -64,7 +64,7 @@ namespace ToolBox.ViewModels
 
         public void Dispose()
         {
-            SelectedItem = null;
+            _selectedItem = null;
         }
     }
 }

@@ -140,7 +140,7 @@ namespace ProgramArea.Behaviors
         /// <param name="e"></param>
         void XamDock_PaneDragStarting(object sender, PaneDragStartingEventArgs e)
         {
-            if (e.Panes != null && e.Panes.Count != 1)
+            if (e.Panes == null || e.Panes.Count != 1)
             {
                 return;
             }
@@ -205,7 +205,7 @@ namespace ProgramArea.Behaviors
         void XamDock_PaneDragOver(object sender, PaneDragOverEventArgs e)
         {
             var action = e.DragAction;
-            if (e.Panes != null && e.Panes.Count != 1)
+            if (e.Panes == null || e.Panes.Count != 1)
             {
                 return;
             }

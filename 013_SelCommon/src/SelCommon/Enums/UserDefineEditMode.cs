@@ -32,6 +32,11 @@ namespace SelCommon.Enums
         None,
 
         /// <summary>
+        /// A library definition that is fixed (edit area's item menu, part 002).
+        /// </summary>
+        LibraryDefinitionFixed,
+
+        /// <summary>
         /// Names used by the program area's user-definition screen (part 008).
         /// </summary>
         EditUserDefinition = Create,

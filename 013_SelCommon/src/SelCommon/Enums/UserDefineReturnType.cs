@@ -24,5 +24,13 @@ namespace SelCommon.Enums
         /// </summary>
         [Description("Expand and Delete.")]
         ExpandAndDelete,
+
+        /// <summary>
+        /// Names used by the program area (part 008).
+        /// </summary>
+        Normal = None,
+        NoDeleteUserDefined = None,
+        DeleteUserDefined = Delete,
+        Expand = ExpandAndDelete,
     }
 }

@@ -78,6 +78,16 @@ namespace SelCommon.Views
         /// <summary>
         /// User defined function
         /// </summary>
-        UserDef
+        UserDef,
+
+        /// <summary>
+        /// Name used by the program area (part 008).
+        /// </summary>
+        UserDefinedItemInstance = UserDef,
+
+        /// <summary>
+        /// Information only (start and end of a user definition; items without item data), used by the edit area (part 002).
+        /// </summary>
+        InformationItem
     }
 }

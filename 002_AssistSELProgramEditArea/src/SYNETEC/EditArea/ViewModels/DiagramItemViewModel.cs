@@ -312,7 +312,7 @@ namespace EditArea.ViewModels
                     {
                         this._itemInfo = new SelCommon.Models.ItemData()
                         {
-                            DiagramType = SelCommon.Views.DiagramItemType.UserItem,
+                            DiagramType = SelCommon.Views.DiagramItemType.UserDef,
                             IconImage = null,
                             ItemTitle = item.ItemType + (udModel.ProgramId - 1),
                             ItemTitleDisplay = (item as UserDefinedItemInstanceModel).Definition.UserItemName,
@@ -823,7 +823,7 @@ namespace EditArea.ViewModels
             }
             else if (_vm is UserDefinedItemEditAreaViewModel)
             {
-                editType = EditType.UserDefinedItem.ToString();
+                editType = EditType.UserDefinition.ToString();
             }
             else
             {

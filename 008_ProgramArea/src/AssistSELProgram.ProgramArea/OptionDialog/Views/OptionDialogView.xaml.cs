@@ -1,4 +1,7 @@
+using System;
 using System.Windows;
+using Common;
+using SelCommon.Models;
 
 namespace ProgramArea.OptionDialog.Views
 {
@@ -10,6 +13,13 @@ namespace ProgramArea.OptionDialog.Views
         public OptionDialogView()
         {
             InitializeComponent();
+            comboTestRunTabOption.ItemsSource = Enum.GetValues(typeof(OptionModel.RunStateOptionStatus));
+            // the view model closes the window through CloseViewRequest (OK applies, Cancel discards)
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is BaseViewModel vm)
+                    vm.CloseViewRequest.Raised += (o, args) => Close();
+            };
         }
     }
 }

@@ -11,10 +11,11 @@ using Common.FileIO;
 using EventAggregator;
 using ProgramArea.Models;
 
-using Properties = Common.Properties;
 
 namespace ProgramArea.ViewModels
 {
+    using Properties = Common.Properties;
+
     public partial class ProgramAreaViewModel : DialogWindowBaseViewModel
     {
         /// <summary>

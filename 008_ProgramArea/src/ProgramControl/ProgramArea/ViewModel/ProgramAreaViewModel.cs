@@ -94,7 +94,7 @@ namespace ProgramArea.ViewModels
                     this.LoadLayoutRequest, new Notification { Content = Mode.Run });
 
                 ExecuteProgramInfo.Instance.Mode = Mode.Run;
-                ExecuteProgramInfo.Instance.IsReopenIntoRunMode = OptionModel.TestRunTabOption == OptionModel.RunStateOptionStatus.RestorePreviousState;
+                ExecuteProgramInfo.Instance.IsReopenIntoRunMode = OptionModel.TestRunTabOption == OptionModel.RunStateOptionStatus.ShowAll;
 
                 this.SwitchModeCommand.RaiseCanExecuteChanged();
                 this.RaisePropertyChanged("CanContentClose");

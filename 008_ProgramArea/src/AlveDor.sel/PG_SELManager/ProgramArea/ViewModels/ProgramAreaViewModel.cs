@@ -411,13 +411,13 @@ namespace ProgramArea.ViewModels
             {
                 // ブレークポイントを取得
                 breakPoints = programModel.GetBreakPointStepNumbers();
-                _log.Info($"Run PrgNo.{programModel.ProgramId}: Current StepNo:{EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.BEGINNING} Break Points:{ string.Join(" ", breakPoints ?? new Int16[]{})}");
+                _log.Info($"Run PrgNo.{programModel.ProgramId}: Current StepNo:{EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.ATSTART} Break Points:{ string.Join(" ", breakPoints ?? new Int16[]{})}");
             }
             else
             {
                 // 先頭から実行した場合の次のステップを取得
-                breakPoints = programModel.GetNextStepNumbers((short)EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.BEGINNING);
-                _log.Info($"Step run PrgNo.{programModel.ProgramId}: Current StepNo:{EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.BEGINNING} Next StepNo:{ string.Join(" ", breakPoints) }");
+                breakPoints = programModel.GetNextStepNumbers((short)EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.ATSTART);
+                _log.Info($"Step run PrgNo.{programModel.ProgramId}: Current StepNo:{EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.ATSTART} Next StepNo:{ string.Join(" ", breakPoints) }");
             }
 
             if (await SetBreakPoint(programModel, breakPoints) == false)

@@ -162,7 +162,7 @@ namespace ProgramArea.ViewModels
             }
 
             // select final item and conditional block start 
-            var enumerable = selectItems.Where(item => item is DiagramItemViewModel && (((item as DiagramItemViewModel).DiagramType == DiagramItemType.BlockEnd) || ((item as DiagramItemViewModel).DiagramType == DiagramItemType.ConditionalBlockStart)));
+            var enumerable = selectItems.Where(item => item is DiagramItemViewModel && new[] { DiagramItemType.IfEnd, DiagramItemType.SlEnd, DiagramItemType.DwEnd, DiagramItemType.IfStart, DiagramItemType.SlStart }.Contains((item as DiagramItemViewModel).DiagramType));
             if (enumerable == null || enumerable.Count() == 0)
             {
                 return false;
@@ -544,7 +544,7 @@ namespace ProgramArea.ViewModels
                 return false;
             }
 
-            prgData.AddRange(prgHeader);
+            foreach (var line in prgHeader) prgData.Add(line);
             return true;
         }
 

@@ -162,6 +162,8 @@ namespace ProgramArea.ViewModels
             TabOrderItems.CollectionChanged += TabOrderItems_CollectionChanged;
             _itemCollection.Value.CollectionChanged += Items_CollectionChanged;
             _fileIo = new FileIO(ea, _progAreaData);
+            // run-state monitoring of the project's programs (MonitorProjectOpen/Close follow the project)
+            new ProgramArea.RunMonitor.RunMonitorThread(_progAreaData).StartMonitor();
             #endregion
             #region "initialize Each Viewmodel"
             // Set ProgramListViewModel
@@ -454,7 +456,7 @@ namespace ProgramArea.ViewModels
         {
             bool ret = false;
             // change to running when program is running
-            if (taskList.Any(t => t.PrgNo == progModel.ProgramId && t.Status != TaskStatus.Running_Status.NON))
+            if (taskList.Any(t => t.PrgNo == progModel.ProgramId && t.Status != IFRegProtocol.FENROREXProtocol.TaskStatusType.NONE))
             {
                 ret = true;
             }

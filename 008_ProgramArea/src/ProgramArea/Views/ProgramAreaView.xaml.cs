@@ -1,0 +1,115 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Common;
+using Common.DialogWindow.Views;
+using EventAggregator;
+using Infragistics.Windows.DockManager;
+using Microsoft.Practices.Unity;
+using Prism.Events;
+using Prism.Interactivity.InteractionRequest;
+using SelCommon.Models;
+using ProgramArea.OptionDialog.Views;
+using ProgramArea.ViewModels;
+using UserDefinitionView.ViewModels;
+using UserDefinitionView.Views;
+
+namespace ProgramArea.Views
+{
+    /// <summary>
+    /// The program area: program list, tool box, edit area tabs, subroutine, property window, help and monitor panes.
+    /// The ribbon's window commands show, hide and reset the panes by name.
+    /// </summary>
+    public partial class ProgramAreaView : UserControl
+    {
+        private static readonly string[] MonitorPanes = Enum.GetNames(typeof(MonitorKind));
+
+        private readonly IEventAggregator _ea;
+
+        public ProgramAreaView(IUnityContainer container, IEventAggregator ea)
+        {
+            InitializeComponent();
+            _ea = ea;
+            DataContext = container.Resolve<ProgramAreaViewModel>();
+            ea.GetEvent<OpenProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, true), ThreadOption.UIThread);
+            ea.GetEvent<CloseProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, false), ThreadOption.UIThread);
+            ea.GetEvent<ResetWindowEvent>().Subscribe(value => ResetPanes(), ThreadOption.UIThread);
+            ProgramAreaViewModel.ShowOptionScreenRequest.Raised += (sender, e) =>
+            {
+                new OptionDialogView { DataContext = e.Context.Content, Owner = Window.GetWindow(this) }.ShowDialog();
+                e.Callback?.Invoke();
+            };
+            ProgramAreaViewModel.ShowFileDialogRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowMissFileDialogRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowMergeSymbolRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowUserDefinedItemSelectionRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowProgramImportSelectionRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowUserDefSettingRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowUserDefinitionRequest.Raised += ShowDialog;
+            ProgramAreaViewModel.ShowUserDefApplyExplanationRequest.Raised += (sender, e) => DialogWindowView.Show(e);
+        }
+
+        /// <summary>
+        /// Shows a request's content (a dialog view model) in a modal window: the user-definition screen for
+        /// UserDialogViewModel, the templates of ProgramAreaDialogs.xaml for the others; the view model closes it.
+        /// </summary>
+        private void ShowDialog(object sender, InteractionRequestedEventArgs e)
+        {
+            var content = e.Context.Content;
+            var window = new Window
+            {
+                Owner = Window.GetWindow(this),
+                SizeToContent = SizeToContent.WidthAndHeight,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Content = content is UserDialogViewModel ? new UserProgramArea(_ea) { DataContext = content, Width = 1000, Height = 700 } : content,
+            };
+            window.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/AssistSELProgram.ProgramArea;component/ProgramArea/Views/ProgramAreaDialogs.xaml", UriKind.Relative) });
+            if (content is BaseViewModel viewModel)
+            {
+                viewModel.CloseViewRequest.Raised += (s, a) => window.Close();
+            }
+            window.ShowDialog();
+            e.Callback?.Invoke();
+        }
+
+        /// <summary>Drags the selected tool box item onto the edit area's connectors (they accept ItemData).</summary>
+        private void ToolBoxItem_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed && sender is ListBox list && list.SelectedItem is ItemData item)
+            {
+                DragDrop.DoDragDrop(list, new DataObject(typeof(ItemData), item), DragDropEffects.Copy);
+            }
+        }
+
+        private void ShowPane(string name, bool isVisible)
+        {
+            if (!(FindName(name) is ContentPane pane))
+            {
+                return;
+            }
+            pane.Visibility = isVisible ? Visibility.Visible : Visibility.Collapsed;
+            if (isVisible)
+            {
+                pane.Activate();
+            }
+            if (Enum.TryParse(name, out MonitorKind kind))
+            {
+                _ea.GetEvent<MonitorVisibilityChangeEvent>().Publish(new MonitorVisibilityChangeValue(kind, isVisible));
+            }
+        }
+
+        /// <summary>The first layout: the edit panes shown, the monitors hidden.</summary>
+        private void ResetPanes()
+        {
+            foreach (var name in new[] { "ProgramList", "ToolBox", "PropertyWindow", "Help" })
+            {
+                ShowPane(name, true);
+            }
+            foreach (var name in MonitorPanes)
+            {
+                ShowPane(name, false);
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Linq;
+using EditArea.Models;
+using Xunit;
+
+namespace AssistSELProgram.Tests.ProgramArea
+{
+    // Deleting a user definition expands (or deletes) its instances in the programs whose edit area is not open:
+    // ProgramModel.ReplaceUserItemWithDefinition as the program area's DeleteInstanceUserItemDefinition calls it.
+    [Collection("NamedPipeClient")]   // EditAreaModel.UserDefinedItemArray is static, as ProjectFileTests use it
+    public class UserDefinitionTests
+    {
+        [Fact]
+        public void InstancesOfADeletedUserDefinitionAreExpandedIntoItsItems()
+        {
+            Pa.Program(out var prog, out var ea);
+            Pa.UserItem("Wait2");
+            int id = ea.ExecuteDropFromToolbox("UDEF0", ea.ConnectorCollection.First(k => k.toItem.ItemType == "EDPD"));
+            var instance = (UserDefinedItemInstanceModel)prog.IdDictionary[id];
+
+            prog.ReplaceUserItemWithDefinition(new[] { instance }, false);
+
+            Assert.DoesNotContain(prog.IdDictionary.Values, item => item is UserDefinedItemInstanceModel);
+            Assert.Equal(2, prog.IdDictionary.Values.Count(item => item.ItemType == "TIMW"));
+        }
+    }
+}
