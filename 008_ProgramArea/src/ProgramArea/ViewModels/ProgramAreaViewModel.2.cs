@@ -661,6 +661,13 @@ namespace ProgramArea.ViewModels
                 if (SetProperty(ref this._activeTabName, value))
                 {
                     this.ActiveProgramModel = this.TabList.FirstOrDefault(tab => tab.ProgNo == this.ActiveTabName)?.ProgModel;
+                    // 開いたプログラムごとのEditAreaViewModel（なければ作る）をアクティブにする
+                    ProgramModel program = this.ActiveProgramModel;
+                    if (program != null && !this.EditAreaViewModelList.Any(vm => vm.Model.Program == program))
+                    {
+                        this.EditAreaViewModelList.Add(new EditAreaViewModel(program, this._ea, program.ProgramId));
+                    }
+                    this.ActiveEditAreaViewModel = this.EditAreaViewModelList.FirstOrDefault(vm => vm.Model.Program == program);
                     this._progAreaData.ActiveTabName = value;
                     this.ChangeSelectedEditAreaSubroutines(value);
                     this.NotifyActiveProgramToMonitor();
