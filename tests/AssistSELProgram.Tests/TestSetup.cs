@@ -1,5 +1,9 @@
 using System.Runtime.CompilerServices;
 using System.Text;
+using Xunit;
+
+// The program's parts keep their state in statics (StartupData, FileIO, the pipe client): the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace AssistSELProgram.Tests
 {

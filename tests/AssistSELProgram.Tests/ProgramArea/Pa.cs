@@ -2,6 +2,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using EditArea.Constants;
 using EditArea.Models;
 using Fenrorex.Sel.Property;
@@ -51,6 +53,7 @@ namespace AssistSELProgram.Tests.ProgramArea
 
         internal static ItemModelBase Program(out ProgramModel program, out EditAreaModel ea)
         {
+            EditAreaModel.ClearUserItems();   // fresh user function slots (an earlier test's definition stays in the static array)
             ea = new EditAreaModel(null, 1, false);
             ea.Program.UpdateNestLevelInfo(ea.Program.ProgramBlock.branch[0], 0, 0);
             ea.Program.UpdateGridCoordinate();
@@ -78,6 +81,21 @@ namespace AssistSELProgram.Tests.ProgramArea
             item.IsModified = true;
             return item;
         }
+
+        /// <summary>The program area's view model for its file methods, which use none of its state. Its constructor is left out: it also
+        /// starts a run monitor thread that would outlive the test.</summary>
+        internal static global::ProgramArea.ViewModels.ProgramAreaViewModel ViewModel()
+        {
+            var vm = RuntimeHelpers.GetUninitializedObject(typeof(global::ProgramArea.ViewModels.ProgramAreaViewModel));
+            typeof(Common.BaseViewModel).GetField("_log", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, Common.Logger.GetLogger());
+            return (global::ProgramArea.ViewModels.ProgramAreaViewModel)vm;
+        }
+
+        /// <summary>A private method of the view model, where the command's dialogs (WPF) end and the file work begins.</summary>
+        internal static object Call(object vm, string method, params object[] args) =>
+            vm.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, args);
+
+        internal static string TempFile(string extension) => Path.Combine(Path.GetTempPath(), "pa" + Guid.NewGuid().ToString("N") + extension);
 
         internal static bool Open(string projectFile, out MissingFileDialogItem missing)
         {

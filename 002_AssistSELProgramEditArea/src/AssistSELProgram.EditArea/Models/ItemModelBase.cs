@@ -19,6 +19,7 @@ namespace EditArea.Models
     /// アイテムのSEL命令インスタンス（プロパティ）、グリッド座標、入力完了・ブレークポイント・実行状態を保持する
     /// </summary>
     [Serializable]
+    [XmlInclude(typeof(UserDefinedItemInstanceModel))]   // user item instances are saved in Prg<n>.xml / .sapa with the other items
     public abstract class ItemModelBase : BindableBase, IDiagramCoordinates, ISerializable
     {
         protected static readonly ILog LOG = Common.Logger.GetLogger();
