@@ -31,7 +31,7 @@ namespace AssistSELProgram.Tests.Communication
         }
 
         // a connection to another test's pipe, or a fatal error latched after a timeout, must not carry over
-        private static void ResetPipeClient()
+        internal static void ResetPipeClient()
         {
             new NamedPipeControl().PipeClient = null;
             typeof(NamedPipeControl).GetField("isOccurFatalError", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using ControllerStandIn;
 using IFRegProtocol;
@@ -12,7 +11,6 @@ using Monitor.Models.IntegerVariableMonitor;
 using Monitor.Models.OutputPortMonitor;
 using Monitor.Models.RealNumberVariableMonitor;
 using Monitor.Models.VirtualInputOutputPortMonitor;
-using NamedPipeClient;
 using SelCommon.Constants;
 using SelCommon.Models;
 using Xunit;
@@ -32,7 +30,7 @@ namespace AssistSELProgram.Tests.Monitor
         {
             StartupData.MasterControllerNum = "17";   // RSEL
             server = new PipeServer(PipeName, State);
-            ResetPipeClient();
+            Communication.StandIn.ResetPipeClient();
             Assert.True(new FENROREXProtocol { PipeName = PipeName }.Initialize());
             StartupData.IsConnectController = true;
             StartupData.MonitorCycle = 50;
@@ -45,17 +43,10 @@ namespace AssistSELProgram.Tests.Monitor
 
         public T Model<T>() => Container.Resolve<T>();
 
-        /// <summary>007 keeps one static pipe client: another test's connection (or a latched fatal error) must not carry over.</summary>
-        public static void ResetPipeClient()
-        {
-            new NamedPipeControl().PipeClient = null;
-            typeof(NamedPipeControl).GetField("isOccurFatalError", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        }
-
         public void Dispose()
         {
             server.Dispose();
-            ResetPipeClient();
+            Communication.StandIn.ResetPipeClient();
             (StartupData.IsConnectController, StartupData.MonitorCycle) = startup;
         }
     }
@@ -198,7 +189,7 @@ namespace AssistSELProgram.Tests.Monitor
             outputs.VisibleNumberRanges = new() { new MonitorNumberRange(0, 300, 315) };
             Poll(() => true);   // the buffer sizes are known
             var thread = new global::Monitor.MonitorThread.MonitorThread(c.Container);
-            MonitorStandIn.ResetPipeClient();   // the pipe is gone
+            Communication.StandIn.ResetPipeClient();   // the pipe is gone
             try
             {
                 Assert.True(thread.StartMonitor());
@@ -211,7 +202,7 @@ namespace AssistSELProgram.Tests.Monitor
             finally
             {
                 StartupData.IsConnectController = true;
-                MonitorStandIn.ResetPipeClient();
+                Communication.StandIn.ResetPipeClient();
                 Assert.True(new FENROREXProtocol { PipeName = c.PipeName }.Initialize());
             }
         }
