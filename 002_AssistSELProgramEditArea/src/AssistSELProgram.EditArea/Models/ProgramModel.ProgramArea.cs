@@ -326,10 +326,8 @@ namespace EditArea.Models
         public ItemModelBase GetItemFromStepNo(int stepNo)
         {
             var routineAndItem = GetRoutineAndItem(stepNo);
-            if (routineAndItem == null) return null;
-            DiagramModelBase routine = routineAndItem.Routine == 0 ? this : Subroutines?.ElementAtOrDefault(routineAndItem.Routine - 1);
             ItemModelBase item = null;
-            routine?.IdDictionary.TryGetValue(routineAndItem.ItemId, out item);
+            if (routineAndItem != null) Routine(routineAndItem.Routine)?.IdDictionary.TryGetValue(routineAndItem.ItemId, out item);
             return item;
         }
 
