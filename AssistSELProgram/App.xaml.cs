@@ -9,7 +9,7 @@ using SelCommon.Startup;
 namespace AssistSELProgram
 {
     /// <summary>
-    /// Start of the program: AssistSELProgram.exe [pipe name] [master controller number (hex)] [language ja/en/zh/de]
+    /// Start of the program: AssistSELProgram.exe [pipe name] [master controller number (hex)] [language ja/en/zh/de] [safety circuit 1 = applied]
     /// </summary>
     public partial class App : Application
     {

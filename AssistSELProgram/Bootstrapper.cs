@@ -49,6 +49,24 @@ namespace AssistSELProgram
             {
                 Logger.GetLogger().Error("Pipe connection failed: " + StartupData.PipeName);
             }
+            else
+            {
+                // the controller's connection state, program symbols and symbol rest (refreshed later by the transfer)
+                bool isConnect;
+                string[] symbols;
+                int symbolRest;
+                SelCommand.ErrorData errData;
+                StartupData.IsConnectController = selCommand.GetControllerCnctStatus(out isConnect, out errData) && isConnect;
+                ParameterData.DataManagementInstance.ConnectedController = StartupData.IsConnectController;
+                if (StartupData.IsConnectController && selCommand.GetProgramSymbol(out symbols, out errData))
+                {
+                    StartupData.Symbols = symbols;
+                }
+                if (StartupData.IsConnectController && selCommand.GetSymbolRest(out symbolRest, out errData))
+                {
+                    StartupData.DefaultSymbolRest = symbolRest;
+                }
+            }
             Container.RegisterInstance(selCommand);
 
             Container.RegisterInstance(new ExecuteProgramInfo(Container.Resolve<IEventAggregator>()));

@@ -15,13 +15,16 @@ namespace AssistSELProgram.Tests.MainStart
             string pipe = StartupData.PipeName, controller = StartupData.MasterControllerNum, language = StartupData.LanguageType;
             try
             {
-                Assert.True(StartupArguments.Apply(new[] { "SELProgram2", "16", "ja" }));
+                Assert.True(StartupArguments.Apply(new[] { "SELProgram2", "16", "ja", "1" }));
                 Assert.Equal("SELProgram2", StartupData.PipeName);
                 Assert.True(StartupData.IsIAMOTION());
                 Assert.Equal("ja", StartupData.LanguageType);
+                Assert.True(StartupData.IsSafetyCircuit);
 
                 Assert.False(StartupArguments.Apply(new[] { "SELProgram2", "13" }));
                 Assert.Equal("16", StartupData.MasterControllerNum);
+                Assert.True(StartupArguments.Apply(new[] { "SELProgram2", "16" }));
+                Assert.False(StartupData.IsSafetyCircuit);      // omitted: no safety circuit, Run stays disabled
             }
             finally
             {

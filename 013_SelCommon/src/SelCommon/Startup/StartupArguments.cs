@@ -5,7 +5,7 @@ namespace SelCommon.Startup
 {
     /// <summary>
     /// 起動時のコマンドライン引数を StartupData に設定する
-    /// AssistSELProgram.exe [パイプ名] [マスターコントローラ番号(HEX)] [言語(ja/en/zh/de)]
+    /// AssistSELProgram.exe [パイプ名] [マスターコントローラ番号(HEX)] [言語(ja/en/zh/de)] [安全回路適用(1:あり)]
     /// </summary>
     public static class StartupArguments
     {
@@ -34,6 +34,7 @@ namespace SelCommon.Startup
             {
                 StartupData.LanguageType = args[2];
             }
+            StartupData.IsSafetyCircuit = args.Length > 3 && args[3] == "1";
 
             return true;
         }
