@@ -89,7 +89,7 @@ namespace AssistSELProgram
         protected override void InitializeShell()
         {
             // the monitors' write-error summary (part 006) is raised through the main window's view model
-            var shellViewModel = new ViewModels.ShellViewModel();
+            var shellViewModel = new ViewModels.ShellViewModel(Container.Resolve<IEventAggregator>(), Container.Resolve<BusyIndicatorManager>());
             shellViewModel.ShowValueUpadateErrorDialogRequest.Raised += (s, e) => Monitor.Views.Dialog.ValueUpdateErrorDialog.Show(e);
             ((Window)Shell).DataContext = shellViewModel;
             // the message dialogs of the view models (Common's DialogWindowBaseViewModel.ShowDialogWindow)

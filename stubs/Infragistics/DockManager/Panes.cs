@@ -1,6 +1,6 @@
 // Stand-in for Infragistics WPF XamDockManager: ContentPane, TabGroupPane, SplitPane, DocumentContentHost and
-// ContentPanePlaceholder as plain WPF controls (a pane shows its header and content; split panes stack their panes;
-// a tab group shows one tab per pane). Only the members the project calls.
+// ContentPanePlaceholder as plain WPF controls (a pane shows its header on top and its content filling the rest; split
+// panes stack their panes; a tab group shows one tab per pane). Only the members the project calls.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,6 +14,21 @@ namespace Infragistics.Windows.DockManager
     public class ContentPane : HeaderedContentControl
     {
         static long activationCounter;
+
+        static ContentPane()
+        {
+            // header (contentControl, which ContentPaneEx shows or hides) on top, the content filling the rest
+            var root = new FrameworkElementFactory(typeof(DockPanel));
+            var header = new FrameworkElementFactory(typeof(ContentControl), "contentControl");
+            header.SetValue(DockPanel.DockProperty, Dock.Top);
+            header.SetBinding(ContentProperty, new Binding("Header") { RelativeSource = RelativeSource.TemplatedParent });
+            root.AppendChild(header);
+            root.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            // own style key: no theme style replaces this default template
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(ContentPane), new FrameworkPropertyMetadata(typeof(ContentPane)));
+            TemplateProperty.OverrideMetadata(typeof(ContentPane),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(ContentPane)) { VisualTree = root }));
+        }
 
         internal long ActivationStamp { get; private set; }
 
@@ -43,6 +58,16 @@ namespace Infragistics.Windows.DockManager
                     }
                 }
                 return PaneLocation.Unknown;
+            }
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            // a factory-built part has no Name of its own; ContentPaneEx looks the header up by Name
+            if (GetTemplateChild("contentControl") is FrameworkElement header)
+            {
+                header.Name = "contentControl";
             }
         }
 
