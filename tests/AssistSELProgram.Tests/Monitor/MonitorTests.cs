@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using Common.DialogWindow.ViewModels;
 using ControllerStandIn;
 using IFRegProtocol;
 using Microsoft.Practices.Unity;
@@ -11,6 +12,8 @@ using Monitor.Models.IntegerVariableMonitor;
 using Monitor.Models.OutputPortMonitor;
 using Monitor.Models.RealNumberVariableMonitor;
 using Monitor.Models.VirtualInputOutputPortMonitor;
+using Monitor.ViewModels.Dialog;
+using Monitor.ViewModels.IntegerVariableMonitor;
 using SelCommon.Constants;
 using SelCommon.Models;
 using Xunit;
@@ -148,6 +151,39 @@ namespace AssistSELProgram.Tests.Monitor
 
             flagRow.Models[3].ExecuteToZero();
             Poll(() => flagRow.Models[3].Value == 0);
+        }
+
+        [Fact]
+        public void AValueTypedIntoTheRowsInputDialogIsWrittenAndARefusedOneIsNot()
+        {
+            var variable = new IntegerVariableViewModel(c.Container, 1002);
+            variable.SetReceiveModelPropertyChanged(c.Model<IntegerVariableMonitorModel>().VariableModels.Single(m => m.ProgramNo == 4 && m.No == 1002));
+            variable.SetIsProgramRunning(true);
+            string typed = null, refusal = null;
+            var answer = ReturnConfirmation.Error;
+            // answered as ValueInputDialog does: the typed text and OK; Cancel after a refusal
+            variable.ShowValueInputDialogRequest.Raised += (s, e) =>
+            {
+                var dialog = (ValueInputDialogViewModel)e.Context.Content;
+                dialog.Notification = e.Context;
+                dialog.ShowInputErrorDialogWindowRequest.Raised += (s2, error) => refusal = ((DialogWindowViewModel)error.Context.Content).Message;
+                dialog.InputValue = typed;
+                dialog.OKYesCommand.Execute(null);
+                if (refusal != null) dialog.CancelCommand.Execute(null);
+                answer = ((DialogWindowConfirmation)e.Context).EnumConfirmation;
+                e.Callback();
+            };
+            int? Written() { lock (c.State.Sync) return c.State.IntVars.TryGetValue((4, 1002), out var v) ? v : null; }
+
+            typed = "-1234567";
+            variable.ValueDoubleClickCommand.Execute();
+            for (int i = 0; i < 100 && Written() != -1234567; i++) Thread.Sleep(50);
+            Assert.Equal(-1234567, Written());
+
+            typed = "12-3";
+            variable.ValueDoubleClickCommand.Execute();
+            Assert.Equal(Common.Globalization.ResourceService.GetString("MonitorDataInputVariableErrorMessage"), refusal);
+            Assert.Equal(ReturnConfirmation.CANCEL, answer);   // nothing is written
         }
 
         [Fact]

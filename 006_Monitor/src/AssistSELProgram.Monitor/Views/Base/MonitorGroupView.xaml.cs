@@ -18,6 +18,7 @@ using Monitor.Models.BaseVariable;
 using Monitor.ViewModels.Base;
 using Monitor.ViewModels.BasePortFlag;
 using Monitor.ViewModels.BaseVariable;
+using Monitor.Views.Dialog;
 
 namespace Monitor.Views.Base
 {
@@ -94,6 +95,11 @@ namespace Monitor.Views.Base
             {
                 ((BasePortFlagGroupViewModel)this.DataContext).DisplayNumberChanged += this.XamDataGridPortFlag_DisplayNumberChanged;
             }
+
+            // 各行の数値入力ダイアログ表示要求に、数値入力ダイアログで答える
+            var groupViewModel = this.DataContext as BaseGroupViewModel;
+            groupViewModel?.RowViewModels?.ForEach(row => row.ShowValueInputDialogRequest.Raised += (s, e) => ValueInputDialog.Show(e));
+            groupViewModel?.VariableViewModels?.ForEach(variable => variable.ShowValueInputDialogRequest.Raised += (s, e) => ValueInputDialog.Show(e));
         }
 
         #region イベントハンドラ
@@ -255,6 +261,27 @@ namespace Monitor.Views.Base
                 e.Cancel = true;     // 制御値では、アクティブにしない。
             }
         }
+        /// <summary>
+        /// XamDataGridPortFlag/XamDataGridVariable で、セルをダブルクリックした時に発生するイベントのイベントハンドラ
+        /// 行の制御値欄なら、その行の数値ダブルクリック Command を実行する
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void CellValuePresenter_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            var cellPresenter = (CellValuePresenter)sender;
+            var dataItem = cellPresenter.Record?.DataItem;
+
+            if (dataItem is BasePortFlagRowViewModel && cellPresenter.Field?.Index == 17)
+            {
+                ((BasePortFlagRowViewModel)dataItem).ValueDoubleClickCommand?.Execute();
+            }
+            else if (dataItem is BaseVariableViewModel && cellPresenter.Field?.Index == 0)
+            {
+                ((BaseVariableViewModel)dataItem).ValueDoubleClickCommand?.Execute();
+            }
+        }
+
         /// <summary>
         /// XamDataGridPortFlag/XamDataGridVariable で、データグリッドのグループボックスの有効無効が変更時に遠隔からのリモート送信ビット数/送信レジスタ数が変更したときに発生するイベントのイベントハンドラ
         /// 選択しているセルはリセットする

@@ -1,4 +1,9 @@
+using System.Windows;
 using System.Windows.Controls;
+using Common.DialogWindow.ViewModels;
+using Common.DialogWindow.Views;
+using Monitor.ViewModels.Dialog;
+using Prism.Interactivity.InteractionRequest;
 
 namespace Monitor.Views.Dialog
 {
@@ -34,6 +39,29 @@ namespace Monitor.Views.Dialog
         {
             this.InputValueTextBox.TextChanged -= this.InputValueTextBox_TextChanged;
             this.InputValueTextBox.SelectAll();
+        }
+        #endregion
+
+        #region 数値入力ダイアログ表示
+        /// <summary>
+        /// ShowValueInputDialogRequest に答える: ボタンが押されるまで表示し、確認結果を入れて要求元へ戻す
+        /// </summary>
+        /// <param name="e">
+        /// 表示要求 (Content は ValueInputDialogViewModel)
+        /// </param>
+        public static void Show(InteractionRequestedEventArgs e)
+        {
+            var viewModel = (ValueInputDialogViewModel)e.Context.Content;
+            var confirmation = (DialogWindowConfirmation)e.Context;
+            viewModel.Notification = confirmation;
+
+            var view = new ValueInputDialog { DataContext = viewModel, Owner = Application.Current?.MainWindow };
+            viewModel.CloseViewRequest.Raised += (s, a) => view.Close();
+            viewModel.ShowInputErrorDialogWindowRequest.Raised += (s, a) => DialogWindowView.Show(a);
+            view.ShowDialog();
+
+            confirmation.Confirmed = confirmation.EnumConfirmation == ReturnConfirmation.OKYES;
+            e.Callback?.Invoke();
         }
         #endregion
     }
