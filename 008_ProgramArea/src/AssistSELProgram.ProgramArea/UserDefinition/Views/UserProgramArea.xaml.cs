@@ -1,6 +1,8 @@
 using Common;
 using Common.DialogWindow.ViewModels;
+using Common.DialogWindow.Views;
 using Common.Exceptions;
+using Common.Globalization;
 using Common.Interfaces.EditArea;
 using Common.Interfaces.Help;
 using Common.Interfaces.ToolBox;
@@ -15,8 +17,11 @@ using Prism.Events;
 using Prism.Interactivity;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Regions;
+using ProgramArea.ViewModels;
+using SelCommon.Models;
 using SelCommon.Views;
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -44,6 +49,9 @@ namespace UserDefinitionView.Views
         {
             InitializeComponent();
             _ea = ea;
+            // ヘルプペインと編集エリア（EditAreaView の DataContext は UserDefinedViewModel）
+            Help.Content = new global::Help.Views.HelpView(null);
+            ((ContentControl)UserEditArea.Content).Content = new EditAreaView(ea);
             Loaded += UserProgramArea_Loaded;
             Unloaded += UserProgramArea_Unloaded;
             SetApplicationCommands();
@@ -61,6 +69,60 @@ namespace UserDefinitionView.Views
             // フォーカスがないとき、キー入力ができないため。
             this.DockManager.Focus();
             vm = this.DataContext as UserDialogViewModel;
+            if (vm == null)
+            {
+                return;
+            }
+
+            // 閉じる時の確認（保存・破棄・削除）、ユーザ定義画面のダイアログと詳細ヘルプの表示
+            Window.GetWindow(this).Closing += Window_Closing;
+            vm.ShowSaveRequest.Raised += (s, a) => ShowMessageDialog(a, "Save the user definition?", "SaveButton", "NotSaveButton", "CancelButton");
+            vm.ShowReplaceRequest.Raised += (s, a) => ShowMessageDialog(a, "Replace the selected items with the user definition?", "YesButton", "NoButton", null);
+            vm.ShowDeleteRequest.Raised += (s, a) => ShowMessageDialog(a, "The user definition is empty. Delete it?", "YesButton", "NoButton", "CancelButton");
+            vm.ShowSettingRequest.Raised += (s, a) => ProgramAreaViewModel.ShowUserDefSettingRequest.Raise((DialogWindowConfirmation)a.Context, n => a.Callback?.Invoke());
+            vm.HelpViewModel.ShowDetailHelpRequest.Raised += ReceiveShowDetailHelpRequest;
+        }
+
+        /// <summary>
+        /// 画面を閉じる時、ビューモデルの終了コマンドを実行します（実行できない時は閉じません）。
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (!vm.ClosingCommand.CanExecute())
+            {
+                e.Cancel = true;
+                return;
+            }
+            vm.ClosingCommand.Execute();
+        }
+
+        /// <summary>
+        /// 保存・置換・削除の確認ダイアログを DialogWindowView で表示します（ビューモデルは文言を持たないため、ここで入れます）。
+        /// </summary>
+        private static void ShowMessageDialog(InteractionRequestedEventArgs e, string message, string okYes, string no, string cancel)
+        {
+            var dialog = (DialogWindowViewModel)e.Context.Content;
+            dialog.Title = ResourceService.GetString("UserDefTitle");
+            dialog.Message = message;
+            dialog.OKYesContent = ResourceService.GetString(okYes);
+            dialog.NoContent = ResourceService.GetString(no);
+            dialog.CancelContent = ResourceService.GetString(cancel);
+            dialog.IsOKYesVisible = dialog.IsNoVisible = true;
+            dialog.IsCancelVisible = cancel != null;
+            DialogWindowView.Show(e);
+        }
+
+        /// <summary>
+        /// ツールボックスの選択アイテムを編集エリアのコネクタへドラッグします（コネクタは ItemData を受け付けます）。
+        /// </summary>
+        private void ToolBoxItem_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.LeftButton == MouseButtonState.Pressed && sender is ListBox list && list.SelectedItem is ItemData item)
+            {
+                DragDrop.DoDragDrop(list, new DataObject(typeof(ItemData), item), DragDropEffects.Copy);
+            }
         }
 
         /// <summary>
