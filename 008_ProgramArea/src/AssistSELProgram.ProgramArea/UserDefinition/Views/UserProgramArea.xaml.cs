@@ -76,9 +76,9 @@ namespace UserDefinitionView.Views
 
             // 閉じる時の確認（保存・破棄・削除）、ユーザ定義画面のダイアログと詳細ヘルプの表示
             Window.GetWindow(this).Closing += Window_Closing;
-            vm.ShowSaveRequest.Raised += (s, a) => ShowMessageDialog(a, "Save the user definition?", "SaveButton", "NotSaveButton", "CancelButton");
-            vm.ShowReplaceRequest.Raised += (s, a) => ShowMessageDialog(a, "Replace the selected items with the user definition?", "YesButton", "NoButton", null);
-            vm.ShowDeleteRequest.Raised += (s, a) => ShowMessageDialog(a, "The user definition is empty. Delete it?", "YesButton", "NoButton", "CancelButton");
+            vm.ShowSaveRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefSaveMessage", "SaveButton", "NotSaveButton", "CancelButton");
+            vm.ShowReplaceRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefReplaceMessage", "YesButton", "NoButton", null);
+            vm.ShowDeleteRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefDeleteMessage", "YesButton", "NoButton", "CancelButton");
             vm.ShowSettingRequest.Raised += (s, a) => ProgramAreaViewModel.ShowUserDefSettingRequest.Raise((DialogWindowConfirmation)a.Context, n => a.Callback?.Invoke());
             vm.HelpViewModel.ShowDetailHelpRequest.Raised += ReceiveShowDetailHelpRequest;
         }
@@ -105,7 +105,7 @@ namespace UserDefinitionView.Views
         {
             var dialog = (DialogWindowViewModel)e.Context.Content;
             dialog.Title = ResourceService.GetString("UserDefTitle");
-            dialog.Message = message;
+            dialog.Message = ResourceService.GetString(message);
             dialog.OKYesContent = ResourceService.GetString(okYes);
             dialog.NoContent = ResourceService.GetString(no);
             dialog.CancelContent = ResourceService.GetString(cancel);
