@@ -1,12 +1,17 @@
 // Stand-in for the Infragistics WPF DataPresenter members the program list (009) and the property window (010) use:
-// edit mode of a cell through its CellValuePresenter and a XamTextEditor (EditModeStarting may cancel, EditModeEnding
-// may refuse the changes; an accepted edit writes the text into the data item and raises DataValueChanged), the
+// edit mode of a cell through its CellValuePresenter and a XamTextEditor showing the cell's property (bound to it,
+// read-only outside edit mode; EditModeStarting may cancel, the editor losing the focus or Enter ends the edit,
+// EditModeEnding may refuse the changes; an accepted edit writes the text into the data item and raises
+// DataValueChanged; the editor then shows the property again), the
 // active record, the records, the default field layout, field auto-size (extent in characters), StartEditMode as a
 // command, and FilterCell.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using Infragistics.Windows.DataPresenter.Events;
 using Infragistics.Windows.Editors;
@@ -51,7 +56,11 @@ namespace Infragistics.Windows.DataPresenter
             return !args.Cancel;
         }
 
-        internal void OnEditModeStarted(Cell cell, ValueEditor editor) => EditModeStarted?.Invoke(this, new EditModeStartedEventArgs(cell, editor));
+        internal void OnEditModeStarted(Cell cell, ValueEditor editor)
+        {
+            editor.IsReadOnly = false;
+            EditModeStarted?.Invoke(this, new EditModeStartedEventArgs(cell, editor));
+        }
 
         internal bool OnEditModeEnding(Cell cell, ValueEditor editor, bool accept)
         {
@@ -62,8 +71,10 @@ namespace Infragistics.Windows.DataPresenter
 
         internal void OnEditModeEnded(Cell cell, ValueEditor editor, bool accepted)
         {
+            editor.IsReadOnly = true;
             if (accepted && cell.Field.SetValue(cell.Record.DataItem, editor.Text))
                 DataValueChanged?.Invoke(this, new DataValueChangedEventArgs(cell));
+            editor.GetBindingExpression(TextBox.TextProperty)?.UpdateTarget();
             EditModeEnded?.Invoke(this, new EditModeEndedEventArgs(cell, editor, accepted));
         }
     }
@@ -82,12 +93,17 @@ namespace Infragistics.Windows.DataPresenter
         internal CellValuePresenter(XamDataGrid grid, Cell cell)
         {
             this.cell = cell;
-            var editor = new XamTextEditor { Text = Convert.ToString(cell.Value) };
+            var editor = new XamTextEditor { IsReadOnly = true, ContextMenu = null, BorderThickness = new Thickness(0, 0, 1, 1) };
+            editor.SetBinding(TextBox.TextProperty, new Binding(cell.Field.Name) { Source = cell.Record.DataItem, Mode = BindingMode.OneWay });
             editor.CanStartEditMode = e => grid.OnEditModeStarting(cell);
             editor.EditModeStarted += (s, e) => grid.OnEditModeStarted(cell, editor);
             editor.EndingEditMode = accept => grid.OnEditModeEnding(cell, editor, accept);
             editor.EditModeEnded += (s, e) => grid.OnEditModeEnded(cell, editor, e.ChangesAccepted);
+            editor.LostKeyboardFocus += (s, e) => editor.EndEditMode(true, false);
+            editor.KeyDown += (s, e) => { if (e.Key == Key.Enter) grid.Focus(); };
+            AddHandler(MouseLeftButtonDownEvent, new MouseButtonEventHandler((s, e) => grid.OnCellClicked(cell)), true);
             Editor = editor;
+            Content = editor;
             DataContext = cell.Record;
         }
 
@@ -150,6 +166,9 @@ namespace Infragistics.Windows.DataPresenter
         }
 
         public void PerformAutoSize(FieldAutoSizeOptions options, FieldAutoSizeScope scope) => Width = CalculateAutoSizeExtent(options, scope);
+
+        /// <summary>Whether a click edits the cells of the field: the property has a public setter.</summary>
+        internal bool AllowEdit => property.GetSetMethod() != null;
 
         /// <summary>Writes an edited text into the data item (converted to the property type); false if read-only.</summary>
         internal bool SetValue(object dataItem, string text)

@@ -1,10 +1,14 @@
-// Stand-in for Infragistics WPF XamDataGrid (Infragistics.Windows.DataPresenter): a plain control holding one record per
-// item of DataSource and one field per public property of the items (as with AutoGenerateFields), with an active cell,
-// selected cells/fields/records and the events the project handles. It draws no grid; all records count as in view.
-// Partial, so other files can add the members their callers use.
+// Stand-in for Infragistics WPF XamDataGrid (Infragistics.Windows.DataPresenter): a control holding one record per
+// item of DataSource (rebuilt when that collection changes) and one field per public property of the items (as with
+// AutoGenerateFields), with an active cell, selected cells/fields/records and the events the project handles. Its
+// template scrolls a GridViewPanelFlat of one DataRecordPresenter per record, one CellValuePresenter per cell (columns
+// share their widths); a click on a cell makes it the active and only selected cell and starts its edit mode where the
+// property has a public setter. All records count as in view. Partial, so other files can add the members their
+// callers use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -19,10 +23,24 @@ namespace Infragistics.Windows.DataPresenter
     public partial class XamDataGrid : Control
     {
         public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register("DataSource", typeof(IEnumerable),
-            typeof(XamDataGrid), new PropertyMetadata((d, e) => ((XamDataGrid)d).OnDataSourceChanged()));
+            typeof(XamDataGrid), new PropertyMetadata((d, e) => ((XamDataGrid)d).OnDataSourceChanged(e)));
 
         private readonly List<DataRecord> records = new List<DataRecord>();
         private Cell activeCell;
+        private GridViewPanelFlat panel;
+        private bool drawPending;
+
+        static XamDataGrid()
+        {
+            var rows = new FrameworkElementFactory(typeof(GridViewPanelFlat), "PART_Records");
+            rows.SetValue(Grid.IsSharedSizeScopeProperty, true);
+            var root = new FrameworkElementFactory(typeof(ScrollViewer));
+            root.SetValue(ScrollViewer.CanContentScrollProperty, true);
+            root.SetValue(ScrollViewer.HorizontalScrollBarVisibilityProperty, ScrollBarVisibility.Auto);
+            root.AppendChild(rows);
+            TemplateProperty.OverrideMetadata(typeof(XamDataGrid),
+                new FrameworkPropertyMetadata(new ControlTemplate(typeof(XamDataGrid)) { VisualTree = root }));
+        }
 
         public XamDataGrid()
         {
@@ -58,8 +76,8 @@ namespace Infragistics.Windows.DataPresenter
             }
         }
 
-        /// <summary>The scrolling panel (none in this stand-in).</summary>
-        public IScrollInfo ScrollInfo => null;
+        /// <summary>The scrolling panel of the records.</summary>
+        public IScrollInfo ScrollInfo => panel;
 
         public IList<DataRecord> ViewableRecords => records;
 
@@ -67,11 +85,47 @@ namespace Infragistics.Windows.DataPresenter
 
         public bool BringCellIntoView(Cell cell) => cell != null;
 
-        internal void OnSelectionChanged() => SelectedItemsChanged?.Invoke(this, new SelectedItemsChangedEventArgs());
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            panel = GetTemplateChild("PART_Records") as GridViewPanelFlat;
+            Draw();
+        }
+
+        internal void OnSelectionChanged()
+        {
+            foreach (var presenter in presenters.Values)
+            {
+                if (presenter.IsSelected) presenter.Editor.Background = SystemColors.HighlightBrush;
+                else presenter.Editor.ClearValue(BackgroundProperty);
+            }
+            SelectedItemsChanged?.Invoke(this, new SelectedItemsChangedEventArgs());
+        }
+
+        /// <summary>A click on a cell: it becomes the active and only selected cell, then edits where it may.</summary>
+        internal void OnCellClicked(Cell cell)
+        {
+            foreach (var other in SelectedItems.Cells.Where(c => c != cell)) other.IsSelected = false;
+            foreach (var record in SelectedItems.Records) record.IsSelected = false;
+            cell.IsActive = true;
+            if (!cell.IsActive) return;
+            cell.IsSelected = true;
+            if (cell.Field.AllowEdit) CellValuePresenter.FromCell(cell).Editor.StartEditMode();
+        }
+
+        private void OnDataSourceChanged(DependencyPropertyChangedEventArgs e)
+        {
+            if (e.OldValue is INotifyCollectionChanged oldSource) CollectionChangedEventManager.RemoveHandler(oldSource, OnDataSourceCollectionChanged);
+            if (e.NewValue is INotifyCollectionChanged newSource) CollectionChangedEventManager.AddHandler(newSource, OnDataSourceCollectionChanged);
+            OnDataSourceChanged();
+        }
+
+        private void OnDataSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnDataSourceChanged();
 
         private void OnDataSourceChanged()
         {
             records.Clear();
+            presenters.Clear();
             activeCell = null;
             var fields = new List<Field>();
             var index = 0;
@@ -84,7 +138,21 @@ namespace Infragistics.Windows.DataPresenter
                 }
                 records.Add(new DataRecord(this, item, index++, fields));
             }
+            Draw();
             CellsInViewChanged?.Invoke(this, new CellsInViewChangedEventArgs());
+        }
+
+        /// <summary>Draws the records once the current changes are done (a refilled collection is drawn once).</summary>
+        private void Draw()
+        {
+            if (panel == null || drawPending) return;
+            drawPending = true;
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                drawPending = false;
+                panel.Children.Clear();
+                foreach (var record in records) panel.Children.Add(new DataRecordPresenter(record));
+            }));
         }
     }
 }

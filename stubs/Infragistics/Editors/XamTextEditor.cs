@@ -1,6 +1,6 @@
 // Stand-in for Infragistics WPF XamTextEditor and the edit-mode members of ValueEditor (Infragistics.Windows.Editors):
-// StartEditMode keeps the text, EndEditMode(accept, force) keeps or restores it (as the owner decides) and raises
-// EditModeEnded.
+// StartEditMode keeps the text, EndEditMode(accept, force) keeps or restores it (as the owner decides, keeping a binding
+// of the text) and raises EditModeEnded.
 using System;
 
 namespace Infragistics.Windows.Editors
@@ -42,7 +42,7 @@ namespace Infragistics.Windows.Editors
             if (!IsInEditMode) return;
             IsInEditMode = false;
             if (EndingEditMode != null) acceptChanges = EndingEditMode(acceptChanges);
-            if (!acceptChanges) Text = textBeforeEdit;
+            if (!acceptChanges) SetCurrentValue(TextProperty, textBeforeEdit);
             EditModeEnded?.Invoke(this, new Events.EditModeEndedEventArgs(acceptChanges));
         }
     }
