@@ -39,5 +39,14 @@ namespace AssistSELProgram.Tests.EditAreaModels
             Assert.True(prog.BreakPoints.Remove(Of("TIMW 2")));
             Assert.True(prog.BreakPoints.Add(Of("TIMW 1.5")));
         }
+
+        [Fact]
+        public void Step_run_from_the_start_breaks_at_the_first_step_of_the_program()
+        {
+            var (ea, _) = StepDataTests.Program();
+            var all = ea.GenerateStepData().ToList();
+            var next = ea.ThisProgram.GetNextStepNumbers((int)EditArea.Constants.StaticConstants.SPECIALNEXTSTEP.ATSTART);
+            Assert.Equal(new[] { all.FindIndex(s => s.Command == "TIMW") + 1 }, next.Select(s => (int)s));   // past the header comment
+        }
     }
 }

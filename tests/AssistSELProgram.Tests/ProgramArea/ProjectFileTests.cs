@@ -43,6 +43,23 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Equal("Project2", FileIO.ProjectName);
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(copy), "Prg1.xml")));
             FileIO.ClosePrj();
+            Assert.True(Pa.Open(copy, out _));   // with the break points of the unchanged program
+            Assert.Single(FileIO.InternalProgCollection.Single().ProgModel.BreakPoints.BP);
+            FileIO.ClosePrj();
+        }
+
+        [Fact]
+        public void RemoveAllBreakPointsGoesOnForAProgramThatNeverRan()
+        {
+            var vm = Pa.ViewModel();
+            Pa.Program(out var prog);
+            var bpFile = Pa.TempFile("bp.xml");
+            prog.LoadBreakPoints(bpFile);   // the program's break point file, as opening the project sets it
+            vm.ActiveProgramModel = prog;
+
+            vm.ExecuteRemoveAllBreakPointCommand();
+
+            Assert.True(File.Exists(bpFile));   // not refused as in run mode: the break points left are saved
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace AssistSELProgram.Tests.ProgramArea
             monitor.StopMonitor();
             RunMonitorThread.MonitorProjectClose();
             FileIO.ClosePrj();
-            Assert.Equal((FENROREXProtocol.TaskStatusType?)FENROREXProtocol.TaskStatusType.Stop, prog.TaskStatus);
+            Assert.Equal((FENROREXProtocol.TaskStatusType?)FENROREXProtocol.TaskStatusType.Ready, prog.TaskStatus);
         }
 
         private static void Wait(Func<bool> shown, Func<string> dbg = null)

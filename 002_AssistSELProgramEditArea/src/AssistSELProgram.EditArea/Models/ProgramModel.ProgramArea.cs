@@ -310,14 +310,14 @@ namespace EditArea.Models
                 taskStatus.Status == FENROREXProtocol.TaskStatusType.Pause ? ItemModelBase.RuntimeState.PAUSED : ItemModelBase.RuntimeState.EXECUTING);
         }
 
-        /// <summary>プログラム状態を反映する：非稼働なら停止、エラーコードとエラーステップを更新</summary>
+        /// <summary>プログラム状態を反映する：非稼働なら待機中（タスクなし）、エラーコードとエラーステップを更新</summary>
         public void SetProgramStatus(FENROREXProtocol.ProgramStatus programStatus)
         {
             RunningErrorStepNo = programStatus.ErrorStepNo;
             RunningErrorCode = programStatus.ErrorCode;
             if (programStatus.Status == FENROREXProtocol.ProgramStatusType.Inactive)
             {
-                TaskStatus = FENROREXProtocol.TaskStatusType.Stop;
+                TaskStatus = FENROREXProtocol.TaskStatusType.Ready;
                 MarkRunningItem(null, ItemModelBase.RuntimeState.NONE);
             }
         }

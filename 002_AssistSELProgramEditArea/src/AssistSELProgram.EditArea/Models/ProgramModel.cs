@@ -19,7 +19,7 @@ namespace EditArea.Models
     public partial class ProgramModel : DiagramModelBase
     {
         private SubroutineModel[] _subroutines;
-        private FENROREXProtocol.TaskStatusType? _taskStatus;
+        private FENROREXProtocol.TaskStatusType? _taskStatus = FENROREXProtocol.TaskStatusType.Ready;
         [NonSerialized]
         private BreakPointModel _breakPoints = new BreakPointModel();
         [NonSerialized]
@@ -213,6 +213,7 @@ namespace EditArea.Models
         {
             var gen = Generator(ref sdg);
             retNextOfExSR = new short[0];
+            if (currentStepNo == (int)Constants.StaticConstants.SPECIALNEXTSTEP.ATSTART) return new[] { Translate(gen, 1) };   // 先頭から：プログラムの最初のステップ
             var ri = GetRoutineAndItem(gen, currentStepNo);
             if (ri == null) return null;
             if (!gen.StepNumToItemIdDictionary.ContainsKey(currentStepNo)) return new[] { Translate(gen, currentStepNo + 1) };

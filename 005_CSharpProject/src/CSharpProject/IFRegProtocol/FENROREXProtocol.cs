@@ -982,12 +982,13 @@ namespace IFRegProtocol
 
         public enum TaskStatusType
         {
+            Ready,//タスクなし（待機中）
             Stop,//誤動作・未確認
             Run,//非停止
             Pause,//一時停止
 
             // 呼び出し側 (002/006/008/009) の呼び名
-            STOP = Stop, END = Stop, NONE = Stop, READY = Stop, Ready = Stop, TaskStatusStopping = Stop, ContinuousCyclineStop = Stop,
+            STOP = Stop, END = Ready, NONE = Ready, READY = Ready, TaskStatusStopping = Ready, ContinuousCyclineStop = Ready,
             RUNNING = Run, Running = Run, Start = Run,
             PAUSE = Pause, PAUSED = Pause, WaitingDebugOperation = Pause
         }

@@ -472,6 +472,7 @@ namespace ProgramArea.Models
                         _log.Error($@"Failed to copy the program file. Path:{progFilePath}");
                         return false;
                     }
+                    prog.ProgModel.SaveBreakPoints(Path.Combine(PrjFolderPath, $"{prog.ProgNo}bp.xml"));
                     continue;
                 }
 

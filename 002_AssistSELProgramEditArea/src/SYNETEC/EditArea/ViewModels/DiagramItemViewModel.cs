@@ -859,7 +859,7 @@ namespace EditArea.ViewModels
                 return;
             }
 
-            if(_programModel?.TaskStatus != IFRegProtocol.FENROREXProtocol.TaskStatusType.WaitingDebugOperation)
+            if(ExecuteProgramInfo.Instance.Mode != EventAggregator.Mode.Edit && _programModel?.TaskStatus != IFRegProtocol.FENROREXProtocol.TaskStatusType.WaitingDebugOperation)
             {
                 ShowDialogWindow(
                     Common.DialogWindow.ViewModels.MessageType.Error,

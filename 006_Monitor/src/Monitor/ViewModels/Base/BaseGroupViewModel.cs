@@ -322,7 +322,7 @@ namespace Monitor.ViewModels.Base
                 if (propertyInfo?.PropertyType == typeof(TaskStatusType?))
                 {
                     TaskStatusType? taskStatus = (propertyInfo?.GetValue(sender) as TaskStatusType?);
-                    this.IsProgramRunning = (taskStatus != TaskStatusType.Stop);
+                    this.IsProgramRunning = (taskStatus != TaskStatusType.Ready);
                 }
             }
         }
