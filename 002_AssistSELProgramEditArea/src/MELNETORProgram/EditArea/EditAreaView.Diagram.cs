@@ -11,6 +11,8 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Common.ContextMenu;
 using EditArea.Interfaces;
+using EditArea.Models;
+using EditArea.Services;
 using EditArea.ViewModels;
 using Infragistics.Controls.Charts;
 using SelCommon.Models;
@@ -62,9 +64,32 @@ namespace EditArea.Views
                     _vm.SelectedItems = new object[0];
                     _vm.SelectedSingleItemCallback(-1);
                 };
+                // 切り取り・コピー・貼り付け（選択中のコネクタへ）・削除。ユーザ定義エリアはユーザ定義用のコピーを使う
+                CommandBindings.Add(new CommandBinding(ApplicationCommands.Copy, (s, e) => CopySelection(), (s, e) => e.CanExecute = _vm?.GetSelectedModels() != null));
+                CommandBindings.Add(new CommandBinding(ApplicationCommands.Cut, (s, e) => { CopySelection(); DeleteSelection(); }, CanDeleteSelection));
+                CommandBindings.Add(new CommandBinding(ApplicationCommands.Delete, (s, e) => DeleteSelection(), CanDeleteSelection));
+                CommandBindings.Add(new CommandBinding(ApplicationCommands.Paste,
+                    (s, e) => _vm.Paste(new ObservableCollection<IDiagramItemViewModel>(), SelectedConnector, IsUserDef ? PasteService.CopiedUserModels : PasteService.CopiedModels),
+                    (s, e) => e.CanExecute = SelectedConnector?.CanDrop == true && (IsUserDef ? PasteService.CanUserDefPaste : PasteService.CanPaste) && _vm.CanDropFunc(SelectedConnector, null)));
             }
             RebuildDiagram();
         }
+
+        private bool IsUserDef => _vm is UserDefinedItemEditAreaViewModel;
+
+        private ConnectorViewModel SelectedConnector => xamDiagram.SelectedItems.OfType<DiagramConnection>().FirstOrDefault()?.DataContext as ConnectorViewModel;
+
+        private void CopySelection()
+        {
+            var models = new ObservableCollection<ItemModelBase>(_vm.GetSelectedModels());
+            if (IsUserDef) PasteService.ReplaceCopiedUserItems(xamDiagram.SelectedItems, models);
+            else PasteService.ReplaceCopiedItems(xamDiagram.SelectedItems, models);
+        }
+
+        private void DeleteSelection() => _vm.ExecuteDelete(new ObservableCollection<IDiagramItemViewModel>(_vm.SelectedItems.OfType<IDiagramItemViewModel>()));
+
+        // カット・削除の後もネストが妥当なときだけ（編集中の図で）
+        private void CanDeleteSelection(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = _vm?.CanEditDiagram == true && _vm.IsLevelAfterCutAcceptable();
 
         private void Diagram_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => ScheduleRebuild();
 
@@ -164,6 +189,16 @@ namespace EditArea.Views
             var connection = new DiagramConnection { DataContext = connector, Content = grid, AllowDrop = connector.CanDrop };
             connection.DragOver += (s, e) => { e.Effects = CanDropOn(connector, e.Data) ? e.AllowedEffects : DragDropEffects.None; e.Handled = true; };
             connection.Drop += (s, e) => { DropOn(connector, e.Data); e.Handled = true; };
+            // クリックでコネクタを選択する（貼り付け先）
+            connection.MouseDown += (s, e) =>
+            {
+                Focus();
+                if (_vm != null) _vm.SelectedItems = new object[0];
+                ShowSelection();
+                xamDiagram.SelectedItems.Add(connection);
+                line.Stroke = Brushes.DodgerBlue;
+                e.Handled = true;
+            };
             return connection;
         }
 
@@ -253,9 +288,12 @@ namespace EditArea.Views
         private void ShowSelection()
         {
             var selected = _vm?.SelectedItems ?? new object[0];
+            xamDiagram.SelectedItems.Clear();
+            foreach (var connection in xamDiagram.Items.OfType<DiagramConnection>()) ((Line)((Grid)connection.Content).Children[0]).Stroke = Brushes.Black;
             foreach (var node in xamDiagram.Items.OfType<DiagramNode>())
             {
                 var isSelected = selected.Contains(node.DataContext);
+                if (isSelected) xamDiagram.SelectedItems.Add(node);
                 ((Border)node.Tag).BorderBrush = isSelected ? Brushes.DodgerBlue : Brushes.Black;
                 ((Border)node.Tag).BorderThickness = new Thickness(isSelected ? 2 : 1);
             }

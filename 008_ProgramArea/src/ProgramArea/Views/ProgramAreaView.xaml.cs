@@ -1,9 +1,12 @@
 using System;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 using Common;
 using Common.DialogWindow.Views;
+using EditArea.Views;
 using EventAggregator;
 using Infragistics.Windows.DockManager;
 using Microsoft.Practices.Unity;
@@ -29,9 +32,20 @@ namespace ProgramArea.Views
 
         public ProgramAreaView(IUnityContainer container, IEventAggregator ea)
         {
+            // the view model first: AppCommandsBehavior takes it when it attaches, in InitializeComponent
+            var vm = container.Resolve<ProgramAreaViewModel>();
+            DataContext = vm;
             InitializeComponent();
             _ea = ea;
-            DataContext = container.Resolve<ProgramAreaViewModel>();
+            vm.TabList.CollectionChanged += (sender, e) => UpdateEditAreaTabs(vm);
+            vm.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == nameof(vm.ActiveEditAreaViewModel) && EditAreaTab.SelectedItem is ContentPane pane)
+                {
+                    ((FrameworkElement)pane.Content).DataContext = vm.ActiveEditAreaViewModel;
+                }
+            };
+            vm.HelpViewModel.ShowDetailHelpRequest.Raised += ShowDetailHelp;
             ea.GetEvent<OpenProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, true), ThreadOption.UIThread);
             ea.GetEvent<CloseProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, false), ThreadOption.UIThread);
             ea.GetEvent<ResetWindowEvent>().Subscribe(value => ResetPanes(), ThreadOption.UIThread);
@@ -64,13 +78,49 @@ namespace ProgramArea.Views
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
                 Content = content is UserDialogViewModel ? new UserProgramArea(_ea) { DataContext = content, Width = 1000, Height = 700 } : content,
             };
-            window.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/AssistSELProgram.ProgramArea;component/ProgramArea/Views/ProgramAreaDialogs.xaml", UriKind.Relative) });
+            window.Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new Uri("/AssistSELProgram.ProgramArea;component/src/ProgramArea/Views/ProgramAreaDialogs.xaml", UriKind.Relative) });
             if (content is BaseViewModel viewModel)
             {
                 viewModel.CloseViewRequest.Raised += (s, a) => window.Close();
             }
             window.ShowDialog();
             e.Callback?.Invoke();
+        }
+
+        /// <summary>
+        /// One tab per open program, as AppCommandsBehavior and TabMoveBehavior look for it: a ContentPane named by the
+        /// program number whose content, an EditAreaView, has that program's edit area view model (made when the tab is
+        /// first active).
+        /// </summary>
+        private void UpdateEditAreaTabs(ProgramAreaViewModel vm)
+        {
+            foreach (var pane in EditAreaTab.Items.OfType<ContentPane>().Where(p => vm.TabList.All(tab => tab.ProgNo != p.Name)).ToList())
+            {
+                ((EditAreaView)pane.Content).Unsubscribe();
+                EditAreaTab.Items.Remove(pane);
+            }
+            foreach (var tab in vm.TabList.Where(t => EditAreaTab.Items.OfType<ContentPane>().All(p => p.Name != t.ProgNo)))
+            {
+                var editArea = new EditAreaView(_ea) { DataContext = vm.EditAreaViewModelList.FirstOrDefault(area => area.Model.Program == tab.ProgModel) };
+                var pane = new ContentPane { Name = tab.ProgNo, Content = editArea };
+                pane.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(tab.Header)) { Source = tab });
+                EditAreaTab.Items.Add(pane);
+            }
+        }
+
+        /// <summary>Shows the manual of an item (the help pane's Detail button, the item menu); unconfirmed when it cannot.</summary>
+        private void ShowDetailHelp(object sender, InteractionRequestedEventArgs e)
+        {
+            var confirmation = (Confirmation)e.Context;
+            try
+            {
+                global::Help.Views.DetailHelpView.Show(confirmation.Content?.ToString(), DockManager);
+                confirmation.Confirmed = true;
+            }
+            catch (Exception ex)
+            {
+                Logger.GetLogger().Error(ex.Message);
+            }
         }
 
         /// <summary>Drags the selected tool box item onto the edit area's connectors (they accept ItemData).</summary>
