@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -28,7 +30,12 @@ namespace ProgramArea.Views
     {
         private static readonly string[] MonitorPanes = Enum.GetNames(typeof(MonitorKind));
 
+        private static readonly string[] EditPanes = { "ProgramList", "ToolBox", "PropertyWindow", "Help" };
+
         private readonly IEventAggregator _ea;
+
+        /// <summary>The panes shown in each mode, as saved when the mode was left.</summary>
+        private readonly Dictionary<Mode, Dictionary<string, bool>> _layouts = new Dictionary<Mode, Dictionary<string, bool>>();
 
         public ProgramAreaView(IUnityContainer container, IEventAggregator ea)
         {
@@ -46,6 +53,19 @@ namespace ProgramArea.Views
                 }
             };
             vm.HelpViewModel.ShowDetailHelpRequest.Raised += ShowDetailHelp;
+            vm.SaveLayoutRequest.Raised += (sender, e) =>
+                _layouts[ExecuteProgramInfo.Instance.Mode] = EditPanes.Concat(MonitorPanes).ToDictionary(name => name, name => ((UIElement)FindName(name)).Visibility == Visibility.Visible);
+            vm.LoadLayoutRequest.Raised += (sender, e) =>
+            {
+                if (_layouts.TryGetValue((Mode)e.Context.Content, out var layout))
+                {
+                    foreach (var pane in layout)
+                    {
+                        ShowPane(pane.Key, pane.Value);
+                    }
+                }
+            };
+            ea.GetEvent<SaveBitmapEvent>().Subscribe(SaveBitmap, ThreadOption.UIThread);
             ea.GetEvent<OpenProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, true), ThreadOption.UIThread);
             ea.GetEvent<CloseProgramAreaWindowEvent>().Subscribe(value => ShowPane(value.Name, false), ThreadOption.UIThread);
             ea.GetEvent<ResetWindowEvent>().Subscribe(value => ResetPanes(), ThreadOption.UIThread);
@@ -123,6 +143,26 @@ namespace ProgramArea.Views
             }
         }
 
+        /// <summary>Saves the active program's flow chart as a PNG in a folder the user chooses.</summary>
+        private void SaveBitmap()
+        {
+            var vm = (ProgramAreaViewModel)DataContext;
+            var editArea = (EditAreaTab.SelectedItem as ContentPane)?.Content as EditAreaView;
+            var fileName = vm.SaveBitmapMainFileName;
+            var folder = editArea == null || fileName == null ? null : vm.ShowSaveBitmapDialog(fileName);
+            var path = folder == null ? null : Path.Combine(folder, fileName);
+            if (path == null || !vm.CheckFilePathAndShowError(path))
+            {
+                return;
+            }
+            if (!editArea.SaveBitmap(path))
+            {
+                vm.ShowSaveBitmapErrorMessage(path);
+                return;
+            }
+            vm.ShowSaveBitmapSuccessMessage();
+        }
+
         /// <summary>Drags the selected tool box item onto the edit area's connectors (they accept ItemData).</summary>
         private void ToolBoxItem_PreviewMouseMove(object sender, MouseEventArgs e)
         {
@@ -152,7 +192,7 @@ namespace ProgramArea.Views
         /// <summary>The first layout: the edit panes shown, the monitors hidden.</summary>
         private void ResetPanes()
         {
-            foreach (var name in new[] { "ProgramList", "ToolBox", "PropertyWindow", "Help" })
+            foreach (var name in EditPanes)
             {
                 ShowPane(name, true);
             }
