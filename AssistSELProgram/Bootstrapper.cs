@@ -31,7 +31,7 @@ namespace AssistSELProgram
             catalog.AddModule(typeof(ProgramArea.ProgramAreaModule));
             catalog.AddModule(typeof(ProgramArea.UserDefinition.UserProgramAreaModule));
             catalog.AddModule(typeof(ProgramList.ProgramListModule));
-            // the edit areas (part 002): views into EditAreaRegion / SubroutineRegion of the program area's view
+            // the edit areas (part 002): SubroutineView into SubroutineRegion (the program area's view makes an EditAreaView per program tab)
             catalog.AddModule(typeof(EditArea.Modules.EditAreaModule));
             catalog.AddModule(typeof(EditArea.Modules.SubroutineModule));
         }
