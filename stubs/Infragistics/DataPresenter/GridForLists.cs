@@ -3,10 +3,12 @@
 // read-only outside edit mode; EditModeStarting may cancel, the editor losing the focus or Enter ends the edit,
 // EditModeEnding may refuse the changes; an accepted edit writes the text into the data item and raises
 // DataValueChanged; the editor then shows the property again), the
-// active record, the records, the default field layout, field auto-size (extent in characters), StartEditMode as a
+// active record, the records, the default field layout, field layouts declared in XAML (their fields, a field's label and
+// settings: the CellValuePresenter style of its cells), field auto-size (extent in characters), StartEditMode as a
 // command, and FilterCell.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -94,7 +96,7 @@ namespace Infragistics.Windows.DataPresenter
         {
             this.cell = cell;
             var editor = new XamTextEditor { IsReadOnly = true, ContextMenu = null, BorderThickness = new Thickness(0, 0, 1, 1) };
-            editor.SetBinding(TextBox.TextProperty, new Binding(cell.Field.Name) { Source = cell.Record.DataItem, Mode = BindingMode.OneWay });
+            if (cell.Field.Path != null) editor.SetBinding(TextBox.TextProperty, new Binding { Path = cell.Field.Path, Source = cell.Record.DataItem, Mode = BindingMode.OneWay });
             editor.CanStartEditMode = e => grid.OnEditModeStarting(cell);
             editor.EditModeStarted += (s, e) => grid.OnEditModeStarted(cell, editor);
             editor.EndingEditMode = accept => grid.OnEditModeEnding(cell, editor, accept);
@@ -105,6 +107,7 @@ namespace Infragistics.Windows.DataPresenter
             Editor = editor;
             Content = editor;
             DataContext = cell.Record;
+            if (cell.Field.Settings.CellValuePresenterStyle != null) Style = cell.Field.Settings.CellValuePresenterStyle;
         }
 
         public static CellValuePresenter FromCell(Cell cell) => cell == null ? null : cell.Grid.GetPresenter(cell);
@@ -134,14 +137,19 @@ namespace Infragistics.Windows.DataPresenter
 
     public class FieldLayout
     {
-        internal FieldLayout(IEnumerable<Field> fields) { Fields = (fields ?? Enumerable.Empty<Field>()).ToList(); }
+        public FieldLayout() : this(null) { }
 
-        public IList<Field> Fields { get; }
+        internal FieldLayout(IEnumerable<Field> fields) { Fields = new ObservableCollection<Field>(fields ?? Enumerable.Empty<Field>()); }
+
+        public ObservableCollection<Field> Fields { get; }
     }
 
     public class FieldSettings
     {
         public bool? DataValueChangedNotificationsActive { get; set; }
+
+        /// <summary>The style of the field's cells.</summary>
+        public Style CellValuePresenterStyle { get; set; }
     }
 
     [Flags]
@@ -151,7 +159,7 @@ namespace Infragistics.Windows.DataPresenter
 
     public partial class Field
     {
-        public FieldSettings Settings { get; } = new FieldSettings();
+        public FieldSettings Settings { get; set; } = new FieldSettings();
 
         /// <summary>The width (in characters) set by PerformAutoSize.</summary>
         public double? Width { get; private set; }
@@ -159,7 +167,7 @@ namespace Infragistics.Windows.DataPresenter
         /// <summary>The widest label or cell text of the field, in characters (every record counts as in view).</summary>
         public double CalculateAutoSizeExtent(FieldAutoSizeOptions options, FieldAutoSizeScope scope)
         {
-            var extent = options.HasFlag(FieldAutoSizeOptions.Label) ? Name.Length : 0;
+            var extent = options.HasFlag(FieldAutoSizeOptions.Label) ? Convert.ToString(Label ?? Name).Length : 0;
             if (options.HasFlag(FieldAutoSizeOptions.DataCells))
                 extent = grid.DataRecords.Select(r => Convert.ToString(GetValue(r.DataItem)).Length).Concat(new[] { extent }).Max();
             return extent;
@@ -167,13 +175,14 @@ namespace Infragistics.Windows.DataPresenter
 
         public void PerformAutoSize(FieldAutoSizeOptions options, FieldAutoSizeScope scope) => Width = CalculateAutoSizeExtent(options, scope);
 
-        /// <summary>Whether a click edits the cells of the field: the property has a public setter.</summary>
-        internal bool AllowEdit => property.GetSetMethod() != null;
+        /// <summary>Whether a click edits the field's cell of a data item: its path names a property with a public setter.</summary>
+        internal bool AllowEdit(object dataItem) => GetProperty(dataItem)?.GetSetMethod() != null;
 
         /// <summary>Writes an edited text into the data item (converted to the property type); false if read-only.</summary>
         internal bool SetValue(object dataItem, string text)
         {
-            if (!property.CanWrite) return false;
+            var property = GetProperty(dataItem);
+            if (property == null || !property.CanWrite) return false;
             var converter = TypeDescriptor.GetConverter(property.PropertyType);
             property.SetValue(dataItem, property.PropertyType == typeof(object) ? text : converter.ConvertFromString(text));
             return true;

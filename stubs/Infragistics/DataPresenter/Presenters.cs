@@ -22,13 +22,19 @@ namespace Infragistics.Windows.DataPresenter
             DataContext = record;
             foreach (var cell in record.Cells)
             {
-                cells.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "Field" + cell.Field.Index });
                 var presenter = CellValuePresenter.FromCell(cell);
                 (presenter.Parent as Panel)?.Children.Remove(presenter);
-                Grid.SetColumn(presenter, cell.Field.Index);
-                cells.Children.Add(presenter);
+                AddToColumn(cells, cell.Field, presenter);
             }
             Content = cells;
+        }
+
+        /// <summary>Puts an element into the column of a field (the columns of a field share their width).</summary>
+        internal static void AddToColumn(Grid grid, Field field, UIElement element)
+        {
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "Field" + field.Index });
+            Grid.SetColumn(element, field.Index);
+            grid.Children.Add(element);
         }
 
         public IEnumerable<CellValuePresenter> GetChildCellValuePresenters() => cells.Children.OfType<CellValuePresenter>();

@@ -1,13 +1,15 @@
 // Stand-in for Infragistics WPF XamDataGrid (Infragistics.Windows.DataPresenter): a control holding one record per
-// item of DataSource (rebuilt when that collection changes) and one field per public property of the items (as with
-// AutoGenerateFields), with an active cell, selected cells/fields/records and the events the project handles. Its
-// template scrolls a GridViewPanelFlat of one DataRecordPresenter per record, one CellValuePresenter per cell (columns
-// share their widths); a click on a cell makes it the active and only selected cell and starts its edit mode where the
-// property has a public setter. All records count as in view. Partial, so other files can add the members their
-// callers use.
+// item of DataSource (rebuilt when that collection changes); its fields are those of the first of FieldLayouts (index =
+// position), then, unless FieldLayoutSettings.AutoGenerateFields is false, one per other public property of the items;
+// with an active cell, selected cells/fields/records and the events the project handles. Its template shows a row of
+// the field labels over a scrolling GridViewPanelFlat of one DataRecordPresenter per record, one CellValuePresenter per
+// cell (columns share their widths); a click on a cell makes it the active and only selected cell and starts its edit
+// mode where the field's path names a property with a public setter. All records count as in view. Partial, so other
+// files can add the members their callers use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
@@ -28,16 +30,25 @@ namespace Infragistics.Windows.DataPresenter
         private readonly List<DataRecord> records = new List<DataRecord>();
         private Cell activeCell;
         private GridViewPanelFlat panel;
+        private Grid labels;
         private bool drawPending;
 
         static XamDataGrid()
         {
+            var labels = new FrameworkElementFactory(typeof(ScrollViewer), "PART_LabelScroll");
+            labels.SetValue(DockPanel.DockProperty, Dock.Top);
+            labels.SetValue(ScrollViewer.HorizontalScrollBarVisibilityProperty, ScrollBarVisibility.Hidden);
+            labels.SetValue(ScrollViewer.VerticalScrollBarVisibilityProperty, ScrollBarVisibility.Disabled);
+            labels.AppendChild(new FrameworkElementFactory(typeof(Grid), "PART_Labels"));
             var rows = new FrameworkElementFactory(typeof(GridViewPanelFlat), "PART_Records");
-            rows.SetValue(Grid.IsSharedSizeScopeProperty, true);
-            var root = new FrameworkElementFactory(typeof(ScrollViewer));
-            root.SetValue(ScrollViewer.CanContentScrollProperty, true);
-            root.SetValue(ScrollViewer.HorizontalScrollBarVisibilityProperty, ScrollBarVisibility.Auto);
-            root.AppendChild(rows);
+            var scroll = new FrameworkElementFactory(typeof(ScrollViewer), "PART_Scroll");
+            scroll.SetValue(ScrollViewer.CanContentScrollProperty, true);
+            scroll.SetValue(ScrollViewer.HorizontalScrollBarVisibilityProperty, ScrollBarVisibility.Auto);
+            scroll.AppendChild(rows);
+            var root = new FrameworkElementFactory(typeof(DockPanel));
+            root.SetValue(Grid.IsSharedSizeScopeProperty, true);
+            root.AppendChild(labels);
+            root.AppendChild(scroll);
             TemplateProperty.OverrideMetadata(typeof(XamDataGrid),
                 new FrameworkPropertyMetadata(new ControlTemplate(typeof(XamDataGrid)) { VisualTree = root }));
         }
@@ -49,6 +60,10 @@ namespace Infragistics.Windows.DataPresenter
         }
 
         public IEnumerable DataSource { get => (IEnumerable)GetValue(DataSourceProperty); set => SetValue(DataSourceProperty, value); }
+
+        public ObservableCollection<FieldLayout> FieldLayouts { get; } = new ObservableCollection<FieldLayout>();
+
+        public FieldLayoutSettings FieldLayoutSettings { get; set; } = new FieldLayoutSettings();
 
         public event EventHandler<SelectedItemsChangedEventArgs> SelectedItemsChanged;
         public event EventHandler<CellActivatingEventArgs> CellActivating;
@@ -89,6 +104,9 @@ namespace Infragistics.Windows.DataPresenter
         {
             base.OnApplyTemplate();
             panel = GetTemplateChild("PART_Records") as GridViewPanelFlat;
+            labels = GetTemplateChild("PART_Labels") as Grid;
+            if (GetTemplateChild("PART_Scroll") is ScrollViewer scroll && GetTemplateChild("PART_LabelScroll") is ScrollViewer labelScroll)
+                scroll.ScrollChanged += (s, e) => { if (e.OriginalSource == scroll) labelScroll.ScrollToHorizontalOffset(e.HorizontalOffset); };
             Draw();
         }
 
@@ -96,8 +114,8 @@ namespace Infragistics.Windows.DataPresenter
         {
             foreach (var presenter in presenters.Values)
             {
-                if (presenter.IsSelected) presenter.Editor.Background = SystemColors.HighlightBrush;
-                else presenter.Editor.ClearValue(BackgroundProperty);
+                if (presenter.IsSelected) presenter.Editor.Background = presenter.Background = SystemColors.HighlightBrush;
+                else { presenter.Editor.ClearValue(BackgroundProperty); presenter.ClearValue(BackgroundProperty); }
             }
             SelectedItemsChanged?.Invoke(this, new SelectedItemsChangedEventArgs());
         }
@@ -110,7 +128,7 @@ namespace Infragistics.Windows.DataPresenter
             cell.IsActive = true;
             if (!cell.IsActive) return;
             cell.IsSelected = true;
-            if (cell.Field.AllowEdit) CellValuePresenter.FromCell(cell).Editor.StartEditMode();
+            if (cell.Field.AllowEdit(cell.Record.DataItem)) CellValuePresenter.FromCell(cell).Editor.StartEditMode();
         }
 
         private void OnDataSourceChanged(DependencyPropertyChangedEventArgs e)
@@ -127,19 +145,29 @@ namespace Infragistics.Windows.DataPresenter
             records.Clear();
             presenters.Clear();
             activeCell = null;
-            var fields = new List<Field>();
+            List<Field> fields = null;
             var index = 0;
             foreach (var item in DataSource ?? new object[0])
             {
-                if (fields.Count == 0)
-                {
-                    fields.AddRange(item.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0)
-                        .Select((p, i) => new Field(this, p, i)));
-                }
+                fields = fields ?? CreateFields(item);
                 records.Add(new DataRecord(this, item, index++, fields));
             }
             Draw();
             CellsInViewChanged?.Invoke(this, new CellsInViewChangedEventArgs());
+        }
+
+        /// <summary>The fields of the records: those of the declared field layout, then one per other public property of
+        /// the first item unless AutoGenerateFields is false; the index of each is its position.</summary>
+        private List<Field> CreateFields(object item)
+        {
+            var fields = FieldLayouts.FirstOrDefault()?.Fields.ToList() ?? new List<Field>();
+            if (FieldLayoutSettings.AutoGenerateFields)
+            {
+                fields.AddRange(item.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0 && fields.All(f => f.Name != p.Name))
+                    .Select(p => new Field(p)).ToList());
+            }
+            for (var i = 0; i < fields.Count; i++) fields[i].Attach(this, i);
+            return fields;
         }
 
         /// <summary>Draws the records once the current changes are done (a refilled collection is drawn once).</summary>
@@ -151,8 +179,22 @@ namespace Infragistics.Windows.DataPresenter
             {
                 drawPending = false;
                 panel.Children.Clear();
+                labels.Children.Clear();
+                labels.ColumnDefinitions.Clear();
+                foreach (var field in records.FirstOrDefault()?.Cells.Select(c => c.Field) ?? Enumerable.Empty<Field>())
+                {
+                    var label = new TextBlock { Text = Convert.ToString(field.Label ?? field.Name), Padding = new Thickness(2, 1, 2, 1) };
+                    DataRecordPresenter.AddToColumn(labels, field, new Border
+                        { Child = label, BorderThickness = new Thickness(0, 0, 1, 1), BorderBrush = SystemColors.ControlDarkBrush });
+                }
                 foreach (var record in records) panel.Children.Add(new DataRecordPresenter(record));
             }));
         }
+    }
+
+    public class FieldLayoutSettings
+    {
+        /// <summary>Whether the grid adds a field for each public property no declared field names.</summary>
+        public bool AutoGenerateFields { get; set; } = true;
     }
 }
