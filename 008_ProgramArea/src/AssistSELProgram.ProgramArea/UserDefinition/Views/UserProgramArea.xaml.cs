@@ -74,6 +74,7 @@ namespace UserDefinitionView.Views
                 return;
             }
 
+            RootPanel.Children.Insert(0, (UIElement)Resources["UserRibbon"]);
             // 閉じる時の確認（保存・破棄・削除）、ユーザ定義画面のダイアログと詳細ヘルプの表示
             Window.GetWindow(this).Closing += Window_Closing;
             vm.ShowSaveRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefSaveMessage", "SaveButton", "NotSaveButton", "CancelButton");
