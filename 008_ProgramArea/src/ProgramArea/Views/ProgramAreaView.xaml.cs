@@ -163,15 +163,6 @@ namespace ProgramArea.Views
             vm.ShowSaveBitmapSuccessMessage();
         }
 
-        /// <summary>Drags the selected tool box item onto the edit area's connectors (they accept ItemData).</summary>
-        private void ToolBoxItem_PreviewMouseMove(object sender, MouseEventArgs e)
-        {
-            if (e.LeftButton == MouseButtonState.Pressed && sender is ListBox list && list.SelectedItem is ItemData item)
-            {
-                DragDrop.DoDragDrop(list, new DataObject(typeof(ItemData), item), DragDropEffects.Copy);
-            }
-        }
-
         private void ShowPane(string name, bool isVisible)
         {
             if (!(FindName(name) is ContentPane pane))

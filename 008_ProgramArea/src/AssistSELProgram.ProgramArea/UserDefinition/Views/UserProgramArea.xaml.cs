@@ -18,7 +18,6 @@ using Prism.Interactivity;
 using Prism.Interactivity.InteractionRequest;
 using Prism.Regions;
 using ProgramArea.ViewModels;
-using SelCommon.Models;
 using SelCommon.Views;
 using System;
 using System.ComponentModel;
@@ -125,17 +124,6 @@ namespace UserDefinitionView.Views
                 return;
             }
             DialogWindowView.Show(e);
-        }
-
-        /// <summary>
-        /// ツールボックスの選択アイテムを編集エリアのコネクタへドラッグします（コネクタは ItemData を受け付けます）。
-        /// </summary>
-        private void ToolBoxItem_PreviewMouseMove(object sender, MouseEventArgs e)
-        {
-            if (e.LeftButton == MouseButtonState.Pressed && sender is ListBox list && list.SelectedItem is ItemData item)
-            {
-                DragDrop.DoDragDrop(list, new DataObject(typeof(ItemData), item), DragDropEffects.Copy);
-            }
         }
 
         /// <summary>
