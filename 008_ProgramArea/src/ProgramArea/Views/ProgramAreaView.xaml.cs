@@ -52,7 +52,7 @@ namespace ProgramArea.Views
                     ((FrameworkElement)pane.Content).DataContext = vm.ActiveEditAreaViewModel;
                 }
             };
-            vm.HelpViewModel.ShowDetailHelpRequest.Raised += ShowDetailHelp;
+            vm.HelpViewModel.ShowDetailHelpRequest.Raised += (sender, e) => UserDefinitionView.Views.UserProgramArea.ShowDetailHelp(e, DockManager);
             vm.SaveLayoutRequest.Raised += (sender, e) =>
                 _layouts[ExecuteProgramInfo.Instance.Mode] = EditPanes.Concat(MonitorPanes).ToDictionary(name => name, name => ((UIElement)FindName(name)).Visibility == Visibility.Visible);
             vm.LoadLayoutRequest.Raised += (sender, e) =>
@@ -125,21 +125,6 @@ namespace ProgramArea.Views
                 var pane = new ContentPane { Name = tab.ProgNo, Content = editArea };
                 pane.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(tab.Header)) { Source = tab });
                 EditAreaTab.Items.Add(pane);
-            }
-        }
-
-        /// <summary>Shows the manual of an item (the help pane's Detail button, the item menu); unconfirmed when it cannot.</summary>
-        private void ShowDetailHelp(object sender, InteractionRequestedEventArgs e)
-        {
-            var confirmation = (Confirmation)e.Context;
-            try
-            {
-                global::Help.Views.DetailHelpView.Show(confirmation.Content?.ToString(), DockManager);
-                confirmation.Confirmed = true;
-            }
-            catch (Exception ex)
-            {
-                Logger.GetLogger().Error(ex.Message);
             }
         }
 

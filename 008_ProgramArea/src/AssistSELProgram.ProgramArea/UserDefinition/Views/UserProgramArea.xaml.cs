@@ -319,6 +319,14 @@ namespace UserDefinitionView.Views
         /// </summary>
         public void ReceiveShowDetailHelpRequest(object sender, InteractionRequestedEventArgs e)
         {
+            ShowDetailHelp(e, DockManager);
+        }
+
+        /// <summary>
+        /// 詳細ヘルプを指定のドックマネージャに表示します（プログラムエリアと共通）。
+        /// </summary>
+        internal static void ShowDetailHelp(InteractionRequestedEventArgs e, XamDockManager dockManager)
+        {
             if (e.Context is Confirmation)
             {
                 var confirmation = (Confirmation)e.Context;
@@ -327,7 +335,7 @@ namespace UserDefinitionView.Views
 
                 try
                 {
-                    global::Help.Views.DetailHelpView.Show(detailName, DockManager);
+                    global::Help.Views.DetailHelpView.Show(detailName, dockManager);
                     confirmation.Confirmed = true;
                 }
                 catch (Exception ex)
