@@ -111,19 +111,14 @@ namespace UserDefinitionView.Views
             dialog.CancelContent = ResourceService.GetString(cancel);
             dialog.IsOKYesVisible = dialog.IsNoVisible = true;
             dialog.IsCancelVisible = cancel != null;
+            CheckBox apply = null;
             if (dialog is UserSaveDialogViewModel save && save.IsVisibleApplyProperties)
             {
                 // 使用中のユーザ定義の保存：プロパティをインスタンスに反映するかも選ぶ
-                dialog.Notification = e.Context;
-                var view = new DialogWindowView(dialog) { Owner = Application.Current?.MainWindow };
-                var apply = new CheckBox { Content = ResourceService.GetString("UserDefApplyProperties"), Margin = new Thickness(0, 0, 0, 12) };
+                apply = new CheckBox { Content = ResourceService.GetString("UserDefApplyProperties"), Margin = new Thickness(0, 0, 0, 12) };
                 apply.SetBinding(CheckBox.IsCheckedProperty, nameof(save.IsApplyProperties));
-                ((StackPanel)view.Content).Children.Insert(1, apply);
-                view.ShowDialog();
-                e.Callback?.Invoke();
-                return;
             }
-            DialogWindowView.Show(e);
+            DialogWindowView.Show(e, apply);
         }
 
         /// <summary>
