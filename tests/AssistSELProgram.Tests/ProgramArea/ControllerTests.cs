@@ -40,7 +40,11 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Null(prog.RequestStepContinue(0));
             Assert.True(prog.WaitStepRun(1).Result);
             Assert.Equal(2, prog.RunningStepNo);
-            Assert.Null(prog.RequestContinue(0));
+            Assert.True(new IFRegProtocol.FENROREXProtocol().SetBreakPoint(1, new short[] { 4 }, out _));
+            Assert.Null(prog.RequestContinue(0));                  // continued: paused at the next break point
+            Assert.True(prog.WaitStepRun(2).Result);
+            Assert.Equal(4, prog.RunningStepNo);
+            Assert.Null(prog.RequestContinue(0));                  // none after it: runs on
             Assert.False(c.State.Running[1].Paused);
             Assert.Null(prog.RequestPause(0));
             Assert.True(c.State.Running[1].Paused);

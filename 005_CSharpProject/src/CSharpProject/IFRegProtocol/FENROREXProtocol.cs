@@ -989,8 +989,8 @@ namespace IFRegProtocol
 
             // 呼び出し側 (002/006/008/009) の呼び名
             STOP = Stop, END = Ready, NONE = Ready, READY = Ready, TaskStatusStopping = Ready, ContinuousCyclineStop = Ready,
-            RUNNING = Run, Running = Run, Start = Run,
-            PAUSE = Pause, PAUSED = Pause, WaitingDebugOperation = Pause
+            RUNNING = Run, Running = Run,
+            PAUSE = Pause, PAUSED = Pause, WaitingDebugOperation = Pause, Start = Pause
         }
 
         public enum SystemErrType
