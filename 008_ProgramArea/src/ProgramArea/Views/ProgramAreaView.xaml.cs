@@ -128,24 +128,49 @@ namespace ProgramArea.Views
             }
         }
 
-        /// <summary>Saves the active program's flow chart as a PNG in a folder the user chooses.</summary>
+        /// <summary>Saves the active program's flow chart, then each of its subroutines holding more than its start and end,
+        /// as PNGs in a folder the user chooses.</summary>
         private void SaveBitmap()
         {
             var vm = (ProgramAreaViewModel)DataContext;
             var editArea = (EditAreaTab.SelectedItem as ContentPane)?.Content as EditAreaView;
             var fileName = vm.SaveBitmapMainFileName;
             var folder = editArea == null || fileName == null ? null : vm.ShowSaveBitmapDialog(fileName);
-            var path = folder == null ? null : Path.Combine(folder, fileName);
-            if (path == null || !vm.CheckFilePathAndShowError(path))
+            bool Save(EditAreaView view, string name)
+            {
+                var path = Path.Combine(folder, name);
+                if (!vm.CheckFilePathAndShowError(path))
+                {
+                    return false;
+                }
+                if (!view.SaveBitmap(path))
+                {
+                    vm.ShowSaveBitmapErrorMessage(path);
+                    return false;
+                }
+                return true;
+            }
+            if (folder == null || !Save(editArea, fileName))
             {
                 return;
             }
-            if (!editArea.SaveBitmap(path))
+            // the subroutine pane shows each subroutine in turn; its diagram is rebuilt through the dispatcher before it is saved
+            var selectedSubroutineNo = vm.SelectedSubroutineNo;
+            var saved = true;
+            foreach (var sub in vm.GetNeedSaveSubroutineViewModelList())
             {
-                vm.ShowSaveBitmapErrorMessage(path);
-                return;
+                vm.SelectedSubroutineNo = sub.SubroutineNo;
+                Dispatcher.Invoke(new Action(() => { }), System.Windows.Threading.DispatcherPriority.Background);
+                if (!(saved = Save((EditAreaView)Subroutine.Content, vm.SaveBitmapSubFileName(sub.SubroutineNo))))
+                {
+                    break;
+                }
             }
-            vm.ShowSaveBitmapSuccessMessage();
+            vm.SelectedSubroutineNo = selectedSubroutineNo;
+            if (saved)
+            {
+                vm.ShowSaveBitmapSuccessMessage();
+            }
         }
 
         private void ShowPane(string name, bool isVisible)
