@@ -38,6 +38,7 @@ namespace Common.Properties
         public static string SwitchBreakPointRibbon => ResourceManager.GetString("SwitchBreakPointRibbon", Culture);
         public static string UserDefCreateContextMenu => ResourceManager.GetString("UserDefCreateContextMenu", Culture);
         public static string UserDefEditContextMenu => ResourceManager.GetString("UserDefEditContextMenu", Culture);
+        public static string UserDefExpandContextMenu => ResourceManager.GetString("UserDefExpandContextMenu", Culture);
         public static string HelpDetailLink => ResourceManager.GetString("HelpDetailLink", Culture);
         public static string OpenProjectDialogTitle => ResourceManager.GetString("OpenProjectDialogTitle", Culture);
         public static string MessageUserDefinedImportResultExpand => ResourceManager.GetString("MessageUserDefinedImportResultExpand", Culture);
