@@ -2,10 +2,10 @@
 // item of DataSource (rebuilt when that collection changes); its fields are those of the first of FieldLayouts (index =
 // position), then, unless FieldLayoutSettings.AutoGenerateFields is false, one per other public property of the items;
 // with an active cell, selected cells/fields/records and the events the project handles. Its template shows a row of
-// the field labels over a scrolling GridViewPanelFlat of one DataRecordPresenter per record, one CellValuePresenter per
-// cell (columns share their widths); a click on a cell makes it the active and only selected cell and starts its edit
-// mode where the field's path names a property with a public setter. All records count as in view. Partial, so other
-// files can add the members their callers use.
+// the field labels (a label that is an element is shown itself) over a scrolling GridViewPanelFlat of one
+// DataRecordPresenter per record, one CellValuePresenter per cell (columns share their widths); a click on a cell makes
+// it the active and only selected cell and starts its edit mode where the field's path names a property with a public
+// setter. All records count as in view. Partial, so other files can add the members their callers use.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -183,9 +183,11 @@ namespace Infragistics.Windows.DataPresenter
                 labels.ColumnDefinitions.Clear();
                 foreach (var field in records.FirstOrDefault()?.Cells.Select(c => c.Field) ?? Enumerable.Empty<Field>())
                 {
-                    var label = new TextBlock { Text = Convert.ToString(field.Label ?? field.Name), Padding = new Thickness(2, 1, 2, 1) };
+                    var label = field.Label as UIElement ?? new TextBlock { Text = Convert.ToString(field.Label ?? field.Name) };
+                    if (LogicalTreeHelper.GetParent(label) is Border drawn) drawn.Child = null;
                     DataRecordPresenter.AddToColumn(labels, field, new Border
-                        { Child = label, BorderThickness = new Thickness(0, 0, 1, 1), BorderBrush = SystemColors.ControlDarkBrush });
+                        { Child = label, Padding = new Thickness(2, 1, 2, 1), BorderThickness = new Thickness(0, 0, 1, 1),
+                          BorderBrush = SystemColors.ControlDarkBrush });
                 }
                 foreach (var record in records) panel.Children.Add(new DataRecordPresenter(record));
             }));
