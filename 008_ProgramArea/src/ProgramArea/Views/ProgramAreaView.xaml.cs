@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -7,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using Common;
+using Common.DialogWindow.ViewModels;
 using Common.DialogWindow.Views;
 using EditArea.Views;
 using EventAggregator;
@@ -37,6 +39,9 @@ namespace ProgramArea.Views
         /// <summary>The panes shown in each mode, as saved when the mode was left.</summary>
         private readonly Dictionary<Mode, Dictionary<string, bool>> _layouts = new Dictionary<Mode, Dictionary<string, bool>>();
 
+        /// <summary>The project was closed on the window's close: the next close is the real one.</summary>
+        private bool _isProjectClosed;
+
         public ProgramAreaView(IUnityContainer container, IEventAggregator ea)
         {
             // the view model first: AppCommandsBehavior takes it when it attaches, in InitializeComponent
@@ -44,6 +49,7 @@ namespace ProgramArea.Views
             DataContext = vm;
             InitializeComponent();
             _ea = ea;
+            Loaded += (sender, e) => Window.GetWindow(this).Closing += Window_Closing;
             vm.TabList.CollectionChanged += (sender, e) => UpdateEditAreaTabs(vm);
             vm.PropertyChanged += (sender, e) =>
             {
@@ -105,6 +111,25 @@ namespace ProgramArea.Views
             }
             window.ShowDialog();
             e.Callback?.Invoke();
+        }
+
+        /// <summary>
+        /// The main window's close is held while the project closes as the ribbon's Close does (save question, ROM write):
+        /// Cancel keeps the window open, any other answer closes it.
+        /// </summary>
+        private async void Window_Closing(object sender, CancelEventArgs e)
+        {
+            if (_isProjectClosed)
+            {
+                return;
+            }
+            e.Cancel = true;
+            if (await ((ProgramAreaViewModel)DataContext).CloseProject() != ReturnConfirmation.Cancel)
+            {
+                _isProjectClosed = true;
+                // not inside Closing: a window cannot be closed while it is closing
+                await Dispatcher.BeginInvoke(new Action(((Window)sender).Close));
+            }
         }
 
         /// <summary>

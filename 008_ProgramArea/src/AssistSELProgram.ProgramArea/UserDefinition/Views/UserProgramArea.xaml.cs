@@ -26,6 +26,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Interactivity;
 using UserDefinitionView.Commands;
 using UserDefinitionView.ViewModels;
 
@@ -76,6 +77,8 @@ namespace UserDefinitionView.Views
             RootPanel.Children.Insert(0, (UIElement)Resources["UserRibbon"]);
             // 閉じる時の確認（保存・破棄・削除）、ユーザ定義画面のダイアログと詳細ヘルプの表示
             Window.GetWindow(this).Closing += Window_Closing;
+            // プロパティのセル編集がエラーの間、エディタ外のクリックを無効にする（画面を閉じると外れる）
+            Interaction.GetBehaviors(Window.GetWindow(this)).Add(new ProgramArea.Behaviors.PropertyWindowEditingBehavior());
             vm.ShowSaveRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefSaveMessage", "SaveButton", "NotSaveButton", "CancelButton");
             vm.ShowReplaceRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefReplaceMessage", "YesButton", "NoButton", null);
             vm.ShowDeleteRequest.Raised += (s, a) => ShowMessageDialog(a, "UserDefDeleteMessage", "YesButton", "NoButton", "CancelButton");
