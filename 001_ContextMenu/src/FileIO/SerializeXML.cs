@@ -31,7 +31,7 @@ namespace Common.FileIO
             try
             {
                 xmlObj = default(T);
-                using (var fileStream = new System.IO.FileStream(xmlpath, System.IO.FileMode.Open))
+                using (var fileStream = new System.IO.FileStream(xmlpath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
                     xmlObj = (T)serializer.Deserialize(fileStream);
@@ -39,7 +39,14 @@ namespace Common.FileIO
                 if (xmlObj != null)
                 {
                     result = XMLOperationResult.Success;
-                    File.SetLastAccessTime(xmlpath, DateTime.Now);
+                    try
+                    {
+                        File.SetLastAccessTime(xmlpath, DateTime.Now);
+                    }
+                    catch (UnauthorizedAccessException e)
+                    {
+                        _log.Warn(e.Message + xmlpath);
+                    }
                     return xmlObj;
                 }
                 else
