@@ -44,7 +44,7 @@ namespace Common.Operations
 
         public DragAdorner(UIElement owner, Collection<UIElement> adornElements, double opacity, Point dragPos, double zoom) : base(owner)
         {
-            if (adornElements == null || adornElements.Count == 0) return;
+            if (adornElements == null || adornElements.Count == 0) { child = new System.Windows.Controls.Canvas(); return; }
 
             var canvas = new System.Windows.Controls.Canvas();
             for (var i = 0; i < adornElements.Count; i++)
