@@ -109,7 +109,7 @@ namespace EditArea.Behaviors
             // 20byteを超えていたらはじく
             if (EncoderUtils.GetEncoding().GetByteCount(textBox.Text) > StaticConstants.CommentMaxBytes)
             {
-                textBox.GetBindingExpression(TextBox.TextProperty);
+                textBox.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
                 e.Handled = true;
             }
