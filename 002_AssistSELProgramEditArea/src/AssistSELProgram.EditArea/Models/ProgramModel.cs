@@ -61,6 +61,7 @@ namespace EditArea.Models
             base.RebuildReferences();
             for (int i = 0; Subroutines != null && i < Subroutines.Length; i++)
             {
+                if (Subroutines[i] == null) continue;
                 Subroutines[i].parent = this;
                 Subroutines[i].RebuildReferences();
                 Subroutines[i].ProgramId = i + 1;
