@@ -185,7 +185,7 @@ namespace EditArea.Models
             GenerateDictionaries = temp;
             if (GenerateDictionaries)
             {
-                UpdateDictionaries(count, new RoutineAndItem(0, userItemInstanceId));
+                UpdateDictionaries(count, new RoutineAndItem(subrId, userItemInstanceId));
             }
         }
 
