@@ -409,7 +409,7 @@ namespace EditArea.Models
             }
             else
             {
-              string errorLog = $"ItemInstance is supposedly IFXX, but it was {this.ItemInstance.GetType().Name}";
+              string errorLog = $"ItemInstance is supposedly IFXX, but it was {this.ItemInstance?.GetType().Name}";
               LOG.Error(errorLog);
             }
           }
@@ -422,7 +422,7 @@ namespace EditArea.Models
             }
             else
             {
-              string errorLog = $"ItemInstance is supposedly DWXX, but it was {this.ItemInstance.GetType().Name}";
+              string errorLog = $"ItemInstance is supposedly DWXX, but it was {this.ItemInstance?.GetType().Name}";
               LOG.Error(errorLog);
             }
           }
@@ -435,7 +435,7 @@ namespace EditArea.Models
             }
             else
             {
-              string errorLog = $"ItemInstance is supposedly SLCT, but it was {this.ItemInstance.GetType().Name}";
+              string errorLog = $"ItemInstance is supposedly SLCT, but it was {this.ItemInstance?.GetType().Name}";
               LOG.Error(errorLog);
             }
           }
@@ -448,7 +448,7 @@ namespace EditArea.Models
             }
             else
             {
-              string errorLog = $"ItemInstance is supposedly SLCT, but it was {this.ItemInstance.GetType().Name}";
+              string errorLog = $"ItemInstance is supposedly SLCT, but it was {this.ItemInstance?.GetType().Name}";
               LOG.Error(errorLog);
             }
           }
