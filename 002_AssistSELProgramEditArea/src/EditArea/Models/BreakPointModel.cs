@@ -253,6 +253,7 @@ namespace EditArea.Models
           CollectionChanged?.Invoke(this, null);
         }
       }
+      reader.Read();
     }
 
     /// <summary>
