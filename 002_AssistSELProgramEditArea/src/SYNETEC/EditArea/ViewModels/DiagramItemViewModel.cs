@@ -410,7 +410,7 @@ namespace EditArea.ViewModels
 
             foreach (var menu in ItemContextMenu.Where(
                 menu => menu.Header != ResourceService.GetString("HelpContextMenu") &&
-                    menu.Header != ResourceService.GetString("SwitchBreakPointContextMenu") &&
+                    menu.Header != Common.Properties.Resources.SwitchBreakPointRibbon &&
                 menu.Header != ResourceService.GetString("SaveBitmapHeader")))
             {
                 menu.IsEnabled = isEnabled;
