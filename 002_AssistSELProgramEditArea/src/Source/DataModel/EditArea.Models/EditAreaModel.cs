@@ -140,7 +140,7 @@ namespace EditArea.Models
             {
                 Program.IdDictionary.Remove(item.Id);
                 // Remove from dictionary if it's not an edge item
-                if (item.ItemInstance != null)
+                if (item.ItemInstance != null || (item is UserDefinedItemInstanceModel))
                 {
                     helper.DeleteUsageInfo(item, Program.ProgramId);
                 }
@@ -173,7 +173,7 @@ namespace EditArea.Models
                 {
                     Program.IdDictionary.Add(item.Id, item);
                 }
-                if (item.ItemInstance != null)
+                if (item.ItemInstance != null || (item is UserDefinedItemInstanceModel))
                 {
                     helper.AddUsageInfo(item, Program.ProgramId);
                 }
