@@ -118,7 +118,7 @@ namespace Monitor.Views.Base
 
             // 行内の選択セルを調べる
             var isClearActiveCell = false;
-            foreach (var cell in xamDataGrid.SelectedItems.Cells.Cast<Cell>())
+            foreach (var cell in xamDataGrid.SelectedItems.Cells.Cast<Cell>().ToList())
             {
                 if ((xamDataGrid.ActiveCell?.Field.Index ?? -1) == 17)
                 {
@@ -593,15 +593,15 @@ namespace Monitor.Views.Base
             this.XamDataGridPortFlag.SelectedItemsChanged -= this.XamDataGridPortFlag_SelectNewRow;
 
             // 選択されているセルは念のため、すべて非選択
-            foreach (var cell in this.XamDataGridPortFlag.SelectedItems.Cells)
+            foreach (var cell in this.XamDataGridPortFlag.SelectedItems.Cells.Cast<Cell>().ToList())
             {
                 cell.IsSelected = false;
             }
-            foreach (Field field in this.XamDataGridPortFlag.SelectedItems.Fields)
+            foreach (Field field in this.XamDataGridPortFlag.SelectedItems.Fields.Cast<Field>().ToList())
             {
                 field.IsSelected = false;
             }
-            foreach (Record record in this.XamDataGridPortFlag.SelectedItems.Records)
+            foreach (Record record in this.XamDataGridPortFlag.SelectedItems.Records.Cast<Record>().ToList())
             {
                 record.IsSelected = false;
             }
