@@ -339,6 +339,14 @@ namespace Monitor.ViewModels.Base
             if (e.PropertyName == "IsConnectController")
             {
                 this.UpdateIsProgramRunning();
+
+                // ローカルプログラムは再接続時にアクティブプログラムの状態から起動状態を復元する
+                if (StartupData.IsConnectController && this.ProgramNo.HasValue && this.ProgramNo.Value != 0 && this.activeProgramModel != null)
+                {
+                    this.ActiveProgramTaskStatusChanged(
+                        this.activeProgramModel,
+                        new PropertyChangedEventArgs("TaskStatus"));
+                }
             }
         }
 
