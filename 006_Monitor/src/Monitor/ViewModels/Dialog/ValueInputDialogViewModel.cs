@@ -147,7 +147,7 @@ namespace Monitor.ViewModels.Dialog
             }
             else if (this.inputValueType == InputValueType.RealNumber)
             {
-                result = Double.TryParse(InputValue, out confirmation.DoubleValue);
+                result = Double.TryParse(InputValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out confirmation.DoubleValue);
                 errorMessage = "MonitorDataInputVariableErrorMessage";
             }
 

@@ -83,7 +83,7 @@ namespace Monitor.ViewModels.RealNumberVariableMonitor
             var copyProgramNo = this.receiveModel.ProgramNo;
 
             using (var ivm = new ValueInputDialogViewModel(ValueInputDialogViewModel.InputValueType.RealValue,
-                Value?.ToString("0.######")))
+                Value?.ToString("0.######", System.Globalization.CultureInfo.InvariantCulture)))
             {
                 var confirmation = new ValueInputDialogConfirmation() { Content = ivm };
 
