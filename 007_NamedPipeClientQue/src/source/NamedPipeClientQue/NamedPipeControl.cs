@@ -184,11 +184,13 @@ namespace NamedPipeClient
             if (pipeMutex != null)
             {
                 pipeMutex.Dispose();
+                pipeMutex = null;
             }
 
             if (TokenSource != null)
             {
                 TokenSource.Dispose();
+                TokenSource = null;
             }
         }
 
@@ -346,9 +348,10 @@ namespace NamedPipeClient
                 // receive data
                 string rcvstr = string.Empty;
                 byte[] rcvBuf = new byte[Constants.PipeBufferSize];
-                if (pipeClient.ReadAsync(rcvBuf, 0, rcvBuf.Length).Wait(arg.timeout, ct))
+                Task<int> readTask = pipeClient.ReadAsync(rcvBuf, 0, rcvBuf.Length);
+                if (readTask.Wait(arg.timeout, ct))
                 {
-                    rcvstr = Encoding.Unicode.GetString(rcvBuf);
+                    rcvstr = Encoding.Unicode.GetString(rcvBuf, 0, readTask.Result);
                     string judgeProtocolId = arg.protocolId;
                     if (judgeProtocolId == Constants.FENROREXProtocolHighPriority)
                     {
@@ -545,7 +548,11 @@ namespace NamedPipeClient
         /// </summary>
         public void dispose()
         {
-            ewh.Dispose();
+            lock (initLock)
+            {
+                ewh?.Dispose();
+                ewh = null;
+            }
         }
 
         /// <summary>
@@ -644,8 +651,19 @@ namespace NamedPipeClient
 
                     if (task.Status != TaskStatus.Canceled)
                     {
-                        task.Start();
-                        task.Wait();
+                        try
+                        {
+                            task.Start();
+                            task.Wait();
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            this._log.Info(string.Format("Task already canceled: {0}", p1.Item1.sendData.Replace("\r\n", string.Empty)));
+                        }
+                        catch (AggregateException)
+                        {
+                            this._log.Info(string.Format("Task already canceled: {0}", p1.Item1.sendData.Replace("\r\n", string.Empty)));
+                        }
                     }
                     else
                     {
