@@ -114,14 +114,14 @@ namespace ProgramArea.RunMonitor
         {
             CancelCompleteSignal.Reset();
             TokenSource.Cancel();
-            CancelCompleteSignal.Wait();
+            Task.WaitAny(MonitorTask);
         }
 
         // モニタリング対象のインスタンスを作成する処理
         private void CreateMonitorList()
         {
             // 信号ポートモニタ
-            if (MonitorList[0] == null)
+            if (!(MonitorList[0] is MonitorItemConnectStatus connectStatus) || !connectStatus.IsMonitorItem)
             {
                 MonitorList[0] = new MonitorItemConnectStatus();
             }
