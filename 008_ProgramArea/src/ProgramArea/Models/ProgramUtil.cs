@@ -746,6 +746,11 @@ namespace ProgramArea.Models
                         _log.Error(ex.Message + progFilePath);
                         return XMLOperationResult.SecurityError;
                     }
+                    catch (InvalidOperationException ex)
+                    {
+                        _log.Error(ex.Message + progFilePath);
+                        return XMLOperationResult.InvalidDataError;
+                    }
 
                     continue;
                 }
@@ -776,6 +781,7 @@ namespace ProgramArea.Models
             {
                 if (defIndex < 0 || defIndex >= RuntimeConstants.GetInstance().UserDefinedItemNum ||
                     EditAreaModel.UserDefinedItemArray == null ||
+                    EditAreaModel.UserDefinedItemArray[defIndex] == null ||
                     !EditAreaModel.UserDefinedItemArray[defIndex].IsValidDefinition)
                 {
                     MissingFileInfo t = new MissingFileInfo();
