@@ -176,7 +176,10 @@ namespace ProgramArea.Models
 
         protected override void OnDispose()
         {
-            ProgModel.PropertyChanged -= ProgModel_PropertyChanged;
+            if (ProgModel != null)
+            {
+                ProgModel.PropertyChanged -= ProgModel_PropertyChanged;
+            }
             base.OnDispose();
         }
 
