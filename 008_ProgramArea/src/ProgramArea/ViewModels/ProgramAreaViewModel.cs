@@ -524,6 +524,16 @@ namespace ProgramArea.ViewModels
                 _log.Error(e.Message + filePath);
                 return XMLOperationResult.UnauthorizedAccess;
             }
+            catch (InvalidOperationException e)
+            {
+                // Handles when there is a problem in the serialization engine part
+                _log.Error(e.Message + filePath);
+                if (e.InnerException is UnknownItemTypeException)
+                {
+                    return XMLOperationResult.UnknowleFieldExists;
+                }
+                return XMLOperationResult.CorruptedFile;
+            }
 
             return XMLOperationResult.Succeeded;
         }
