@@ -344,7 +344,7 @@ namespace ProgramArea.ViewModels
             {
                 return isActiveInEditMode;
             }
-            return executeOkStatus.Contains(ActiveProgramModel.TaskStatus);
+            return executeOkStatus.Contains(ActiveProgramModel?.TaskStatus);
         }
         #endregion
 
