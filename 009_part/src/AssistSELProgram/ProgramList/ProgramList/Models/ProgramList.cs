@@ -111,7 +111,7 @@ namespace ProgramList.Models
 				ProgramDataList.Add(item);
 
 			}
-			ProgramDataListChanged.Invoke(this, new EventArgs());
+			ProgramDataListChanged?.Invoke(this, new EventArgs());
 		}
 
 		/// <summary>
@@ -265,12 +265,12 @@ namespace ProgramList.Models
 			// 元の記号残数保持
 			int before = (int)StartupData.CurrentSymbolRest;
 
-			if (string.IsNullOrEmpty(orgSymbol))
+			if (string.IsNullOrEmpty(orgSymbol) && !string.IsNullOrEmpty(editSymbol))
 			{
 				// 空の記号→記号入力で記号残数更新
 				StartupData.CurrentSymbolRest = StartupData.CurrentSymbolRest - 1;
 			}
-			else if (string.IsNullOrEmpty(editSymbol))
+			else if (!string.IsNullOrEmpty(orgSymbol) && string.IsNullOrEmpty(editSymbol))
 			{
 				// 記号→空の記号入力で記号残数更新
 				StartupData.CurrentSymbolRest = StartupData.CurrentSymbolRest + 1;
