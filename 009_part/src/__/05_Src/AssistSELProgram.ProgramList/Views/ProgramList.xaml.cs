@@ -54,7 +54,10 @@ namespace ProgramList.Views
         private void ContextSymbolEdit(EditmodeStartValue value)
         {
             // データレコードをDataGridのカレントレコードから取得し、Cell位置を取得する
-            CellValuePresenter cvp = CellValuePresenter.FromCell((XamDataGridProgramList.ActiveRecord as DataRecord).Cells[2]);
+            DataRecord activeRecord = XamDataGridProgramList.ActiveRecord as DataRecord;
+            if (activeRecord == null) return;
+            CellValuePresenter cvp = CellValuePresenter.FromCell(activeRecord.Cells[2]);
+            if (cvp == null) return;
             cvp.IsSelected = true;
             ValueEditor editor = cvp?.Editor;
 
