@@ -334,6 +334,8 @@ namespace PropertyWindow.Models
             Func<bool> ActionUndo = () =>
             {
                 var prop = PropertyDataList.Where(item => item.PropertyIdentifier == data.PropertyIdentifier).FirstOrDefault();
+                if (prop == null)
+                    return true;
                 prop.SetPropertyData(new PropertyData(prop.PropertyIdentifier, undoValue));
                 prop.OnPropertyChanged(nameof(prop.PropertyValue));
 
