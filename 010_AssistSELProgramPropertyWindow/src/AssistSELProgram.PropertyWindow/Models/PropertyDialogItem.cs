@@ -210,7 +210,7 @@ namespace PropertyWindow.Models
                         PropertyDataFormat data = currentData.Where(item => item.PropertyIdentifier == prop.PropertyIdentifier).FirstOrDefault();
                         if (data != null)
                         {
-                            if (data.PropertyValue != prop.PropertyValue)
+                            if (!object.Equals(data.PropertyValue, prop.PropertyValue))
                             {
                                 //値が異なる場合のみValueChangedイベントの設定を行う
                                 this.SetUndoRedoOperation(prop, data.PropertyValue);

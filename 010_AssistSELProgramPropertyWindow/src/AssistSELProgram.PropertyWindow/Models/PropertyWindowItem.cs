@@ -511,7 +511,7 @@ namespace PropertyWindow.Models
             }
             var item = items.First();
 
-            if (item.PropertyValue == param[1])
+            if (object.Equals(item.PropertyValue, param[1]))
             {
                 return true;
             }
