@@ -2158,6 +2158,10 @@ namespace SelCommand
                     ioOutSetting.Add(paramList[i]);
                 }
             }
+            else
+            {
+                ret = false;
+            }
             return ret;
         }
         
