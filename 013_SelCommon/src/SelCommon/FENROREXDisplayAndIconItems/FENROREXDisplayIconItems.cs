@@ -273,9 +273,11 @@ namespace SelCommon.FENROREXDisplayAndIconItems
                 }
 
                 string xpsPath = string.Empty;
-                if ((HelpFileNameResource != null) && HelpFileNameResource.Contains("HelpFile" + dataKey))
+                string helpDir;
+                if ((HelpFileNameResource != null) && HelpFileNameResource.Contains("HelpFile" + dataKey)
+                    && helpXpsPath.TryGetValue(CultureInfo.CurrentCulture.TwoLetterISOLanguageName, out helpDir))
                 {
-                    xpsPath = helpXpsPath[CultureInfo.CurrentCulture.TwoLetterISOLanguageName] + HelpFileNameResource["HelpFile" + dataKey].ToString();
+                    xpsPath = helpDir + HelpFileNameResource["HelpFile" + dataKey].ToString();
                 }
 
                 itemDataCollection.Add(new ItemData
