@@ -66,7 +66,7 @@ namespace SelCommon.Models
                 return false;
             }
 
-            return dir.StartsWith(SampleProjectDir);
+            return (dir + "\\").StartsWith(SampleProjectDir.TrimEnd('\\') + "\\");
         }
 
         /// <summary>
