@@ -1226,7 +1226,7 @@ namespace IoOutputSetting.Models
 			int[] functionNumberList = { 2, 6, 7, 8, 11 };
 			int[] dataSizeList = { 32, 16, 16, 16, 32 };
 			MonitorDataSetting setting = default(MonitorDataSetting);
-			for (int axisIndex = 0; axisIndex < MonitorMaxSettingNumber / monitorPerAxis; axisIndex++)
+			for (int axisIndex = 0; (axisIndex < validAxisNum) && (axisIndex < MonitorMaxSettingNumber / monitorPerAxis); axisIndex++)
 			{
 				int axisGroupNumber;
 				int axisNumber;
