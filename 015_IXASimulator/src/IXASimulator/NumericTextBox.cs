@@ -288,7 +288,7 @@ namespace IXASimulator
 					case NumEditType.CSD:
 						string[] strCsdVal1 = val.Split(strSprt, StringSplitOptions.RemoveEmptyEntries);
 						foreach (string strCsdVal2 in strCsdVal1) {
-							string[] strCsdVal3 = strCsdVal2.Split(cSprt);
+							string[] strCsdVal3 = strCsdVal2.Split(cSprt, StringSplitOptions.RemoveEmptyEntries);
 							foreach (string strCsdVal4 in strCsdVal3) {
 								double dblCsdValue = double.Parse(strCsdVal4);
 							}
@@ -304,7 +304,7 @@ namespace IXASimulator
 					case NumEditType.GIO:
 						string[] strGioVal1 = val.Split(strSprt, StringSplitOptions.RemoveEmptyEntries);
 						foreach (string strGioVal2 in strGioVal1) {
-							string[] strGioVal3 = strGioVal2.Split(cSprt);
+							string[] strGioVal3 = strGioVal2.Split(cSprt, StringSplitOptions.RemoveEmptyEntries);
 							foreach (string strGioVal4 in strGioVal3) {
 								int iGioValue = int.Parse(strGioVal4);
 							}
@@ -315,7 +315,9 @@ namespace IXASimulator
 						foreach (string strPntVal2 in strPntVal1) {
 							string[] strPntVal3 = strPntVal2.Split(cSprt);
 							int iPtsValue = int.Parse(strPntVal3[0]);
-							double dblGioValue = double.Parse(strPntVal3[1]);
+							if (strPntVal3.Length > 1 && !string.IsNullOrEmpty(strPntVal3[1])) {
+								double dblGioValue = double.Parse(strPntVal3[1]);
+							}
 						}
 						break;
 					default:
@@ -572,7 +574,7 @@ namespace IXASimulator
 									return false;
 								}
 							}
-							if (!string.IsNullOrEmpty(strPntVal3[1])) {
+							if (strPntVal3.Length > 1 && !string.IsNullOrEmpty(strPntVal3[1])) {
 								double dblGioValue = double.Parse(strPntVal3[1]);
 								if ((flg != MAX_CHECK && dblGioValue < this.MinValue) ||
 										(flg != MIN_CHECK && this.MaxValue < dblGioValue)) {
@@ -655,11 +657,13 @@ namespace IXASimulator
 				//値が間違っている
 				if (!IsValid(strVal, true)
 						|| (m_RangeCheck && !IsRange(strVal, MAX_CHECK))
-						|| (m_RangeCheck && !IsRange(strVal, MIN_CHECK))
+						|| (m_RangeCheck && strVal.Equals("-") && !IsRange(strVal, MIN_CHECK))
 						|| (m_DecimalCheck && DecimalCheck(strVal))) {
 					e.Handled = true;
 				}
-				else if (e.KeyChar == ',') {
+				else if (e.KeyChar == ',' && m_inpType != NumEditType.CommaInt && m_inpType != NumEditType.CommaDouble
+						&& m_inpType != NumEditType.CSD && m_inpType != NumEditType.IOM
+						&& m_inpType != NumEditType.GIO && m_inpType != NumEditType.POINT) {
 					e.Handled = true;
 				}
 				else if (strVal.Length > 1 && e.KeyChar == '+') {
