@@ -109,7 +109,7 @@ namespace Fenrorex.Sel.Property
                     indexData = m_identifierIndexer.IndexOf(Properties.Resources.NameVariableIdentifier + i);
                     if (!String.IsNullOrEmpty(Convert.ToString(m_propertyDataFormat[indexData].PropertyValue)))
                     {
-                        m_commentUseVariable.Add(key, Convert.ToString(m_propertyDataFormat[indexData].PropertyValue));
+                        m_commentUseVariable[key] = Convert.ToString(m_propertyDataFormat[indexData].PropertyValue);
                     }
                 }
             }
