@@ -417,6 +417,11 @@ namespace Fenrorex.Sel.Property
             }
 
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^V11[0-9][0-9]$");
+            //演算子の前の数値が空きの場合
+            if (m_number[index].Equals(String.Empty))
+            {
+                m_number[index] = "0";
+            }
             //演算子の前の数値が計算用変数でない場合
             if (!regex.IsMatch(m_number[index]))
             {
