@@ -486,7 +486,10 @@ namespace Fenrorex.Sel.Property.ViewModel
 
             var error = new VariableErrorCheck(m_typeController, typeVariable);
 
-            return error.ValidateData(Convert.ToInt32(m_noVariable));
+            // 数値でない場合、範囲外の0でチェックする
+            int noVariable;
+            int.TryParse(m_noVariable, out noVariable);
+            return error.ValidateData(noVariable);
         }
         /// <summary>
         /// サブウィンドウの状態
