@@ -101,6 +101,9 @@ namespace Fenrorex.Sel.Property
 
                 tmpResult = CheckNoAxisGroup1(propertyData);
                 if (!tmpResult.Equals(string.Empty)) { checkResult.Add(this.m_identifierIndexer.IndexOf(Properties.Resources.NoAxisGroupIdentifier_AGRP1), tmpResult); }
+
+                tmpResult = CheckNoAxisGroup2(propertyData);
+                if (!tmpResult.Equals(string.Empty)) { checkResult.Add(this.m_identifierIndexer.IndexOf(Properties.Resources.NoAxisGroupIdentifier_AGRP2), tmpResult); }
             }
             catch
             {
