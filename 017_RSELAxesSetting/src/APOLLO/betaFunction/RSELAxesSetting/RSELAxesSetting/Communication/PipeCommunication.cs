@@ -1267,7 +1267,7 @@ namespace RselAxesSetting.Communication
 
                 // グループ最大値書き込み
                 var groupMax = 8;
-                var matchActuator = group.LogicalActuators.Where(actuator => actuator.GroupNo != 0).FirstOrDefault();
+                var matchActuator = group.LogicalActuators.Where(actuator => actuator != null && actuator.GroupNo != 0).FirstOrDefault();
                 if (matchActuator == null)
                 {
                     groupMax = 0;
@@ -1310,12 +1310,12 @@ namespace RselAxesSetting.Communication
                         groupNo = 2;
                     }
                     // 変更したグループに軸情報が一つもない場合、グループ情報のみクリア
-                    if (!(groupList[1].LogicalActuators.Any(actuator => actuator.DriverUnitAxisNo >= 0)))
+                    if (!(groupList[1].LogicalActuators.Any(actuator => actuator != null && actuator.DriverUnitAxisNo >= 0)))
                     {
                         groupNo = 0;
                     }
                     // もう一つのグループに軸情報が一つもない場合、グループ情報のみクリア
-                    else if (!(groupList[0].LogicalActuators.Any(actuator => actuator.DriverUnitAxisNo >= 0)))
+                    else if (!(groupList[0].LogicalActuators.Any(actuator => actuator != null && actuator.DriverUnitAxisNo >= 0)))
                     {
                         groupNo = 0;
                     }
@@ -1366,7 +1366,7 @@ namespace RselAxesSetting.Communication
 
         private void SetMSOverApproachLogical(ref List<Group> groupList)
         {
-            var msActuatorList = groupList.SelectMany(group => group.LogicalActuators).Where(actuator => actuator.ActuatorKindType == ActuatorKind.MultiSlider).ToArray();
+            var msActuatorList = groupList.SelectMany(group => group.LogicalActuators).Where(actuator => actuator != null && actuator.ActuatorKindType == ActuatorKind.MultiSlider).ToArray();
             var combination = 1;
             while (combination <= msActuatorList.Length)
             {
