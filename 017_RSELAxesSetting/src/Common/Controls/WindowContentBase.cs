@@ -18,17 +18,17 @@ namespace RselAxesSetting.Views
 
         private void OnIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            _window = Window.GetWindow(this);
-            if (_window != null)
+            if (this.IsVisible == true)
             {
-                if (this.IsVisible == true)
+                _window = Window.GetWindow(this);
+                if (_window != null)
                 {
                     _window.InputBindings.Add(_keyBinding);
                 }
-                else
-                {
-                    _window.InputBindings.Remove(_keyBinding);
-                }
+            }
+            else if (_window != null)
+            {
+                _window.InputBindings.Remove(_keyBinding);
             }
         }
 
