@@ -147,6 +147,10 @@ namespace NamedPipeClient
 				sendData = sendData + "\r\n";
 			}
 
+			if (pipeMutex == null)
+			{
+				pipeMutex = new Mutex();
+			}
 			pipeMutex.WaitOne();
 
 			try
@@ -169,9 +173,10 @@ namespace NamedPipeClient
 				string revStr = string.Empty;
 				byte[] dataStrBytes = new byte[pipeBufSize];
 
-				if (pipeClient.ReadAsync(dataStrBytes, 0, dataStrBytes.Length).Wait(timeout))
+				var readTask = pipeClient.ReadAsync(dataStrBytes, 0, dataStrBytes.Length);
+				if (readTask.Wait(timeout))
 				{
-					revStr = Encoding.Unicode.GetString(dataStrBytes);
+					revStr = Encoding.Unicode.GetString(dataStrBytes, 0, readTask.Result);
 
 					if (revStr.Length > 1 && revStr.Substring(0, 1) == protocolId)          // Protocol Id Check
 					{
