@@ -78,5 +78,21 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Empty(FileIO.InternalProgCollection);
             FileIO.ClosePrj();
         }
+
+        [Fact]
+        public void DamagedUserFunctionFileFailsTheOpen()
+        {
+            var area = Pa.Area(out var projectFile);
+            Pa.NewProject(area, projectFile).ProgModel.IsModified = true;
+            Pa.UserItem("Wait2");   // user function 1
+            Assert.True(FileIO.SavePrj(out _));
+            FileIO.ClosePrj();
+            var udefFile = $"{Path.GetDirectoryName(projectFile)}\\UserFunction1.xml";   // the path ReadPrj reads
+            Assert.True(File.Exists(udefFile));
+            File.WriteAllText(udefFile, "<UserDefinedItemModel");
+
+            Assert.False(Pa.Open(projectFile, out _));
+            FileIO.ClosePrj();
+        }
     }
 }
