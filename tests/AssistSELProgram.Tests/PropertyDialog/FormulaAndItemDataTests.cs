@@ -16,6 +16,15 @@ namespace AssistSELProgram.Tests.PropertyDialog
                 Sel("CALC", "Formula1=10-(2+V3)*sqr(V4) NoVariable1=20"));
         }
 
+        [Fact]   // a leading minus counts from 0; two formulas may store into the same variable
+        public void LeadingMinusAndSharedResultVariable()
+        {
+            Assert.Equal("LET 1100 0 | SUB 1100 5 | LET 20 *1100", Sel("CALC", "Formula1=-5 NoVariable1=20"));
+            var calc = Item("CALC", "Formula1=1 NoVariable1=20 NameVariable1=first Formula2=2 NoVariable2=20 NameVariable2=second");
+            Assert.True(calc.GenerateStateUseOutPortVariable());
+            Assert.Equal("second", calc.NoUseVariableComment[20]);
+        }
+
         [Fact]
         public void UnbalancedFormulaIsRejected()
         {
