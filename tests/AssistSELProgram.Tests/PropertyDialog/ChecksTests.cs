@@ -22,6 +22,7 @@ namespace AssistSELProgram.Tests.PropertyDialog
         [InlineData("LEAV", "NoFlag", "950", "7:Enter a value in the range: 600-949", "600")]
         [InlineData("EXSR", "NoSubRoutine", "17", "0:Enter a value in the range: 1-16", "16")]
         [InlineData("AGRP", "NoAxisGroup_AGRP1", "33", "0:Enter a value in the range: 1-32", "1")]
+        [InlineData("AGRP", "NoAxisGroup_AGRP2", "33", "1:Enter a value in the range: 1-32", "2")]
         public void RejectOutOfRangeAcceptValid(string cmd, string id, string bad, string error, string good)
         {
             Assert.Equal(error, Check(cmd, id, bad, 22));
