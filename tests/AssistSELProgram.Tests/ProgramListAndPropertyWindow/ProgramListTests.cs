@@ -64,6 +64,15 @@ namespace AssistSELProgram.Tests.ProgramListAndPropertyWindow
             Assert.True(item.IsModify);
         }
 
+        [Fact]
+        public void Leaving_an_empty_symbol_empty_keeps_the_symbol_rest()
+        {
+            var (_, vm, _) = List("A", null);
+            StartupData.DefaultSymbolRest = 5;
+            Assert.True(vm.EditModeEndingCommand.CanExecute(new object[] { vm.Items[1], "" }));
+            Assert.Equal(5, StartupData.CurrentSymbolRest);
+        }
+
         [Theory]
         [InlineData("C", 0)]                  // no symbol left
         [InlineData("A", null)]               // used by Prg1
