@@ -80,5 +80,14 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Equal(("Wait2", udef.DefinitionID), (readUdef.UserItemName, readUdef.DefinitionID));
             Assert.Contains(readUdef.ProgramBlock.ContainingItems, i => i.ItemType == "TIMW");
         }
+
+        [Fact]
+        public void DamagedUserDefinitionFileIsNotImported()
+        {
+            var file = Pa.TempFile(".xml");
+            File.WriteAllText(file, "<UserDefinedItemModel");
+
+            Assert.Equal(XMLOperationResult.CorruptedFile, Pa.Call(Pa.ViewModel(), "ReadUdef", new object[] { null, file }));
+        }
     }
 }
