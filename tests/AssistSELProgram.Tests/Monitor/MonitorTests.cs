@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Common.DialogWindow.ViewModels;
@@ -14,6 +15,7 @@ using Monitor.Models.RealNumberVariableMonitor;
 using Monitor.Models.VirtualInputOutputPortMonitor;
 using Monitor.ViewModels.Dialog;
 using Monitor.ViewModels.IntegerVariableMonitor;
+using Monitor.ViewModels.RealNumberVariableMonitor;
 using SelCommon.Constants;
 using SelCommon.Models;
 using Xunit;
@@ -184,6 +186,42 @@ namespace AssistSELProgram.Tests.Monitor
             variable.ValueDoubleClickCommand.Execute();
             Assert.Equal(Common.Globalization.ResourceService.GetString("MonitorDataInputVariableErrorMessage"), refusal);
             Assert.Equal(ReturnConfirmation.CANCEL, answer);   // nothing is written
+        }
+
+        [Fact]
+        public void ARealValueTypedOrShownWithADotIsWrittenAsItReadsUnderACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var variable = new RealNumberVariableViewModel(c.Container, 310);
+                variable.SetReceiveModelPropertyChanged(c.Model<RealNumberVariableMonitorModel>().VariableModels.Single(m => m.ProgramNo == 0 && m.No == 310));
+                variable.SetIsProgramRunning(true);
+                string typed = "1.5";
+                variable.ShowValueInputDialogRequest.Raised += (s, e) =>
+                {
+                    var dialog = (ValueInputDialogViewModel)e.Context.Content;
+                    dialog.Notification = e.Context;
+                    dialog.InputValue = typed ?? dialog.InputValue;   // null: OK on the value the dialog shows
+                    dialog.OKYesCommand.Execute(null);
+                    e.Callback();
+                };
+                double? Written() { lock (c.State.Sync) return c.State.RealVars.TryGetValue((0, 310), out var v) ? v : null; }
+
+                variable.ValueDoubleClickCommand.Execute();
+                for (int i = 0; i < 100 && Written() != 1.5; i++) Thread.Sleep(50);
+                Assert.Equal(1.5, Written());
+
+                (typed, variable.Value) = (null, 2.25);
+                variable.ValueDoubleClickCommand.Execute();
+                for (int i = 0; i < 100 && Written() != 2.25; i++) Thread.Sleep(50);
+                Assert.Equal(2.25, Written());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
