@@ -138,6 +138,15 @@ namespace AssistSELProgram.Tests.Protocol
         }
 
         [Fact]
+        public void AProtocolMadeAfterTerminationTalksAgain()
+        {
+            Assert.True(ProtocolPipe.Connect().Termination());
+            var again = ProtocolPipe.Connect();
+            Assert.True(again.Initialize());
+            Assert.True(again.GetFlagData(1, 600, 16, out _, out _, out _, out _));
+        }
+
+        [Fact]
         public void ErrorReplyAndMissingServerComeBackAsTheErrorsCallersTest()
         {
             // pausing a program that does not run: the controller's error response
