@@ -1,3 +1,4 @@
+using System.Linq;
 using EditArea.Models;
 using Xunit;
 
@@ -32,6 +33,23 @@ namespace AssistSELProgram.Tests.EditAreaModels
             ea.Undo();
             Assert.Equal(1, dm.GetStateUseVariable(7, 20));
             Assert.Equal(1, dm.GetStateUseOutPort(7, 300));
+        }
+
+        [Fact]
+        public void Variables_of_a_user_item_counted_on_its_drop_undo_and_redo()
+        {
+            var ea = Ed.Program(8);   // fills the user function slots
+            var dm = DataManager.ParameterData.DataManagementInstance;
+            var ud = new UserDefinedItemEditAreaModel(EditAreaModel.UserDefinedItemArray[0], 1);
+            Ed.Join(ud);
+            Ed.Fill(Ed.Item(ud, ud.ExecuteDropFromToolbox("CALC", ud.ConnectorCollection.Last())), "Formula1=1+2 NoVariable1=21 NameVariable1=n");
+
+            Ed.Edit(ea, () => ea.ExecuteDropFromToolbox("UDEF0", Ed.Into(ea, "EDPD")));
+            Assert.Equal(1, dm.GetStateUseVariable(8, 21));
+            ea.Undo();
+            Assert.Equal(0, dm.GetStateUseVariable(8, 21));
+            ea.Redo();
+            Assert.Equal(1, dm.GetStateUseVariable(8, 21));
         }
     }
 }
