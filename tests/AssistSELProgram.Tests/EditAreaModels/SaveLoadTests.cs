@@ -15,7 +15,7 @@ namespace AssistSELProgram.Tests.EditAreaModels
             var prog = ea.ThisProgram;
             prog.BreakPoints.Add(new RoutineAndItem(0, it["TIMW 2"].Id, it["TIMW 2"].ItemGUID));
             var dir = Directory.CreateTempSubdirectory().FullName;
-            // ProgramUtil: Prg<n>.xml through the program serializer, <n>bp.xml beside it
+            // FileIO (008): Prg<n>.xml through the program serializer, <n>bp.xml beside it
             using (var w = File.CreateText(Path.Combine(dir, "Prg1.xml"))) DiagramModelBase.GetDiagramModelBaseXMLSerializer().Serialize(w, prog);
             prog.SaveBreakPoints(Path.Combine(dir, "1bp.xml"));
 

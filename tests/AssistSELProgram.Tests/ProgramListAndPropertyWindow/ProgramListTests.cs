@@ -20,7 +20,7 @@ namespace AssistSELProgram.Tests.ProgramListAndPropertyWindow
             var item = new ProgramListItem();
             var ea = new Prism.Events.EventAggregator();
             var vm = new ProgramListViewModel(ea, item);
-            // 008 ProgramUtil reads a project this way: (PrgNo, ItemData, IsRead, Symbol, ...)
+            // 008 FileIO reads a project this way: (PrgNo, ItemData, IsRead, Symbol, ...)
             item.SetData(new ObservableCollection<ProgramData>(
                 symbols.Select((s, i) => new ProgramData("Prg" + (i + 1), "", false, s, false, false))));
             return (item, vm, ea);
