@@ -244,27 +244,27 @@ namespace PropertyWindow.Models
             _UndoManager.AddPropertyChange(data, "PropertyValue", data.PropertyValue, newVal);
             var sPno = EditAreaModel.Program.ProgramId;
             var sPid = ItemModelBase.Id;
-            EditAreaSubroutine sFailReason = new EditAreaSubroutine();
+            EditAreaSubroutine editType = new EditAreaSubroutine();
             if (EditAreaModel is SubroutineEditAreaModel)
             {
-                sFailReason = EditAreaSubroutine.Subroutine;
+                editType = EditAreaSubroutine.Subroutine;
             }
             else if (EditAreaModel is UserDefinedItemEditAreaModel)
             { 
-                sFailReason = EditAreaSubroutine.UsrDefinedItem;
+                editType = EditAreaSubroutine.UsrDefinedItem;
             }
             object undoValue =  Common.Helper.CopyObject.DeepCopy(data.PropertyValue);
 
             // Undo function process
             Func<bool> UndoCallMethod = () =>
             {
-                if (sFailReason != EditAreaSubroutine.UsrDefinedItem )
+                if (editType != EditAreaSubroutine.UsrDefinedItem )
                 {
                     // Display the property window in the lower layer.
                     Ea.GetEvent<OpenProgramAreaWindowEvent>().Publish(new ProgramAreaWindowValue("PropertyWindow"));
                 }
 
-                if (sFailReason == EditAreaSubroutine.None)
+                if (editType == EditAreaSubroutine.None)
                 {
                     if (ItemModelBase == null || ItemModelBase != null && ItemModelBase.Id != sPid)
                     {
@@ -272,10 +272,10 @@ namespace PropertyWindow.Models
                     }
                 }
 
-                if (sFailReason == EditAreaSubroutine.Subroutine)
+                if (editType == EditAreaSubroutine.Subroutine)
                 {
                     Ea.GetEvent<SelectedSubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
-                } else if (sFailReason == EditAreaSubroutine.UsrDefinedItem)
+                } else if (editType == EditAreaSubroutine.UsrDefinedItem)
                 {
                     // Control to make only the changed item the selected state.
                     Ea.GetEvent<SelectedUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
@@ -299,15 +299,15 @@ namespace PropertyWindow.Models
                 {
                     if (ItemModelBase.ItemType == "SLCT")
                     {
-                        if (sFailReason == EditAreaSubroutine.None)
+                        if (editType == EditAreaSubroutine.None)
                         {
                             Ea.GetEvent<SelectUIItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }
-                        else if (sFailReason == EditAreaSubroutine.Subroutine)
+                        else if (editType == EditAreaSubroutine.Subroutine)
                         {
                             Ea.GetEvent<SelectedUISubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }
-                        else if (sFailReason == EditAreaSubroutine.UsrDefinedItem)
+                        else if (editType == EditAreaSubroutine.UsrDefinedItem)
                         {
                             Ea.GetEvent<SelectedUIUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }
@@ -320,13 +320,13 @@ namespace PropertyWindow.Models
             // Redo function process
             Func<bool> RedoCallMethod = () =>
             {
-                if (sFailReason != EditAreaSubroutine.UsrDefinedItem)
+                if (editType != EditAreaSubroutine.UsrDefinedItem)
                 {
                     // Display the property window in the lower layer.
                     Ea.GetEvent<OpenProgramAreaWindowEvent>().Publish(new ProgramAreaWindowValue("PropertyWindow"));
                 }
 
-                if (sFailReason == EditAreaSubroutine.None)
+                if (editType == EditAreaSubroutine.None)
                 {
                     if (ItemModelBase == null || ItemModelBase != null && ItemModelBase.Id != sPid)
                     {
@@ -334,11 +334,11 @@ namespace PropertyWindow.Models
                     }
                 }
 
-                if (sFailReason == EditAreaSubroutine.Subroutine)
+                if (editType == EditAreaSubroutine.Subroutine)
                 {
                     Ea.GetEvent<SelectedSubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                 }
-                else if (sFailReason == EditAreaSubroutine.UsrDefinedItem)
+                else if (editType == EditAreaSubroutine.UsrDefinedItem)
                 {
                     // Control to make only the changed item the selected state.
                     Ea.GetEvent<SelectedUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
@@ -367,15 +367,15 @@ namespace PropertyWindow.Models
                 {
                     if (ItemModelBase.ItemType == "SLCT")
                     {
-                        if (sFailReason == EditAreaSubroutine.None)
+                        if (editType == EditAreaSubroutine.None)
                         {
                             Ea.GetEvent<SelectUIItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }
-                        else if (sFailReason == EditAreaSubroutine.Subroutine)
+                        else if (editType == EditAreaSubroutine.Subroutine)
                         {
                             Ea.GetEvent<SelectedUISubroutineItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }
-                        else if (sFailReason == EditAreaSubroutine.UsrDefinedItem)
+                        else if (editType == EditAreaSubroutine.UsrDefinedItem)
                         {
                             Ea.GetEvent<SelectedUIUserDefItemChangedEvent>().Publish(new SelectItemIndexValue(sPno, sPid));
                         }

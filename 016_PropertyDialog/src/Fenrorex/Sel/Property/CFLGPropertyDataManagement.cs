@@ -65,12 +65,12 @@ namespace Fenrorex.Sel.Property
             int noStartFlagIndex = m_identifierIndexer.IndexOf(Resources.NoStartFlagIdentifier);
             int useSignalIndex = m_identifierIndexer.IndexOf(Resources.UseSignalIdentifier);
 
-            int optionalVal;
-            if (Int32.TryParse(Convert.ToString(m_propertyDataFormat[useSignalIndex].PropertyValue), out optionalVal))
+            int endFlag;
+            if (Int32.TryParse(Convert.ToString(m_propertyDataFormat[useSignalIndex].PropertyValue), out endFlag))
             {
-                optionalVal = Convert.ToInt32(m_propertyDataFormat[noStartFlagIndex].PropertyValue);
-                optionalVal += Convert.ToInt32(m_propertyDataFormat[useSignalIndex].PropertyValue) - 1;
-                m_stepData[1].Operand2 = Convert.ToString(optionalVal);
+                endFlag = Convert.ToInt32(m_propertyDataFormat[noStartFlagIndex].PropertyValue);
+                endFlag += Convert.ToInt32(m_propertyDataFormat[useSignalIndex].PropertyValue) - 1;
+                m_stepData[1].Operand2 = Convert.ToString(endFlag);
             }
             return true;
         }

@@ -176,8 +176,8 @@ namespace Fenrorex.Sel.Property
             string returnValue = string.Empty;
             if (!string.IsNullOrEmpty(Convert.ToString(tmpPropertyData[this.m_identifierIndexer.IndexOf(Properties.Resources.StartNoOutPortIdentifier)].PropertyValue)))
             {
-                var tokenRange = new Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck(this.m_typeController, Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck.TypeInOutFlag.OutPort);
-                returnValue = tokenRange.ValidateData(Convert.ToInt32(tmpPropertyData[currentItemIndex].PropertyValue));
+                var errorCheck = new Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck(this.m_typeController, Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck.TypeInOutFlag.OutPort);
+                returnValue = errorCheck.ValidateData(Convert.ToInt32(tmpPropertyData[currentItemIndex].PropertyValue));
             }
 
             return returnValue;
@@ -201,12 +201,12 @@ namespace Fenrorex.Sel.Property
 
             if (!string.IsNullOrEmpty(Convert.ToString(tmpPropertyData[indexOutPort].PropertyValue)) && !string.IsNullOrEmpty(Convert.ToString(tmpPropertyData[currentItemIndex].PropertyValue)))
             {
-                var tokenRange = new Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck(this.m_typeController, Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck.TypeInOutFlag.OutPort);
+                var errorCheck = new Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck(this.m_typeController, Fenrorex.Sel.Property.ErrorCheck.InOutPortFlagErrorCheck.TypeInOutFlag.OutPort);
 
                 int startNum = Convert.ToInt32(tmpPropertyData[indexOutPort].PropertyValue);
                 int numOutPort = Convert.ToInt32(tmpPropertyData[currentItemIndex].PropertyValue);
 
-                returnValue = tokenRange.ValidateData(Convert.ToInt32(startNum + numOutPort - 1));
+                returnValue = errorCheck.ValidateData(Convert.ToInt32(startNum + numOutPort - 1));
 
                 if (!string.IsNullOrEmpty(returnValue))
                 {

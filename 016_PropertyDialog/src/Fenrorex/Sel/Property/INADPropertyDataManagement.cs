@@ -233,8 +233,8 @@ namespace Fenrorex.Sel.Property
             
             if (!string.IsNullOrEmpty(Convert.ToString(preProperty[targetIndex].PropertyValue)))
             {
-                InOutPortFlagErrorCheck Invalidator = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
-                error = Invalidator.ValidateData(Convert.ToInt32(preProperty[targetIndex].PropertyValue));
+                InOutPortFlagErrorCheck errorCheck = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
+                error = errorCheck.ValidateData(Convert.ToInt32(preProperty[targetIndex].PropertyValue));
             }
 
             return error;
@@ -250,17 +250,17 @@ namespace Fenrorex.Sel.Property
 
             Collection<PropertyData> preProperty = PreparateValidationData(propertyData, Resources.DigitInPortIdentifier, out targetIndex);
             string error = string.Empty;
-            int excelStartIndex = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
+            int startInPortIndex = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
 
-            if (!string.IsNullOrEmpty(Convert.ToString(preProperty[excelStartIndex].PropertyValue)))
+            if (!string.IsNullOrEmpty(Convert.ToString(preProperty[startInPortIndex].PropertyValue)))
             {
-                InOutPortFlagErrorCheck Invalidator = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
-                int startPort = Convert.ToInt32(preProperty[excelStartIndex].PropertyValue);
+                InOutPortFlagErrorCheck errorCheck = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
+                int startPort = Convert.ToInt32(preProperty[startInPortIndex].PropertyValue);
                 int digitInPort = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer.IndexOf(Resources.DigitInPortIdentifier)].PropertyCandidate[Convert.ToInt32(preProperty[targetIndex].PropertyValue)]); 
                 
                 for (int i = startPort; i< startPort + digitInPort * 4; i++)
                 {
-                    error = Invalidator.ValidateData(Convert.ToInt32(i));
+                    error = errorCheck.ValidateData(Convert.ToInt32(i));
                     if (error != string.Empty)
                         break;
                 }
@@ -280,17 +280,17 @@ namespace Fenrorex.Sel.Property
             Collection<PropertyData> preProperty = PreparateValidationData(propertyData, Resources.UseSignalIdentifier, out targetIndex);
             
             string error = string.Empty;
-            int excelStartIndex = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
+            int startInPortIndex = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
 
-            if (!string.IsNullOrEmpty(Convert.ToString(preProperty[excelStartIndex].PropertyValue)) && !string.IsNullOrEmpty(Convert.ToString(preProperty[targetIndex].PropertyValue)))
+            if (!string.IsNullOrEmpty(Convert.ToString(preProperty[startInPortIndex].PropertyValue)) && !string.IsNullOrEmpty(Convert.ToString(preProperty[targetIndex].PropertyValue)))
             {
-                InOutPortFlagErrorCheck Invalidator = new InOutPortFlagErrorCheck(m_typeController,InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
-                int startPort = Convert.ToInt32(preProperty[excelStartIndex].PropertyValue);
+                InOutPortFlagErrorCheck errorCheck = new InOutPortFlagErrorCheck(m_typeController,InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
+                int startPort = Convert.ToInt32(preProperty[startInPortIndex].PropertyValue);
                 //USEポートの予約用エラーチェックを行っておく
                 int useSignal = Convert.ToInt32(preProperty[targetIndex].PropertyValue);
                 for (int i = startPort; i < startPort + useSignal; i++)
                 {
-                    error = Invalidator.ValidateData(Convert.ToInt32(i));
+                    error = errorCheck.ValidateData(Convert.ToInt32(i));
                     if (error != string.Empty)
                         break;
                 }

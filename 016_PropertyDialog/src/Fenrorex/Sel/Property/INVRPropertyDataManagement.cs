@@ -215,16 +215,16 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         internal String CheckStartInPort(Collection<PropertyData> propertyData)
         {
-            Int32 keySQval;
+            Int32 index;
 
             // Preprocessing of validation.
-            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.StartInPortIdentifier, out keySQval);
+            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.StartInPortIdentifier, out index);
             String returnValue = string.Empty;
 
-            if (string.IsNullOrEmpty(Convert.ToString(validationData[keySQval].PropertyValue)) == false)
+            if (string.IsNullOrEmpty(Convert.ToString(validationData[index].PropertyValue)) == false)
             {
                 InOutPortFlagErrorCheck validateData = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
-                returnValue = validateData.ValidateData(Convert.ToInt32(validationData[keySQval].PropertyValue));
+                returnValue = validateData.ValidateData(Convert.ToInt32(validationData[index].PropertyValue));
             }
 
             return returnValue;
@@ -236,10 +236,10 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         internal String CheckDigitInPort(Collection<PropertyData> propertyData)
         {
-            Int32 keySQval;
+            Int32 index;
 
             // Preprocessing of validation.
-            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.DigitInPortIdentifier, out keySQval);
+            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.DigitInPortIdentifier, out index);
             String returnValue = string.Empty;
 
             Int32 inPortKey = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
@@ -250,7 +250,7 @@ namespace Fenrorex.Sel.Property
                 Int32 startInPort = Convert.ToInt32(validationData[inPortKey].PropertyValue);
 
                 // Converted to the number of digits from which PORT is output.
-                Int32 digitInPort = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer.IndexOf(Resources.DigitInPortIdentifier)].PropertyCandidate[Convert.ToInt32(validationData[keySQval].PropertyValue)]);
+                Int32 digitInPort = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer.IndexOf(Resources.DigitInPortIdentifier)].PropertyCandidate[Convert.ToInt32(validationData[index].PropertyValue)]);
 
                 for (Int32 counter = startInPort; counter < (startInPort + (digitInPort * 4)); counter++)
                 {
@@ -270,23 +270,23 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         internal String CheckUseSignal(Collection<PropertyData> propertyData)
         {
-            Int32 keySQval;
+            Int32 index;
 
             // Preprocessing of validation.
-            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.UseSignalIdentifier, out keySQval);
+            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.UseSignalIdentifier, out index);
             String returnValue = string.Empty;
 
             // If the start port or the use signal is empty, validation is not performed.
             Int32 inPortKey = m_identifierIndexer.IndexOf(Resources.StartInPortIdentifier);
 
-            if (string.IsNullOrEmpty(Convert.ToString(validationData[inPortKey].PropertyValue)) == false && string.IsNullOrEmpty(Convert.ToString(validationData[keySQval].PropertyValue)) == false)
+            if (string.IsNullOrEmpty(Convert.ToString(validationData[inPortKey].PropertyValue)) == false && string.IsNullOrEmpty(Convert.ToString(validationData[index].PropertyValue)) == false)
             {
                 InOutPortFlagErrorCheck inOutPortFlag = new InOutPortFlagErrorCheck(m_typeController, InOutPortFlagErrorCheck.TypeInOutFlag.InPort);
 
                 Int32 startInPort = Convert.ToInt32(validationData[inPortKey].PropertyValue);
 
                 // Number of signals used from the start port.
-                Int32 digitInPort = Convert.ToInt32(validationData[keySQval].PropertyValue);
+                Int32 digitInPort = Convert.ToInt32(validationData[index].PropertyValue);
 
                 for (Int32 counter = startInPort; counter < (startInPort + digitInPort); counter++)
                 {
@@ -298,10 +298,10 @@ namespace Fenrorex.Sel.Property
                 }
 
                 // Range check.
-                if (Convert.ToInt32(validationData[keySQval].PropertyValue) < m_propertyDataFormat[keySQval].PropertyMinValue
-                    || m_propertyDataFormat[keySQval].PropertyMaxValue < Convert.ToInt32(validationData[keySQval].PropertyValue))
+                if (Convert.ToInt32(validationData[index].PropertyValue) < m_propertyDataFormat[index].PropertyMinValue
+                    || m_propertyDataFormat[index].PropertyMaxValue < Convert.ToInt32(validationData[index].PropertyValue))
                 {
-                    returnValue = Resources.ErrorString001 + "\r\n" + m_propertyDataFormat[keySQval].PropertyMinValue + "-" + m_propertyDataFormat[keySQval].PropertyMaxValue;
+                    returnValue = Resources.ErrorString001 + "\r\n" + m_propertyDataFormat[index].PropertyMinValue + "-" + m_propertyDataFormat[index].PropertyMaxValue;
                 }
             }
 
@@ -314,15 +314,15 @@ namespace Fenrorex.Sel.Property
         /// </summary>
         internal String CheckNoVariable(Collection<PropertyData> propertyData)
         {
-            Int32 keySQval;
+            Int32 index;
 
-            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.NoVariableIdentifier, out keySQval);
+            Collection<PropertyData> validationData = this.PreparateValidationData(propertyData, Resources.NoVariableIdentifier, out index);
             String returnValue = string.Empty;
 
             Int32 variableTypeKey = m_identifierIndexer.IndexOf(Resources.TypeVariableIdentifier);
             Int32 digitInPort = m_identifierIndexer.IndexOf(Resources.DecimalInPortIdentifier);
 
-            if (string.IsNullOrEmpty(Convert.ToString(validationData[keySQval].PropertyValue)) == false)
+            if (string.IsNullOrEmpty(Convert.ToString(validationData[index].PropertyValue)) == false)
             {
                 VariableErrorCheck.TypeVariable tempTypeVariable = VariableErrorCheck.TypeVariable.Undefine;
 
@@ -356,7 +356,7 @@ namespace Fenrorex.Sel.Property
                 }
 
                 VariableErrorCheck validateData = new VariableErrorCheck(m_typeController, tempTypeVariable);
-                returnValue = validateData.ValidateData(Convert.ToInt32(validationData[keySQval].PropertyValue));
+                returnValue = validateData.ValidateData(Convert.ToInt32(validationData[index].PropertyValue));
             }
 
             return returnValue;

@@ -618,8 +618,8 @@ namespace Fenrorex.Sel.Property
         internal string CheckInOutPortFlag(Collection<PropertyData> propertyData)
         {
             // propertyData.identifierのインデクス
-            int useless;
-            Collection<PropertyData> propertyValue = PreparateValidationData(propertyData, Resources.NoInOutFlagIdentifier, out useless);
+            int index;
+            Collection<PropertyData> propertyValue = PreparateValidationData(propertyData, Resources.NoInOutFlagIdentifier, out index);
 
             string retErr = string.Empty;
 
@@ -628,7 +628,7 @@ namespace Fenrorex.Sel.Property
                 InOutPortFlagErrorCheck.TypeInOutFlag typeInOutFlag = InOutPortFlagErrorCheck.TypeInOutFlag.Undefine;//入力,出力,フラグどれでも良い
                 InOutPortFlagErrorCheck errCheck = new InOutPortFlagErrorCheck(m_typeController, typeInOutFlag);
 
-                retErr = errCheck.ValidateData(Convert.ToInt32(propertyValue[useless].PropertyValue));
+                retErr = errCheck.ValidateData(Convert.ToInt32(propertyValue[index].PropertyValue));
             }
 
             return retErr;

@@ -75,7 +75,7 @@ namespace Fenrorex.Sel.Property
             m_noUseVariable = new List<int>();
             m_commentUseVariable = new Dictionary<int, string>();
 
-            int similarType = 1;
+            int range = 1;
             int dataStartOutPort = m_identifierIndexer.IndexOf(Resources.StartNoOutPortIdentifier);
             int dataUseSignal = m_identifierIndexer.IndexOf(Resources.UseSignalIdentifier);
 
@@ -92,15 +92,15 @@ namespace Fenrorex.Sel.Property
                 int countDigit = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer
                                                         .IndexOf(Resources.DigitOutPortIdentifier)].PropertyValue);
                 // 提示されているポート数は桁数なので*4する。
-                similarType = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer
+                range = Convert.ToInt32(m_propertyDataFormat[m_identifierIndexer
                     .IndexOf(Resources.DigitOutPortIdentifier)].PropertyCandidate[countDigit]) * 4;
             }
             else if (!string.IsNullOrEmpty(Convert.ToString(m_propertyDataFormat[dataUseSignal].PropertyValue)))
             {
-                 similarType = Convert.ToInt32(m_propertyDataFormat[dataUseSignal].PropertyValue);
+                 range = Convert.ToInt32(m_propertyDataFormat[dataUseSignal].PropertyValue);
             }
 
-            for (int i = startOutPort; i < (startOutPort + similarType); ++i)
+            for (int i = startOutPort; i < (startOutPort + range); ++i)
             {
                 m_noUseOutPort.Add(i);
             }

@@ -115,29 +115,29 @@ namespace Fenrorex.Sel.Property
                         throw new ArgumentException();
                     }
                 }
-                string logStr = CheckStartOutPortFlag(propertyData);
-                if (!logStr.Equals(string.Empty))
+                string errorMessage = CheckStartOutPortFlag(propertyData);
+                if (!errorMessage.Equals(string.Empty))
                 {
-                    errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.StartNoOutPortIdentifier), logStr);
+                    errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.StartNoOutPortIdentifier), errorMessage);
                     return errorDictionary;
                 }
 
                 if (Convert.ToInt32(propertyData[m_identifierIndexer.IndexOf(Resources.TypeOutDataIdentifier)].PropertyValue).Equals(0))
                 {
-                    logStr = CheckUseSignal(propertyData);
-                    if (!logStr.Equals(string.Empty))
+                    errorMessage = CheckUseSignal(propertyData);
+                    if (!errorMessage.Equals(string.Empty))
                     {
-                        errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.UseSignalIdentifier), logStr);
-                        logStr = string.Empty;
+                        errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.UseSignalIdentifier), errorMessage);
+                        errorMessage = string.Empty;
                     }
                 }
                 else
                 {
-                    logStr = CheckDigitOutPort(propertyData);
-                    if (logStr != string.Empty)
+                    errorMessage = CheckDigitOutPort(propertyData);
+                    if (errorMessage != string.Empty)
                     {
-                        errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.StartNoOutPortIdentifier), logStr);
-                        logStr = string.Empty;
+                        errorDictionary.Add(m_identifierIndexer.IndexOf(Resources.StartNoOutPortIdentifier), errorMessage);
+                        errorMessage = string.Empty;
                     }
                 }
             }

@@ -300,9 +300,9 @@ namespace Fenrorex.Sel.Property.SubDialog
             Regex regexAnotherBlock = new Regex(@"[(*/%][0-9]+\.?[0-9]*$");
             Regex regexCurrntBlockMinus = new Regex(@"\(-[0-9]+\.?[0-9]*\)$"); // 20+(-2)
             Regex regexCurrntBlockPlus = new Regex(@"\+[0-9]+\.?[0-9]*$"); // 20+2
-            Regex regexPlus = new Regex(@"-[0-9]+\.?[0-9]*$"); // -20-2
+            Regex regexMinus = new Regex(@"-[0-9]+\.?[0-9]*$"); // -20-2
             string filpedString = string.Empty;
-            Regex regexOin = new Regex(@"^[0-9]+\.?[0-9]*$"); // 20
+            Regex regexNumber = new Regex(@"^[0-9]+\.?[0-9]*$"); // 20
             if (regexAnotherBlock.IsMatch(m_formula[index]))
             {
                 filpedString = regexAnotherBlock.Match(m_formula[index]).Value.Insert(1, "(-") + ")";
@@ -321,15 +321,15 @@ namespace Fenrorex.Sel.Property.SubDialog
                 m_formula[index] = regexCurrntBlockPlus.Replace(m_formula[index], filpedString);
                 return;
             }
-            if (regexPlus.IsMatch(m_formula[index]))
+            if (regexMinus.IsMatch(m_formula[index]))
             {
-                filpedString = regexPlus.Match(m_formula[index]).Value.Remove(0, 1).Insert(0, Resources.CalculatorMain_Add);
-                m_formula[index] = regexPlus.Replace(m_formula[index], filpedString);
+                filpedString = regexMinus.Match(m_formula[index]).Value.Remove(0, 1).Insert(0, Resources.CalculatorMain_Add);
+                m_formula[index] = regexMinus.Replace(m_formula[index], filpedString);
                 return;
             }
-            if (regexOin.IsMatch(m_formula[index]))
+            if (regexNumber.IsMatch(m_formula[index]))
             {
-                filpedString = Resources.CalculatorMain_StartBracket + Resources.CalculatorMain_Subtraction + regexOin.Match(m_formula[index]).Value + Resources.CalculatorMain_EndBracket;
+                filpedString = Resources.CalculatorMain_StartBracket + Resources.CalculatorMain_Subtraction + regexNumber.Match(m_formula[index]).Value + Resources.CalculatorMain_EndBracket;
                 m_formula[index] = filpedString;
             }
         }

@@ -354,11 +354,11 @@ namespace Fenrorex.Sel.Property.ViewModel
             else
             {
                 // 範囲フラグ停止番号と開始番号から使用信号点数を算出
-                int killEndRangeFlag = Convert.ToInt32(endRangeFlag) - Convert.ToInt32(m_propertyDataManagement.NoStartFlag) + 1;
+                int endRangeFlagToUseSignal = Convert.ToInt32(endRangeFlag) - Convert.ToInt32(m_propertyDataManagement.NoStartFlag) + 1;
                 /* 算出値が正の場合 */
-                if (killEndRangeFlag > 0)
+                if (endRangeFlagToUseSignal > 0)
                 {
-                    m_propertyDataManagement.UseSignal = Convert.ToString(killEndRangeFlag);
+                    m_propertyDataManagement.UseSignal = Convert.ToString(endRangeFlagToUseSignal);
                 }
                 else
                 {
