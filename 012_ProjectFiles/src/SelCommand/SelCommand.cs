@@ -2243,14 +2243,14 @@ namespace SelCommand
                 StringBuilder strStep = new StringBuilder(1024);
                 if (data.IsLineComment)
                 {
-                    string cuteComment = Fenrorex.Common.SelFunctionBlock.SubData.ConvertStringData.CutStepCommentOverLength(data.LineComment, 56);
+                    string cuteComment = Fenrorex.Common.SelFunctionBlock.SubData.ConvertStringData.CutStepCommentOverLength(data.LineComment, StaticConstants.MaxLineCommentLength);
                     string escapeComment  = cuteComment.Replace("\"", "\"\"");   // Escape of double-quotation
                     strStep.Append(1).Append(' ');
                     strStep.Append("\"").Append(escapeComment).Append("\"");
                 }
                 else
                 {
-                    string cuteComment = Fenrorex.Common.SelFunctionBlock.SubData.ConvertStringData.CutStepCommentOverLength(data.Comment, 32);
+                    string cuteComment = Fenrorex.Common.SelFunctionBlock.SubData.ConvertStringData.CutStepCommentOverLength(data.Comment, StaticConstants.MaxInlineCommentLength);
                     string escapeComment  = cuteComment.Replace("\"", "\"\"");   // Escape of double-quotation
                     strStep.Append(0).Append(' ');
                     strStep.Append("\"").Append(data.Ext).Append("\"").Append(' ');

@@ -328,7 +328,7 @@ namespace NamedPipeClient
             errData = null;
             CommandType comType = CommandType.SymbolChgControllerCommand;            
 
-            if ((symbolName.Length > 0) && (1 <= slaveNo && slaveNo <= 99))
+            if ((symbolName.Length > 0) && (1 <= slaveNo && slaveNo <= Constants.MaxSlaveNum))
             {
                 StringBuilder strCmd = new StringBuilder(MaxCommandLength);
 
@@ -381,7 +381,7 @@ namespace NamedPipeClient
             errData = null;
             CommandType comType = CommandType.SymbolChgAxisGroupCommand;
 
-            if ((symbolName.Length > 0) && (1 <= groupNo && groupNo <= 32) && (0 <= masterControllerNo && masterControllerNo <= 3))
+            if ((symbolName.Length > 0) && (1 <= groupNo && groupNo <= Constants.MaxGroupNum) && (0 <= masterControllerNo && masterControllerNo <= 3))
             {
                 StringBuilder strCmd = new StringBuilder(MaxCommandLength);
 
@@ -557,7 +557,7 @@ namespace NamedPipeClient
             errData = null;
             CommandType comType = CommandType.SymbolDspControllerCommand;            
 
-            if ( 1 <= slaveNo && slaveNo <= 99)
+            if ( 1 <= slaveNo && slaveNo <= Constants.MaxSlaveNum)
             {
                 StringBuilder strCmd = new StringBuilder(MaxCommandLength);
 
@@ -628,7 +628,7 @@ namespace NamedPipeClient
                 return false;
             }
 
-            for (int groupNo = 1; groupNo <= 32; groupNo += 16)
+            for (int groupNo = 1; groupNo <= Constants.MaxGroupNum; groupNo += 16)
             {
                 StringBuilder strCmd = new StringBuilder(MaxCommandLength);
 
@@ -834,7 +834,7 @@ namespace NamedPipeClient
             errData = null;
             CommandType comType = CommandType.SymbolDelControllerCommand;            
 
-            if ((symbolName.Length > 0) && (1 <= slaveNo && slaveNo <= 99))
+            if ((symbolName.Length > 0) && (1 <= slaveNo && slaveNo <= Constants.MaxSlaveNum))
             {
                 StringBuilder strCmd = new StringBuilder(MaxCommandLength);
 

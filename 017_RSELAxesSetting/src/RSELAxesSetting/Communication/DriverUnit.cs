@@ -66,7 +66,7 @@ namespace RselAxesSetting.Communication
         public int ControllerCode { get; set; }
         public string ControllerTypeName { get; set; }
         public RselAxesSetting.Definition.DriverUnitType ControllerType { get; set; }
-        public Actuator[] PhysicalActuators { get; set; } = new Actuator[2];
+        public Actuator[] PhysicalActuators { get; set; } = new Actuator[RselAxesSetting.Definition.StaticConstants.ActuatorNumPerDriverUnit];
 
         public DriverUnit(int driverUnitNo)
         {
@@ -80,7 +80,7 @@ namespace RselAxesSetting.Communication
         public int GroupNo { get; set; }
         public bool IsChanged { get; set; }
         public bool NoMemClrRequired { get; set; }
-        public Actuator[] LogicalActuators { get; set; } = new Actuator[8];
+        public Actuator[] LogicalActuators { get; set; } = new Actuator[RselAxesSetting.Definition.StaticConstants.ActuatorNum];
 
         public Group(int no)
         {

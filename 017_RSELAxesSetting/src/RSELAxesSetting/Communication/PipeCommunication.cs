@@ -158,7 +158,7 @@ namespace RselAxesSetting.Communication
                     driverUnit.ControllerType = typeDriverUnit;
                 }
 
-                var actuators = new Actuator[2];
+                var actuators = new Actuator[StaticConstants.ActuatorNumPerDriverUnit];
                 foreach (var actuator2 in Actuator2List)
                 {
                     if (actuator2 != null 
@@ -199,7 +199,7 @@ namespace RselAxesSetting.Communication
             if (!IsFirstBoot)
             {
                 // グループパラメータ取得
-                for (var groupNo = 1; groupNo <= 2; groupNo++)
+                for (var groupNo = 1; groupNo <= StaticConstants.ActuatorGroupNum; groupNo++)
                 {
                     List<ActuatorData> axisList;
                     if (!command.GetAxisGroupParameter(groupNo, out axisList, out errorData)
@@ -1200,11 +1200,11 @@ namespace RselAxesSetting.Communication
 
             SetMSOverApproachLogical(ref groupList);
             // グループパラメータ書き込み(両グループ）
-            for (var groupNo = 1; groupNo <= 2; groupNo++)
+            for (var groupNo = 1; groupNo <= StaticConstants.ActuatorGroupNum; groupNo++)
             {
                 var group = groupList[groupNo - 1];
 
-                for (var groupAxisNo = 1; groupAxisNo <= 8; groupAxisNo++)
+                for (var groupAxisNo = 1; groupAxisNo <= StaticConstants.ActuatorNum; groupAxisNo++)
                 {
                     _log.Info(String.Format("### groupNo={0} axisNo ={1} ###", groupNo, groupAxisNo));
                     // 指定ユニット・ユニット軸番号に一致するアクチュエータ情報を返す

@@ -348,10 +348,10 @@ namespace RselAxesSetting.ViewModels
 
             ///// STEP2: 再割り当てを実施した時の、各アクチュエータの割り当て状況を作成する
             // 割り当てられているアクチュエータの配列作成
-            ActuatorViewModel[][] status = new ActuatorViewModel[2][] { new ActuatorViewModel[8], new ActuatorViewModel[8] };
-            for (int gi = 0; gi < 2; gi++)
+            ActuatorViewModel[][] status = new ActuatorViewModel[StaticConstants.ActuatorGroupNum][] { new ActuatorViewModel[StaticConstants.ActuatorNum], new ActuatorViewModel[StaticConstants.ActuatorNum] };
+            for (int gi = 0; gi < StaticConstants.ActuatorGroupNum; gi++)
             {
-                for (int ai = 0; _actuatorGroupsSource[gi] != null && ai < 8; ai++)
+                for (int ai = 0; _actuatorGroupsSource[gi] != null && ai < StaticConstants.ActuatorNum; ai++)
                 {
                     ActuatorViewModel actu = _actuatorGroupsSource[gi].ActuatorsSource[ai];
                     if (actu != null && !targetActuators.Contains(actu))
@@ -409,7 +409,7 @@ namespace RselAxesSetting.ViewModels
                 foreach (ActuatorViewModel actuator in orderbyOtherPair2)
                 {
                     bool is_assigned = false;
-                    for (int ai = dropActuatorNo + 1; ai < 8; ai++)
+                    for (int ai = dropActuatorNo + 1; ai < StaticConstants.ActuatorNum; ai++)
                     {
                         if (assignedStatus[dropGroupNo][ai] == null)
                         {
