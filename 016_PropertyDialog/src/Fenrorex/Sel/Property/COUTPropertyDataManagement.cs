@@ -206,7 +206,7 @@ namespace Fenrorex.Sel.Property
                 int startNum = Convert.ToInt32(tmpPropertyData[indexOutPort].PropertyValue);
                 int numOutPort = Convert.ToInt32(tmpPropertyData[currentItemIndex].PropertyValue);
 
-                returnValue = errorCheck.ValidateData(Convert.ToInt32(startNum + numOutPort - 1));
+                returnValue = errorCheck.ValidateData(startNum + numOutPort - 1);
 
                 if (!string.IsNullOrEmpty(returnValue))
                 {

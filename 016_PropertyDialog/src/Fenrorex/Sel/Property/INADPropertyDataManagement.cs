@@ -260,7 +260,7 @@ namespace Fenrorex.Sel.Property
                 
                 for (int i = startPort; i< startPort + digitInPort * 4; i++)
                 {
-                    error = errorCheck.ValidateData(Convert.ToInt32(i));
+                    error = errorCheck.ValidateData(i);
                     if (error != string.Empty)
                         break;
                 }
@@ -290,7 +290,7 @@ namespace Fenrorex.Sel.Property
                 int useSignal = Convert.ToInt32(preProperty[targetIndex].PropertyValue);
                 for (int i = startPort; i < startPort + useSignal; i++)
                 {
-                    error = errorCheck.ValidateData(Convert.ToInt32(i));
+                    error = errorCheck.ValidateData(i);
                     if (error != string.Empty)
                         break;
                 }

@@ -222,7 +222,7 @@ namespace Fenrorex.Sel.Property
 
                 for (int i = baseStartInPortValue; i < baseStartInPortValue + portCount * 4; i++)
                 {
-                    errorString = errorCheck.ValidateData(Convert.ToInt32(i));
+                    errorString = errorCheck.ValidateData(i);
 
                     if (errorString != string.Empty)
                     {
@@ -257,7 +257,7 @@ namespace Fenrorex.Sel.Property
 
                 for (int i = baseStartInPortValue; i < baseStartInPortValue + portCount; i++)
                 {
-                    errorString = errorCheck.ValidateData(Convert.ToInt32(i));
+                    errorString = errorCheck.ValidateData(i);
 
                     if (errorString != string.Empty)
                     {

@@ -207,7 +207,7 @@ namespace Fenrorex.Sel.Property
         //開始値から計算
         for (int tempFlag = startPort; tempFlag < startPort + digit * 4; tempFlag++)
         {
-          retval = validationObject.ValidateData(Convert.ToInt32(tempFlag));
+          retval = validationObject.ValidateData(tempFlag);
           if (retval != string.Empty)
           {
             break;
@@ -243,7 +243,7 @@ namespace Fenrorex.Sel.Property
           //開始値から計算
           for (int tempFlag = start; tempFlag < start + digit; tempFlag++)
           {
-            retval = validationObject.ValidateData(Convert.ToInt32(tempFlag));
+            retval = validationObject.ValidateData(tempFlag);
             if (retval != string.Empty)
             {
               break;

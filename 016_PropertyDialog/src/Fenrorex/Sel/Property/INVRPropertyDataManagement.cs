@@ -254,7 +254,7 @@ namespace Fenrorex.Sel.Property
 
                 for (Int32 counter = startInPort; counter < (startInPort + (digitInPort * 4)); counter++)
                 {
-                    returnValue = inOutPortFlag.ValidateData(Convert.ToInt32(counter));
+                    returnValue = inOutPortFlag.ValidateData(counter);
                     if (returnValue != string.Empty)
                     {
                         break;
@@ -290,7 +290,7 @@ namespace Fenrorex.Sel.Property
 
                 for (Int32 counter = startInPort; counter < (startInPort + digitInPort); counter++)
                 {
-                    returnValue = inOutPortFlag.ValidateData(Convert.ToInt32(counter));
+                    returnValue = inOutPortFlag.ValidateData(counter);
                     if (returnValue != string.Empty)
                     {
                         break;

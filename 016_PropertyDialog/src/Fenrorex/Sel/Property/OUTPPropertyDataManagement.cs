@@ -331,7 +331,7 @@ namespace Fenrorex.Sel.Property
                     Convert.ToInt32(checkDataList[noFormatIndex].PropertyValue)]);
                 for (int i = numStartOutPortFlag; i < numStartOutPortFlag + (numDigitOutPort * 4); i++)
                 {
-                    erroString = validationCheck.ValidateData(Convert.ToInt32(i));
+                    erroString = validationCheck.ValidateData(i);
                     if (erroString != string.Empty)
                     {
                         break;
@@ -368,7 +368,7 @@ namespace Fenrorex.Sel.Property
                 int numUseOutPort = Convert.ToInt32(checkDataList[noFormatIndex].PropertyValue);
                 for (int i = numStartOutPort; i < numStartOutPort + numUseOutPort; i++)
                 {
-                    erroString = validationCheck.ValidateData(Convert.ToInt32(i));
+                    erroString = validationCheck.ValidateData(i);
                     if (erroString != string.Empty)
                     {
                         break;
