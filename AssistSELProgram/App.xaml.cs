@@ -33,7 +33,7 @@ namespace AssistSELProgram
 
             RunTimeConstants.SetInstance();
             // the edit area's variable limits (nest of IF/loop, nest of SELECT, subroutines, user-defined items)
-            EditArea.Constants.RuntimeConstants.SetInstance(15, 8, 20, 25);
+            EditArea.Constants.RuntimeConstants.SetInstance(StaticConstants.IfAndLoopNestLevelDefaultValue, StaticConstants.SelectNestLeveDefaultvalue, 20, StaticConstants.DefaultUserDefinedItemNum);
             OptionModel.loadXMLfile();
 
             new Bootstrapper().Run();

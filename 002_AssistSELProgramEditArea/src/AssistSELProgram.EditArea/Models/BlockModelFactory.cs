@@ -66,7 +66,7 @@ namespace EditArea.Models
           break;
         case BlockItemModel.BlockTypes.SelectBlock:
           int qBranch;
-          qBranch = branches < 3 ? 3 : branches > 8 ? 8 : branches ;
+          qBranch = branches < StaticConstants.minSelectiveBranch ? StaticConstants.minSelectiveBranch : branches > StaticConstants.maxSelectiveBranch ? StaticConstants.maxSelectiveBranch : branches ;
           LOG.Info(string.Format("{0}: Selective Branch Number = {1}, using {2} as branch count", "BlockModelFactory", branches, qBranch));
           for (int i = 0; i < qBranch; i++)
           {

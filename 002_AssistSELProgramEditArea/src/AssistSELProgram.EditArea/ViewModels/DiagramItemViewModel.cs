@@ -284,8 +284,8 @@ namespace EditArea.ViewModels
         {
             Id = item.Id;
             Guid = item.ItemGUID;
-            this.X = item.X * 232;
-            this.Y = item.Y * 106;
+            this.X = item.X * EditArea.Constants.StaticConstants.gridUnitWidth;
+            this.Y = item.Y * EditArea.Constants.StaticConstants.gridUnitHeight;
             if (item is DummyItemModel && (item as DummyItemModel).IsLeavConnectorDummy)
             {
                 //EXSRRLのdummyは幅0だが、断面は大きいので、左に寄せて表示する
@@ -440,7 +440,7 @@ namespace EditArea.ViewModels
             switch (e.PropertyName)
             {
                 case nameof(X):
-                    this.X = (sender as ItemModelBase).X * 232;
+                    this.X = (sender as ItemModelBase).X * EditArea.Constants.StaticConstants.gridUnitWidth;
                     //前提EXSRRLのdummyは幅0だが、断面は大きいので、左に寄せて表示する
                     if (sender is DummyItemModel && (sender as DummyItemModel).IsLeavConnectorDummy)
                     {
@@ -448,7 +448,7 @@ namespace EditArea.ViewModels
                     }
                     break;
                 case nameof(Y):
-                    this.Y = model.Y * 106;
+                    this.Y = model.Y * EditArea.Constants.StaticConstants.gridUnitHeight;
                     break;
                 case nameof(Explanation):
                     Explanation = model.Explanation;

@@ -162,7 +162,7 @@ namespace EditArea.Views
         #region DiagramControlの切れを直すためのメソッド
         public void WindowRectReinitialize()
         {
-            xamDiagram.WindowRect = new Rect(-56, -40, xamDiagram.WindowRect.Width, xamDiagram.WindowRect.Height);
+            xamDiagram.WindowRect = new Rect(EditArea.Constants.StaticConstants.canvasLimitLeft, EditArea.Constants.StaticConstants.canvasLimitTop, xamDiagram.WindowRect.Width, xamDiagram.WindowRect.Height);
         }
         #endregion
     }

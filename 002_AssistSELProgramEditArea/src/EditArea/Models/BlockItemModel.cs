@@ -238,7 +238,7 @@ namespace EditArea.Models
         return;
       }
 
-      if (newBranchCount > 8 || newBranchCount < 3) // 3 can be divided to 2 as (1, 2) branch number, 8, can be divided to 7 items. This code is a kind of an old programmer's habit.
+      if (newBranchCount > Constants.StaticConstants.maxSelectiveBranch || newBranchCount < Constants.StaticConstants.minSelectiveBranch) // 3 can be divided to 2 as (1, 2) branch number, 8, can be divided to 7 items. This code is a kind of an old programmer's habit.
       {
         LOG.Debug(string.Format("Branch Count out of range: {0}", newBranchCount));
         return;
