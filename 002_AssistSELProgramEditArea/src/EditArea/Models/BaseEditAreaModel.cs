@@ -667,7 +667,7 @@ namespace EditArea.Models
             {
                 Program.SequenceDictionary.Remove(movingItem.blockEndItem.Id);
             }
-            IEnumerable<ConnectorModel> connectors = ConnectorCollection.Where(connector => (object)(connector.fromItem) == movingItem.blockStartItem || ((connector is DividedConnectorModel) && ((connector as DividedConnectorModel).LogicalFrom == movingItem.blockStartItem)));
+            IEnumerable<ConnectorModel> connectors = ConnectorCollection.Where(connector => connector.fromItem == movingItem.blockStartItem || ((connector is DividedConnectorModel) && ((connector as DividedConnectorModel).LogicalFrom == movingItem.blockStartItem)));
             while (connectors.Count() > 0)
             {
                 if (connectors.First() is DividedConnectorModel)

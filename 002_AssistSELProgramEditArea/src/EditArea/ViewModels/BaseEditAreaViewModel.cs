@@ -470,7 +470,7 @@ namespace EditArea.ViewModels
                 {
                     if (item is DiagramItemViewModel)
                     {
-                        ((BaseViewModel)(DiagramItemViewModel)item).Dispose();
+                        ((DiagramItemViewModel)item).Dispose();
                     }
                 }
             }

@@ -101,7 +101,7 @@ namespace Monitor.ViewModels.IntegerVariableMonitor
                 if (this.receiveModel.ProgramNo == copyProgramNo && this.IsProgramRunning && confirmation.EnumConfirmation == Common.DialogWindow.ViewModels.ReturnConfirmation.OK)
                 {
                     // (重いかもしれないので、非同期化)
-                    Task.Factory.StartNew(() => ((IntegerVariableModel)(object)this.receiveModel)
+                    Task.Factory.StartNew(() => ((IntegerVariableModel)this.receiveModel)
                         .ExecuteUpdateValue(confirmation.IntValue));
                 }
             }

@@ -92,7 +92,7 @@ namespace Monitor.ViewModels.RealNumberVariableMonitor
                 if (this.receiveModel.ProgramNo == copyProgramNo && this.IsProgramRunning && confirmation.EnumConfirmation == Common.DialogWindow.ViewModels.ReturnConfirmation.OK)
                 {
                     // (重いかもしれないので、非同期化)
-                    Task.Factory.StartNew(() => ((RealNumberVariableModel)(object)this.receiveModel)
+                    Task.Factory.StartNew(() => ((RealNumberVariableModel)this.receiveModel)
                         .ExecuteUpdateValue(confirmation.DoubleValue));
                 }
             }
