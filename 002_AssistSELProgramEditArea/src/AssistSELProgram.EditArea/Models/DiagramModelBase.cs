@@ -341,8 +341,7 @@ namespace EditArea.Models
                 return null;
             }
             var traverser = new ProgramNodeTraverser(bBlock);
-            var allItems = traverser.ContainingItems;
-            return allItems;
+            return traverser.ContainingItems;
         }
 
 

@@ -2132,8 +2132,7 @@ namespace EditArea.Models
         {
             return NodeCollection.Any( item => 
               {
-                  bool ret = item.IsItemPropertyCompleted;
-                  return !ret;
+                  return !item.IsItemPropertyCompleted;
               });
         }
 
@@ -2143,8 +2142,7 @@ namespace EditArea.Models
             {
                 return NodeCollection.FirstOrDefault(item =>
                   {
-                      bool ret = item.IsItemPropertyCompleted;
-                      return !ret;
+                      return !item.IsItemPropertyCompleted;
                   });
             }
         }
