@@ -11,8 +11,8 @@ namespace Common.Operations
         protected UIElement child;
         protected double XCenter;
         protected double YCenter;
-        private static readonly int offsetWidth = 30;
-        private static readonly int offsetHeight = 15;
+        private static readonly int offsetTop = 30;
+        private static readonly int offsetLeft = 15;
         public DragAdorner(UIElement owner) : base(owner)
         {
         }
@@ -76,8 +76,8 @@ namespace Common.Operations
                 adorner.Fill = visualBrush;
 
                 canvas.Children.Add(adorner);
-                System.Windows.Controls.Canvas.SetTop(adorner, i * offsetWidth * zoom - offsetWidth * zoom * (adornElements.Count - 1));
-                System.Windows.Controls.Canvas.SetLeft(adorner, i * offsetHeight * zoom - offsetHeight * zoom * (adornElements.Count - 1));
+                System.Windows.Controls.Canvas.SetTop(adorner, i * offsetTop * zoom - offsetTop * zoom * (adornElements.Count - 1));
+                System.Windows.Controls.Canvas.SetLeft(adorner, i * offsetLeft * zoom - offsetLeft * zoom * (adornElements.Count - 1));
             }
 
             child = canvas;

@@ -185,7 +185,7 @@ namespace ProgramArea.ViewModels
         /// <summary>
         /// 編集モードへの切り替え完了を待機する。
         /// </summary>
-        private void GetProgramIndexByWait()
+        private void WaitSwitchToEditModeCompleted()
         {
             switchToEditModeCompleted.Wait();
         }
