@@ -63,7 +63,7 @@ namespace EditArea.Models
                     RemoveNonBlockBreakPoints((beingRemovedItem as BlockItemModel).blockEndItem);
                     // 外部でremoveしてるので
                     MoveBreakPointToNextInRowCommon(beingRemovedItem);
-                    // でそのあとreset (response for Issue#87-3)
+                    // でそのあとreset
                     (beingRemovedItem as BlockItemModel).blockStartItem.IsBreakPointSet =
                         (beingRemovedItem as BlockItemModel).blockEndItem.IsBreakPointSet = false;
                 }

@@ -15,13 +15,13 @@ namespace ProgramArea.ViewModels
 {
     /// <summary>
     /// The members the other pieces of this class call in forms no piece defines: the ribbon's pause, the controller
-    /// helpers ALV's lambdas call, and ExecuteCommandBackground for the lambda shapes of ALP, PCT and ASP.
+    /// helpers the ProgramExecution.cs lambdas call, and ExecuteCommandBackground for the lambda shapes of TabsAndTransfer.cs, RunModeSwitch.cs and RestartAndExport.cs.
     /// </summary>
     public partial class ProgramAreaViewModel
     {
         /// <summary>
-        /// ShowDialogWindow as PPA calls it (buttonName0..2, message0Params): three buttons are OK/Yes, No, Cancel;
-        /// two buttons are OK/Yes and Cancel, as 001's (okYes, cancel) form.
+        /// ShowDialogWindow as Project.cs calls it (buttonName0..2, message0Params): three buttons are OK/Yes, No, Cancel;
+        /// two buttons are OK/Yes and Cancel, as DialogWindowBaseViewModel's (okYes, cancel) form.
         /// </summary>
         private new ReturnConfirmation ShowDialogWindow(MessageType type, DefaultFocus focus, string title, string message,
             string buttonName0, string buttonName1 = null, string buttonName2 = null, string[] message0Params = null)
@@ -49,7 +49,7 @@ namespace ProgramArea.ViewModels
             OpenEditArea(new OpenProgramValue(programName));
         }
 
-        #region controller helpers (ALV)
+        #region controller helpers (ProgramExecution.cs)
         // 停止（programModel が null なら全プログラム停止）。isWaitStop なら非稼働になるまで待つ
         private bool StopProgram(ProgramModel programModel, out IFRegProtocol.ErrorData errData, bool isWaitStop)
         {
@@ -87,7 +87,7 @@ namespace ProgramArea.ViewModels
         #endregion
 
         #region ExecuteCommandBackground forms
-        /// <summary>The controller calls PCT's lambdas make (commander => commander.GetTaskStatus()), keeping the error.</summary>
+        /// <summary>The controller calls the RunModeSwitch.cs lambdas make (commander => commander.GetTaskStatus()), keeping the error.</summary>
         private sealed class ProgramCommander
         {
             private readonly FENROREXProtocol protocol = new FENROREXProtocol();
@@ -99,7 +99,7 @@ namespace ProgramArea.ViewModels
             }
         }
 
-        // PCT: (commander => ...)
+        // RunModeSwitch.cs: (commander => ...)
         private async Task<ExecuteCommandResult<ResultType, ErrorDataType>> ExecuteCommandBackground<ResultType, ErrorDataType>(ProgramModel programModel, Func<ProgramCommander, ResultType> func)
             where ErrorDataType : class
         {
@@ -108,14 +108,14 @@ namespace ProgramArea.ViewModels
             return new ExecuteCommandResult<ResultType, ErrorDataType>(result, commander.ErrorData as ErrorDataType);
         }
 
-        // ALP: ((ProgramModel, state) => ...), without an error
+        // TabsAndTransfer.cs: ((ProgramModel, state) => ...), without an error
         private async Task<ExecuteCommandResult<ResultType, ErrorDataType>> ExecuteCommandBackground<StateType, ResultType, ErrorDataType>(ProgramModel programModel, StateType state, Func<ProgramModel, StateType, ResultType> func)
         {
             var result = await Task.Factory.StartNew(() => func(programModel, state));
             return new ExecuteCommandResult<ResultType, ErrorDataType>(result, default(ErrorDataType));
         }
 
-        // ASP: ((m, timeout, cancel) => m.RequestX(timeout)), null when the request succeeded
+        // RestartAndExport.cs: ((m, timeout, cancel) => m.RequestX(timeout)), null when the request succeeded
         private async Task<bool> ExecuteCommandBackgroundWithErrorDialog(ProgramModel programModel, Func<ProgramModel, int, CancellationToken, IFRegProtocol.ErrorData> func)
         {
             var errData = await Task.Factory.StartNew(() => func(programModel, StartupData.FatalTimeOut * 1000, CancellationToken.None));
