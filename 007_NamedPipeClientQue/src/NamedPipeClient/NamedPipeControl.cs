@@ -656,11 +656,7 @@ namespace NamedPipeClient
                             task.Start();
                             task.Wait();
                         }
-                        catch (InvalidOperationException)
-                        {
-                            this._log.Info(string.Format("Task already canceled: {0}", p1.Item1.sendData.Replace("\r\n", string.Empty)));
-                        }
-                        catch (AggregateException)
+                        catch (Exception e) when (e is InvalidOperationException || e is AggregateException)
                         {
                             this._log.Info(string.Format("Task already canceled: {0}", p1.Item1.sendData.Replace("\r\n", string.Empty)));
                         }
