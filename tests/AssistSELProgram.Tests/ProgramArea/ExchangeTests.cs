@@ -38,6 +38,31 @@ namespace AssistSELProgram.Tests.ProgramArea
             Assert.Equal(("Wait2", udef.DefinitionID), (readUdef.UserItemName, readUdef.DefinitionID));
         }
 
+        // Import with no free user function slot: each instance of the read definition is expanded into its items.
+        [Fact]
+        public void ImportedInstancesAreExpandedWhenNoSlotIsFree()
+        {
+            var vm = Pa.ViewModel();
+            Pa.Program(out var prog, out var ea);
+            var udef = Pa.UserItem("Wait2");
+            udef.IsModified = false;   // saved, so the export keeps the instances' GUID
+            ea.ExecuteDropFromToolbox("UDEF0", ea.ConnectorCollection.First(k => k.toItem.ItemType == "EDPD"));
+            ea.ExecuteDropFromToolbox("UDEF0", ea.ConnectorCollection.First(k => k.toItem.ItemType == "EDPD"));
+            var file = Pa.TempFile(StaticConstants.ProgramExportFileExtention);
+            Pa.Call(vm, "WriteProgramExport", file, prog, new[] { udef }, null, new List<string>());
+            var read = new object[] { file, null, null };
+            Pa.Call(vm, "ReadProgramExport", read);
+            var readProg = (ProgramModel)read[1];
+            readProg.RegisterBranchForUndo();
+            readProg.RebuildReferences();
+
+            Pa.Call(vm, "ExpandAndRead", null, readProg, ((Collection<UserDefinedItemModel>)read[2]).Single(), new List<int>(), new List<string>());
+
+            Assert.DoesNotContain(readProg.IdDictionary.Values, item => item is UserDefinedItemInstanceModel);
+            var timws = readProg.ProgramBlock.ContainingItems.Where(item => item.ItemType == "TIMW").ToList();
+            Assert.Equal(3, timws.Distinct().Count());
+        }
+
         [Fact]
         public void ProgramsSavedAsSelTextHaveTheHeaderTheirStepsAndTheEnd()
         {

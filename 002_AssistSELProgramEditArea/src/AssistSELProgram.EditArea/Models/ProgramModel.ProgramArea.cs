@@ -258,12 +258,13 @@ namespace EditArea.Models
         /// </summary>
         public void ReplaceUserItemWithDefinition(IEnumerable<UserDefinedItemInstanceModel> udefItems, bool RunAsDeleteMode)
         {
+            var targets = udefItems.ToList();   // before the edit area below renumbers the IDs a caller's query may select by
             var area = new EditAreaModel(this, ProgramId);
             UpdateNestLevelInfo(ProgramBlock.branch[0], 0, 0);
             UpdateGridCoordinate();
             area.BuildNodeCollectionFromModel();
             area.BuildConnectorCollectionFromModel();
-            foreach (var udefItem in udefItems.ToList())
+            foreach (var udefItem in targets)
             {
                 if (!RunAsDeleteMode)
                 {

@@ -412,11 +412,11 @@ namespace ProgramArea.ViewModels
             var insPos = index + 1;
 
             //target セクエンスにソースセクエンスから、中に何もないことを表す要素(Process End, Macro End, Subroutine End)と、最初にくる空っぽの要素を排除したセクエンスを作る。
-            ItemSequenceModel itemToInsert = sourceModel;
+            ItemSequenceModel itemToInsert = Common.Helper.CopyObject.DeepCopy(sourceModel);
             itemToInsert.RemoveAt(itemToInsert.Count() - 1);//Macro End, Subroutine End, Process Endを削除。
             itemToInsert.RemoveAt(0); //ユーザ定義アイテムにいつもあるEmptyからはじまるのをなくす
             var copyCnt = itemToInsert.Count();
-            tempProg.RenewIDs(itemToInsert, true); // Process Endなどがない状態で新規IDを作る
+            tempProg.RenewIDs(itemToInsert.ToList(), true); // Process Endなどがない状態で新規IDを作る
 
             // update references and copy
             for (int i = 0; i < copyCnt; i++)
