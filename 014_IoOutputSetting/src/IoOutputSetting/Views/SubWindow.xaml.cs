@@ -42,8 +42,8 @@ namespace IoOutputSetting.Views
             var result = await ViewModel.SubWindowList.UpdateListData();
             if (result == false)
             {
-                MessageBox.Show(Properties.Resources.RES_STR_WARN_MSG_5, Properties.Resources.RES_STR_WARN, MessageBoxButton.OK, MessageBoxImage.Warning);
                 DataReadTimer.Stop();
+                MessageBox.Show(Properties.Resources.RES_STR_WARN_MSG_5, Properties.Resources.RES_STR_WARN, MessageBoxButton.OK, MessageBoxImage.Warning);
                 Close();
             }
         }
