@@ -165,15 +165,15 @@ namespace Fenrorex.Sel.Property.ViewModel
                           new PageData(new Uri("PropertyDialog;component/PropertyDialog/View/Page/EnableRange.xaml", UriKind.Relative),
                           Fenrorex.Sel.Property.Properties.Resources.EnableRangeExplanation_SCRV,
                           Fenrorex.Sel.Property.Properties.Resources.ButtonNext,
-                          sCurveValue_MinValue,
-                          sCurveValue_MaxValue));
+                          0d,
+                          0d));
 
             m_pageData.Add(Fenrorex.Sel.Property.Properties.Resources.SCurveValueIdentifier,
                           new PageData(new Uri("PropertyDialog;component/PropertyDialog/View/Page/SCurveValue.xaml", UriKind.Relative),
                           Fenrorex.Sel.Property.Properties.Resources.SCurveValueExplanation_SCRV,
                           Fenrorex.Sel.Property.Properties.Resources.ButtonFinish,
-                          0d,
-                          0d));
+                          sCurveValue_MinValue,
+                          sCurveValue_MaxValue));
         }
 
         /// <summary>
